@@ -1,0 +1,15 @@
+using CydaZo.Reports; using CydaZo.XMLIO;
+using CydaZo.Gym;
+
+namespace CydaZo
+{
+  /// <summary>
+  /// Reinforcing variant for the stiffness method; it adds no members of its own.
+  /// </summary>
+  public class ReinforcingStiffness : Reinforcing
+  {
+    public ReinforcingStiffness()
+    {
+    }
+  }
+}
