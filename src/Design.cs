@@ -44,6 +44,7 @@ namespace CydaZo
         protected Design(Section section)
         {
             Section = section;
+            WallStructureRef = section.WallStructure;
         }
 
         public virtual string DesignName { get; set; }

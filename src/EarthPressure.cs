@@ -1,5 +1,4 @@
 using CydaZo.Routines;
-using CydaZo.Strings;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,8 +1,5 @@
 using System.Windows.Forms;
 using CydaZo;
-using CydaZo.Controls;
-using CydaZo.XMLIO;
-using CydaZo.Gym;
 
 namespace CydaZo
 {

@@ -4,7 +4,7 @@ using System.Resources;
 
 namespace CydaZo
 {
-    public class GravityAASHTOLRFDDesign : GravityAASHTO96
+    public partial class GravityAASHTOLRFDDesign : GravityAASHTO96
     {
         /// <summary>
         /// Seismic sliding check. It returns true whenever the leveling pad is not concrete, since

@@ -5,7 +5,7 @@ namespace CydaZo
 	/// LRFD moment sums built on the GravityAASHTO96 calculation. Results go to ResultData, and
 	/// also to ResultData_LvlPd when a leveling pad is calculated.
 	/// </summary>
-	public class GravityAASHTOLRFDDesign : GravityAASHTO96
+	public partial class GravityAASHTOLRFDDesign : GravityAASHTO96
 	{
 		/// <summary>
 		/// Fills the LRFD moment sums about the toe. Every sum reads MomX and MomY after

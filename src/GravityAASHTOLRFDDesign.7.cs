@@ -1,4 +1,3 @@
-using CydaZo.Material;
 using CydaZo.Routines;
 
 namespace CydaZo

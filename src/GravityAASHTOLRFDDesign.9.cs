@@ -8,7 +8,7 @@ namespace CydaZo
     /// the last entry is taken as the final design and its results are copied onto
     /// Section.WallStructure.
     /// </summary>
-    public class GravityAASHTOLRFDDesign : GravityAASHTO96
+    public partial class GravityAASHTOLRFDDesign : GravityAASHTO96
     {
         /// <summary>
         /// Precondition: Section.WallStructures holds at least one entry, or every index of Count -

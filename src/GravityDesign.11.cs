@@ -1,10 +1,9 @@
 using System;
 using CydaZo; using CydaZo.Routines;
-using CydaZo.XMLIO;
 
 namespace CydaZo
 {
-  public class GravityDesign : WallDesign
+  public partial class GravityDesign : WallDesign
   {
     /// <summary>
     /// Rotates the point (offset, height) about the origin by tilt radians and returns its new (x,

@@ -1,7 +1,6 @@
 using System;
 
 using System.Drawing;
-using Global;
 using CydaZo.Routines;
 using System.Windows.Forms;
 
@@ -11,7 +10,7 @@ namespace CydaZo
     /// Gravity-wall self-weight and centre-of-mass calculations, working on WallStructureRef and
     /// writing into its result data.
     /// </summary>
-    public class GravityDesign : WallDesign
+    public partial class GravityDesign : WallDesign
     {
         /// <summary>
         /// Fills pWallResultData.Weight. Index 0 is granular, 1 is block, 2 is retained soil, and 5

@@ -1,4 +1,3 @@
-using CydaZo.Enumerations;
 using CydaZo.Routines;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using CydaZo;
 using CydaZo.Routines;
-using CydaZoHelper;
 
 namespace CydaZo
 {

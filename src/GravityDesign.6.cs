@@ -1,9 +1,5 @@
 using System;
-using CydaZo.Plotting;
-using CydaZo.EarthPressure;
-using CydaZo.Geometry;
 using CydaZo.Routines;
-using CydaZo.AASHTO;
 
 namespace CydaZo
 {
@@ -368,7 +364,7 @@ namespace CydaZo
                     // When the preference sends forces to the base of the concrete pad, the
                     // heights are measured from the pad bottom here. The shared assignments after
                     // this block set the same values again.
-                    if (CydaZo.Preferences.GlobalVar.Preferences.ForcesToBaseOfConcretePad)
+                    if (GlobalVar.Preferences.ForcesToBaseOfConcretePad)
                     {
                         // The triangular earth pressure acts at one third of the run from the
                         // back. Its companions sit at one half, which places the rectangular parts
@@ -702,7 +698,7 @@ namespace CydaZo
             {
                 // Water thrust acts at one third of the water height. When the back water is above
                 // Ht, both heights are capped at Ht / 3, so a Ht of 6 with water at 9 gives 2.
-                if (CydaZo.Preferences.GlobalVar.Gravity)
+                if (GlobalVar.Gravity)
                 {
                     if (WallStructureRef.GeoPts.W_ElevBack.Y <= WallStructureRef.Geometry.Ht)
                     {

@@ -7,7 +7,7 @@ namespace CydaZo
     /// Gravity wall checks. Forces and moments are read from and written to the Results of the wall
     /// structure, and the entries are addressed by fixed load index.
     /// </summary>
-    public class GravityDesign : WallDesign
+    public partial class GravityDesign : WallDesign
     {
         /// <summary>
         /// Moments about the toe. Each resisting moment is a vertical load times its horizontal

@@ -7,7 +7,7 @@ namespace CydaZo
     /// Gravity wall checks. Each method reads and writes the shared results and factor-of-safety
     /// objects on WallStructureRef, so call order affects the stored values.
     /// </summary>
-    public class GravityDesign : WallDesign
+    public partial class GravityDesign : WallDesign
     {
         //******************************************* CalcSliding *******************************************
         public virtual bool CalcSliding()
@@ -570,7 +570,7 @@ namespace CydaZo
                 this.WallStructureRef.OFoS.Eccentricity = (results.SumMomReC + results.SumMomDrC) / results.SumV1;
                 // With no pad, or one thinner than the preference limit, the no-surcharge value
                 // keeps the surcharge moment.
-                if (this.WallStructureRef.LevelingPad == LevelingPdTypes.noLeveling || this.WallStructureRef.Geometry.LpThickness < GlobalVar.Preferences.LvlPadLimit)
+                if (this.WallStructureRef.LevelingPad == LevelingPdTypes.lpNone || this.WallStructureRef.Geometry.LpThickness < GlobalVar.Preferences.LvlPadLimit)
                 {
                     this.WallStructureRef.OFoS.EccentricityNoSurcharge = (results.SumMomReC + results.SumMomDrC) / results.SumV1;
                 }

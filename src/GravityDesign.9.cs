@@ -5,7 +5,7 @@ using CydaZo.Routines;
 
 namespace CydaZo
 {
-    public class GravityDesign : WallDesign
+    public partial class GravityDesign : WallDesign
     {
         public override bool Calculate(TCalcMode calcMode, WallStructure wallStructure)
 
@@ -95,7 +95,7 @@ namespace CydaZo
                             Routines.Routines.AddSoilBlocks(wallStructure);
                             SetEarthPressures();
                             CalEccentricityAtLevelingPad();
-                            result2              = CalcSlidingAtBaseOfLevelingPad();
+                            result2              = CalcSlidingAtBaseOfLevelingPad(false);
                             ot                   = CalcOverturning();
                             CalcBearing(offset);
                         }
@@ -107,7 +107,7 @@ namespace CydaZo
                         Routines.Routines.AddSoilBlocks(wallStructure);
                         SetEarthPressures();
                         CalcEccentricity();
-                        result2 = CalcSlidingAtBaseOfLevelingPad();
+                        result2 = CalcSlidingAtBaseOfLevelingPad(false);
                         ot      = CalcOverturning();
                         CalcBearing(offset);
                     }
@@ -117,7 +117,7 @@ namespace CydaZo
                     if (GlobalVar.Preferences.SlidingOnFoundation) {
                         // Sliding at the foundation is checked only when the preference asks for
                         // it; otherwise result2 stays true.
-                        result2 = CalcSlidingAtBaseOfLevelingPad();
+                        result2 = CalcSlidingAtBaseOfLevelingPad(false);
                     }
 
                     CalcBearing(offset);
@@ -145,6 +145,15 @@ namespace CydaZo
 
             return result;
 
+        }
+
+        /// <summary>
+        /// A gravity wall holds no grids, so the list is not used: the wall is checked as the
+        /// two-argument Calculate checks it.
+        /// </summary>
+        public override bool Calculate(TCalcMode calcMode, WallStructure wallStructure, List<Reinforcing> reinforcing)
+        {
+            return Calculate(calcMode, wallStructure);
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ using CydaZo.Routines;
 
 namespace CydaZo
 {
-    public class GravityDesign : WallDesign
+    public partial class GravityDesign : WallDesign
     {
         public GravityDesign()
         {

@@ -12,7 +12,7 @@ namespace CydaZo
             : base(section)
         {
             // Tags the section so later steps know which design method produced its results.
-            this.Section.DesignMethod = ZalrerelUtilities.TDesignMethod.AASHTO_LRFD_2012;
+            this.Section.DesignMethod = TDesignMethod.AASHTO_LRFD_2012;
         }
         public override void SetupSeismic()
         {
@@ -162,7 +162,7 @@ namespace CydaZo
                 // Here the unnormalised S1a value is stored as the overall eccentricity.
                 WallStructureRef.OFoS.Eccentricity = WallStructureRef.OFoS.EccLRFD_S1a;
                 if (WallStructureRef.LevelingPad == LevelingPdTypes.lpGravel ||
-                    WallStructureRef.Geometry.LpThickness < ZalrerelUtilities.Util.ft_mt(1.0))
+                    WallStructureRef.Geometry.LpThickness < Util.ft_mt(1.0))
                 {
                     WallStructureRef.OFoS.EccentricityNoSurcharge = WallStructureRef.OFoS.EccLRFD_S1b
                         / WallStructureRef.WallBlocks[CalcBlockNoB].Length;
@@ -249,7 +249,7 @@ namespace CydaZo
                 if (WallStructureRef.OFoS.Eccentricity_S1a >= 0)
                 {
                     if (WallStructureRef.LevelingPad == LevelingPdTypes.lpGravel ||
-                        WallStructureRef.Geometry.LpThickness < ZalrerelUtilities.Util.ft_mt(1.0))
+                        WallStructureRef.Geometry.LpThickness < Util.ft_mt(1.0))
                     {
                         if (PassesEccentricity == false)
                             if (WallStructureRef.OFoS.Eccentricity_S1a <= WallStructureRef.IFoS.Eccentricity)

@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using CydaZo; using CydaZo.Routines;
-using CydaZo.XMLIO;
-using CydaZo.Gym;
 
 namespace CydaZo
 {

@@ -1,7 +1,5 @@
 using System;
 using CydaZo; using CydaZo.Routines;
-using CydaZo.XMLIO;
-using CydaZo.Gym;
 
 namespace CydaZo
 {

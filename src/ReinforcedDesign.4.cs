@@ -5,14 +5,8 @@ using CydaZo.Routines;
 
 namespace CydaZo
 {
-    public class ReinforcedDesign : GravityDesign
+    public partial class ReinforcedDesign : GravityDesign
     {
-        /// <summary>
-        /// Index of the reinforcement layer that GetConnection works on; it must be a valid index
-        /// into Reinforcing before GetConnection is called.
-        /// </summary>
-        public int Idx;
-
         #region CalculationFunctions
         /// <summary>
         /// Overturning (MomX) and resisting (MomY) moments about the toe, each force times its

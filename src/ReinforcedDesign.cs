@@ -12,7 +12,7 @@ namespace CydaZo
     /// reads and writes shared state on WallStructureRef and GlobalVar, so the order of calls
     /// within Calculate matters.
     /// </summary>
-    public class ReinforcedDesign : GravityDesign
+    public partial class ReinforcedDesign : GravityDesign
     {
         public double WMaxSpacing; // Maximum spacing for ALL grids
 
@@ -595,7 +595,7 @@ namespace CydaZo
             var extSlope = extEP.FFaceAngle;
 
             WallStructureRef.GeoPts.CalcSlopeInt = extEP.FindSlopeIntercept(
-                WallStructureRef, (Math.PI / 2) - extSlope);
+                WallStructureRef, (Math.PI / 2) - extSlope, false);
 
             WallStructureRef.InternalEP.FLocalHeight = WallStructureRef.Geometry.Ht - localHt;
             // The internal height is the cut depth, while the external height runs from the base
@@ -730,7 +730,7 @@ namespace CydaZo
                 {
                     WallStructureRef.GeoPts.FPLinesExt = WallStructureRef.ExternalEP.FindSlopeIntercept(
                         WallStructureRef,
-                        WallStructureRef.ExternalEP.FRho);
+                        WallStructureRef.ExternalEP.FRho, false);
                 }
                 else
                 {
@@ -752,7 +752,7 @@ namespace CydaZo
                     }
                     WallStructureRef.GeoPts.FPLinesExt = WallStructureRef.ExternalEP.FindSlopeIntercept(
                         WallStructureRef,
-                        WallStructureRef.ExternalEP.FRho);
+                        WallStructureRef.ExternalEP.FRho, false);
                 }
             }
         }

@@ -8,7 +8,7 @@ namespace CydaZo
 	/// then overwrites selected slots of ResultData. Any slot not written here keeps the value the
 	/// base class stored.
 	/// </summary>
-	public class ReinforcedDesignLRFD : ReinforcedDesign
+	public partial class ReinforcedDesignLRFD : ReinforcedDesign
 	{
 		public override void CalcWeights()
 		{

@@ -1,7 +1,6 @@
 using CydaZo.Routines;
 using System;
 using System.Windows.Forms;
-using static StructureLibrary.Structure;
 
 namespace CydaZo
 {

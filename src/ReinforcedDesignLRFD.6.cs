@@ -7,9 +7,8 @@ using System.Windows.Forms;
 
 namespace CydaZo
 {
-    public class ReinforcedDesignLRFD : ReinforcedDesign
+    public partial class ReinforcedDesignLRFD : ReinforcedDesign
     {
-        public Reinforcing _tmpReinforcing;
 
         public override bool TestLayer()
         {

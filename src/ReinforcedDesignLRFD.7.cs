@@ -5,9 +5,8 @@ using System.Linq;
 using System.Windows.Forms;
 namespace CydaZo
 {
-    public class ReinforcedDesignLRFD : ReinforcedDesign
+    public partial class ReinforcedDesignLRFD : ReinforcedDesign
     {
-        public Reinforcing _tmpReinforcing;
 
         /// <summary>
         /// Lays out reinforcement layers for a new design, or re-tests every existing layer in

@@ -1,6 +1,6 @@
 namespace CydaZo
 {
-    public class ReinforcedDesignLRFD : ReinforcedDesign
+    public partial class ReinforcedDesignLRFD : ReinforcedDesign
     {
         public override bool CalcStabilityOfTopOfWall()
         {

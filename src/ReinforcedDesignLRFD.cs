@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace CydaZo
 {
-  public class ReinforcedDesignLRFD : ReinforcedDesign
+  public partial class ReinforcedDesignLRFD : ReinforcedDesign
   {
     public Reinforcing _tmpReinforcing;
 

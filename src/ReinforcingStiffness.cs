@@ -1,5 +1,3 @@
-using CydaZo.Reports; using CydaZo.XMLIO;
-using CydaZo.Gym;
 
 namespace CydaZo
 {

@@ -308,7 +308,7 @@ namespace CydaZo {
       // An exit at base level uses the wall base sliding capacity instead, with the ASD vertical
       // load for NCMA and AASHTO 2002 and the LRFD service load otherwise.
       if (GlobalVar.varc.Point3.Y < Util.ft_mt(0.1)) {
-        if (Section.DesignMethod == TDesignMethod.NCMA || Section.DesignMethod == TDesignMethod.AASHTO_2002) // ASD method
+        if (Section.DesignMethod == TDesignMethod.NCMA_09_3rd_Ed || Section.DesignMethod == TDesignMethod.AASHTO_2002) // ASD method
           cap = SlopeStructure.GetBaseShear(SlopeStructure.ResultData.SumV);
         else
           cap = SlopeStructure.GetBaseShear(SlopeStructure.ResultData.SumVLRFD_Service);

@@ -35,13 +35,13 @@ namespace CydaZo
     /// <summary>
     /// None is last, so its value is 4 and the default value is NCMA, not None.
     /// </summary>
-    public enum TDesign { NCMA, AASHTO, LRFD, AS4678, None };
+    public enum TDesign { NCMA, AASHTO, LRFD, AS4678, None, ASD };
 
     /// <summary>
     /// None is last here as well; the default TDesignMethod is NCMA_09_3rd_Ed.
     /// </summary>
     public enum TDesignMethod { NCMA_09_3rd_Ed, AASHTO_LRFD, AASHTO_2002, AASHTO_LRFD_2012, AASHTO_LRFD_2014, CAN_CSA_S6,
-    AS_4678, SIMPLIFIED_STIFFNESS, AASHTO_LRFD_2020, None };
+    AS_4678, SIMPLIFIED_STIFFNESS, AASHTO_LRFD_2020, None, dmFixed };
 
     // MDI Files Begin
 
@@ -56,7 +56,9 @@ namespace CydaZo
     /// </summary>
     public enum TBlockSystemName { None, Gravix, Optima };
 
-    public enum LevelingPdTypes { lpGravel, lpConcrete };
+    public enum LevelingPdTypes { lpGravel, lpConcrete, lpNone };
+
+    public enum TLevelingPad { Gravel, Concrete };
 
     public enum TASSliding { Class1, Class2, UncontrolledFill, InSitu };
 

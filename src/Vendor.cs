@@ -6,6 +6,7 @@ using System.Drawing;
 
 namespace CydaZo
 {
+#if VENDOR_CATALOGUE_COPY // the catalogue-table BlockRec and Vendor; BlockRec.cs and Vendor.2.cs are the ones built
     /// <summary>
     /// Block record; lengths and unit weight are stored as strings with a trailing character that
     /// the getters strip before converting.
@@ -322,6 +323,7 @@ namespace CydaZo
             items.AddValue("Image", Image);
         }
     }
+#endif
 
     /// <summary>
     /// Geogrid record; strengths are held internally in converted units and converted back by each

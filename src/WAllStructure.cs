@@ -181,7 +181,7 @@ namespace CydaZo
         /// Builds the structure entirely from saved items; fields not read by LoadObjectData keep
         /// their default values.
         /// </summary>
-        public WallStructure(cSaveItems items)
+        public WallStructure(cSaveItems items) : this()
         {
             LoadObjectData(items);
         }

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace CydaZo
 {
-    public class WallDesign : Design
+    public abstract class WallDesign : Design
     {
         public WallDesign() : base() { }
 

@@ -125,6 +125,8 @@ namespace CydaZo
       CheckAllUnits = items.GetValue("CheckAllUnits", true);
       DrawImageBlockLabels = items.GetValue("DrawImageBlockLabels", false);
       MinLh = items.GetValue("MinL_H", 0.35);
+      LvlPadLimit = items.GetValue("LvlPadLimit", LvlPadLimit);
+      ManualReCalc = items.GetValue("ManualReCalc", false);
       UserName = items.GetValue("UserName", "");
       UserImage = items.GetValue("UserImage", "");
       PrelDesign = items.GetValue("PrelDesign", true);
@@ -188,6 +190,8 @@ namespace CydaZo
       items.AddValue("CheckAllUnits", CheckAllUnits);
       items.AddValue("DrawImageBlockLabels", DrawImageBlockLabels);
       items.AddValue("MinL_H", MinLh);
+      items.AddValue("LvlPadLimit", LvlPadLimit);
+      items.AddValue("ManualReCalc", ManualReCalc);
       items.AddValue("UserName", UserName);
       items.AddValue("UserImage", UserImage);
       items.AddValue("PrelDesign", PrelDesign);

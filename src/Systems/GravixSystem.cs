@@ -387,14 +387,14 @@ namespace CydaZo.Systems
                 // The top block height is kept in (0.5, 1.5] block heights on both sides. The
                 // tolerant comparisons stop rounding noise at the limits from adding or removing a
                 // block.
-                if (Routines.Routines.LTE(bscr.LeftSHeight, bhd2) || Routines.Routines.LTE(bscr.RightSHeight, bhd2))
+                if (Routines.LTE(bscr.LeftSHeight, bhd2) || Routines.LTE(bscr.RightSHeight, bhd2))
                 {
                     tmpy = tmpy - bscr.BlockHeight;
                     bscr.LeftSHeight += bscr.BlockHeight;
                     bscr.RightSHeight += bscr.BlockHeight;
                 }
 
-                if (Routines.Routines.GT(bscr.LeftSHeight, bhto) || Routines.Routines.GT(bscr.RightSHeight, bhto))
+                if (Routines.GT(bscr.LeftSHeight, bhto) || Routines.GT(bscr.RightSHeight, bhto))
                 {
                     tmpy = tmpy + bscr.BlockHeight;
                     bscr.LeftSHeight -= bscr.BlockHeight;
@@ -644,7 +644,7 @@ namespace CydaZo.Systems
                             x.Granular_M = x.Blocks[0].Granular_M;
                             Design.WallStructureRef.WallBlocks.Add(x);
                             Design.WallStructureRef.WallBlocks[0].Blocks[0].Vendor =
-                                GlobalVar.AllVendors[Routines.Routines.FindVendor(GlobalVar.BlockVendor.CompanyName)];
+                                GlobalVar.AllVendors[Routines.FindVendor(GlobalVar.BlockVendor.CompanyName)];
 
                             Design.WallStructureRef.WallBlocks[0].CopyBlock(x.Blocks[0]);
                             Design.Section.WallStructures.Add(new WallStructure(Design.WallStructureRef));
@@ -679,7 +679,7 @@ namespace CydaZo.Systems
                             x.Granular_V = x.Blocks[0].Granular_V;
                             Design.WallStructureRef.WallBlocks.Add(x);
                             Design.WallStructureRef.WallBlocks[0].Blocks[0].Vendor =
-                                GlobalVar.AllVendors[Routines.Routines.FindVendor(GlobalVar.BlockVendor.CompanyName)];
+                                GlobalVar.AllVendors[Routines.FindVendor(GlobalVar.BlockVendor.CompanyName)];
 
                             Design.Section.WallStructures.Add(new WallStructure(Design.WallStructureRef));
 
@@ -785,9 +785,9 @@ namespace CydaZo.Systems
                             // WallBlocks[i] is the row just added. This needs i >= 1.
                             Design.Section.WallStructures.Add(new WallStructure(Design.WallStructureRef));
                             Design.Section.WallStructures[i].WallBlocks =
-                                Routines.Routines.CopyRows(Design.Section.WallStructures[i - 1].WallBlocks);
+                                Routines.CopyRows(Design.Section.WallStructures[i - 1].WallBlocks);
 
-                            x.Vendor = GlobalVar.AllVendors[Routines.Routines.FindVendor(GlobalVar.BlockVendor.CompanyName)];
+                            x.Vendor = GlobalVar.AllVendors[Routines.FindVendor(GlobalVar.BlockVendor.CompanyName)];
                             Design.Section.WallStructures[i].WallBlocks.Add(x);
                             tmpy9 = Design.WallStructureRef.Geometry.Ht - Design.Section.WallStructures[i].WallBlocks[i].BlockOrigin.Y;
 
@@ -838,7 +838,7 @@ namespace CydaZo.Systems
 
                 // The soil blocks are copied with or without the leveling pad, depending on the
                 // calculation routine.
-                if (Routines.Routines.GetCalcLevelingPad(Design.WallStructureRef))
+                if (Routines.GetCalcLevelingPad(Design.WallStructureRef))
                 {
                     (Design as GravityDesign).CopySoilBlocksLevelingPad();
                 }

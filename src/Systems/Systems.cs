@@ -21,7 +21,7 @@ namespace CydaZo.Systems
     /// <summary>
     /// TopLevel is the first member, so a default-initialised record holds TopLevel.
     /// </summary>
-    public enum GravixTopBlockType { TopLevel, TB46, TB45, TB42, TB36, PP42 }
+    public enum GravixTopBlockType { TopLevel, TB46, TB45, TB42, TB36, PP42, None }
     #endregion Enumerations
     #region Structures
     /// <summary>

@@ -1,0 +1,175 @@
+namespace CydaZo
+{
+    /// <summary>
+    /// Forces, lever arms, moments and their sums for one analysed stage. The arrays hold one slot
+    /// for each TLoads member (0 to 28).
+    /// </summary>
+    public class Results
+    {
+        /// <summary>
+        /// Slot of the seismic horizontal force in Horiz.
+        /// </summary>
+        public enum htIdx { htSei = (int)TLoads.SeismicPirW13 }
+
+        const int LoadCount = (int)TLoads.UniformLoadOverMass28 + 1;
+
+        public double BaseGridReduction;
+        public double BaseShear;
+        public double Cwg;
+        public double Cwq;
+        public double DepthCorrectionFactor;
+        public double DrivingMoment;
+        public double DrivingMomentC;
+        public double DrivingMomentS;
+        public double DrivingMomentSC;
+        public double elev;
+        public double FreinLength;
+        public double[] Horiz = new double[LoadCount];
+        public double[] LenX = new double[LoadCount];
+        public double[] LenXC = new double[LoadCount];
+        public double[] LenY = new double[LoadCount];
+        public double[] LenYC = new double[LoadCount];
+        public double[] MomX = new double[LoadCount];
+        public double[] MomXC = new double[LoadCount];
+        public double[] MomY = new double[LoadCount];
+        public double[] MomYC = new double[LoadCount];
+        public double Nc;
+        public double Ncm;
+        public double Ng;
+        public double Ngm;
+        public double Nq;
+        public double Nqm;
+        public double ResistingMoment;
+        public double ResistingMomentC;
+        public double ResistingMomentS;
+        public double ResistingMomentSC;
+        public double Sc;
+        public double Sg;
+        public double Sq;
+        public double SumForcesDr;
+        public double SumForcesDrLRFD_S1a;
+        public double SumForcesDrLRFD_S1aF;
+        public double SumForcesDrLRFD_S1b;
+        public double SumForcesDrLRFD_S1bF;
+        public double SumForcesDrLRFD_Service;
+        public double SumForcesDrLRFD_ServiceF;
+        public double SumForcesDrS;
+        public double SumForcesDrS_Pae_LRFD_S1a;
+        public double SumForcesDrS_Pir_LRFD_S1a;
+        public double SumForcesDrSLRFD_S1a;
+        public double SumForcesDrSLRFD_S1b;
+        public double SumForcesRe;
+        public double SumForcesRe1;
+        public double SumForcesReFndnLRFD_S1a;
+        public double SumForcesReFndnLRFD_Service;
+        public double SumForcesReFndnSLRFD_S1a;
+        public double SumForcesReLRFD_S1a;
+        public double SumForcesReLRFD_Service;
+        public double SumForcesReS;
+        public double SumForcesReS_Pae_LRFD_S1a;
+        public double SumForcesReS_Pir_LRFD_S1a;
+        public double SumForcesReSFndn;
+        public double SumForcesReSFndn_Pae_LRFD_S1a;
+        public double SumForcesReSFndn_Pir_LRFD_S1a;
+        public double SumForcesReSLRFD_S1a;
+        public double SumForcesReSLRFD_Service;
+        public double SumH;
+        public double SumHs;
+        public double SumMo;
+        public double SumMoC;
+        public double SumMomDr;
+        public double SumMomDrC;
+        public double SumMomDrCLRFD_S1a;
+        public double SumMomDrCLRFD_S1b;
+        public double SumMomDrCLRFD_Service;
+        public double SumMomDrCSLRFD_Pae_S1a;
+        public double SumMomDrCSLRFD_Pae_S1b;
+        public double SumMomDrCSLRFD_Pir_S1a;
+        public double SumMomDrCSLRFD_Pir_S1b;
+        public double SumMomDrCSLRFD_S1a;
+        public double SumMomDrCSLRFD_S1b;
+        public double SumMomDrCSLRFD_Service;
+        public double SumMomDrLRFD_S1a;
+        public double SumMomDrLRFD_S1b;
+        public double SumMomDrLRFD_Service;
+        public double SumMomDrS;
+        public double SumMomDrSC;
+        public double SumMomDrSLRFD_Pae_S1a;
+        public double SumMomDrSLRFD_Pir_S1a;
+        public double SumMomDrSLRFD_S1a;
+        public double SumMomDrSLRFD_S1b;
+        public double SumMomDrSLRFD_Service;
+        public double SumMomRe;
+        public double SumMomReC;
+        public double SumMomReCLRFD_S1a;
+        public double SumMomReCLRFD_S1b;
+        public double SumMomReCLRFD_Service;
+        public double SumMomReCSLRFD_Pae_S1a;
+        public double SumMomReCSLRFD_Pae_S1b;
+        public double SumMomReCSLRFD_Pir_S1a;
+        public double SumMomReCSLRFD_Pir_S1b;
+        public double SumMomReCSLRFD_S1a;
+        public double SumMomReCSLRFD_S1b;
+        public double SumMomReCSLRFD_Service;
+        public double SumMomReLRFD_S1a;
+        public double SumMomReLRFD_S1b;
+        public double SumMomReLRFD_Service;
+        public double SumMomReS;
+        public double SumMomReSC;
+        public double SumMomReSLRFD_Pae_S1a;
+        public double SumMomReSLRFD_Pir_S1a;
+        public double SumMomReSLRFD_S1a;
+        public double SumMomReSLRFD_S1b;
+        public double SumMomReSLRFD_Service;
+        public double SumMoS;
+        public double SumMoSC;
+        public double SumMr;
+        public double SumMrC;
+        public double SumMrS;
+        public double SumMrSC;
+        public double SumV;
+        public double SumV1;
+        public double SumVBrg;
+        public double SumVFndnLRFD_S1AEcc;
+        public double SumVFndnLRFD_S1aSLDG;
+        public double SumVFndnLRFD_S1B;
+        public double SumVFndnLRFD_Service;
+        public double SumVLRFD_S1aEcc;
+        public double SumVLRFD_S1aSldng;
+        public double SumVLRFD_S1b;
+        public double SumVLRFD_Service;
+        public double SumVs;
+        public double SumVs1;
+        public double SumVsBrg;
+        public double SumVsFndnLRFD_Pae_S1aEcc;
+        public double SumVsFndnLRFD_Pae_S1aSldg;
+        public double SumVsFndnLRFD_Pae_S1bEcc;
+        public double SumVsFndnLRFD_Pir_S1aEcc;
+        public double SumVsFndnLRFD_Pir_S1aSldg;
+        public double SumVsFndnLRFD_Pir_S1bEcc;
+        public double SumVsFndnLRFD_S1aEcc;
+        public double SumVsFndnLRFD_S1aSldg;
+        public double SumVsFndnLRFD_S1b;
+        public double SumVsFndnLRFD_Service;
+        public double SumVsLRFD_Pae_S1aEcc;
+        public double SumVsLRFD_Pae_S1aSldg;
+        public double SumVsLRFD_Pae_S1bEcc;
+        public double SumVsLRFD_Pir_S1aEcc;
+        public double SumVsLRFD_Pir_S1aSldg;
+        public double SumVsLRFD_Pir_S1bEcc;
+        public double SumVsLRFD_S1a;
+        public double SumVsLRFD_S1aSldng;
+        public double SumVsLRFD_S1b;
+        public double SumVsLRFD_Service;
+        public double TW_CG;
+        public double TW_FS_Overturning;
+        public double TW_Height;
+        public double TW_OverturningMoment_Pa;
+        public double TW_OverturningMoment_Pqd;
+        public double TW_OverturningMoment_Pql;
+        public double TW_ResistingMoment;
+        public double TW_Weight;
+        public double[] Vert = new double[LoadCount];
+        public double[] Weight = new double[LoadCount];
+    }
+}
