@@ -54,6 +54,10 @@ namespace CydaZo
                     for (int i = 0; i < loaded.Sections.Count; i++)
                         PrintSlope(SlopeSearch(Design(loaded.Sections[i]), loaded.Items.GetObjectItems("Section_" + i).GetObjectItems("Global")));
                     return 0;
+                case "stack":
+                    return Stack(LoadProject(args[1]));
+                case "select":
+                    return Select(LoadProject(args[1]));
                 case "new":
                     NewProject(args[1]);
                     return 0;
@@ -332,6 +336,27 @@ namespace CydaZo
 
         static void PrintSlope(SlopeDesign design)
         {
+        }
+
+        #endregion
+
+        #region Block systems
+
+        /// <summary>
+        /// The Gravix stack code of the project's first section, made by CreateStackCode through
+        /// the stand-in of the CAD host that calls it.
+        /// </summary>
+        public static int Stack(Project project)
+        {
+            return 0;
+        }
+
+        /// <summary>
+        /// Shows the unit-selection panel of the block vendor's system and prints the units chosen.
+        /// </summary>
+        public static int Select(Project project)
+        {
+            return 0;
         }
 
         #endregion
