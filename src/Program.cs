@@ -38,14 +38,20 @@ namespace CydaZo
                 Console.Error.WriteLine("usage: CydaZo.exe design|global|stack|select|new|defaults FILE [SAVEFILE]");
                 return 2;
             }
-            GlobalVar.DefaultPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+            // A data folder set before the first run (the tests' temporary one) is kept.
+            if (GlobalVar.DefaultPath == null)
+                GlobalVar.DefaultPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
             LoadCatalogue(Path.Combine(GlobalVar.DefaultPath, "catalogue.txt"));
             switch (args[0])
             {
                 case "design":
                     var project = LoadProject(args[1]);
                     foreach (var section in project.Sections)
+                    {
+                        // Every layout adds its rows to the wall's; a saved project holds those of its last design.
+                        section.WallStructure.WallBlocks.Clear();
                         Print(Design(section));
+                    }
                     if (args.Length > 2)
                         new Serializer().SerializeObject(args[2], new ObjectToSerialize(project.Save()));
                     return 0;
@@ -105,7 +111,8 @@ namespace CydaZo
         {
             if (path.Length > 0)
                 writer.WriteLine("[" + path + "]");
-            foreach (var item in items.Where(i => !(i.Value is cSaveItems)))
+            // A null value is left out, so it reads back as its default, as it does from Serializer's file.
+            foreach (var item in items.Where(i => i.Value != null && !(i.Value is cSaveItems)))
                 writer.WriteLine(item.Name + " = " + cSaveItems.ToText(item.Value));
             writer.WriteLine();
             foreach (var item in items.Where(i => i.Value is cSaveItems))
@@ -402,12 +409,16 @@ namespace CydaZo
         }
 
         /// <summary>
-        /// Stores the project's settings as the main ini's defaults.
+        /// Stores the project's settings as the main ini's defaults. Preferences go last: their
+        /// SaveDefaults ends with the code's "Preferences Saved" box, so every value is written
+        /// before it (without a display the box throws after that).
         /// </summary>
         public static void SaveDefaults(Project project)
         {
             GlobalVar.Project.SaveDefaults(GlobalVar.Project);
             var section = project.Sections[0];
+            // Section's block keys carry GlobalVar.BlockVendor's name.
+            SelectCatalogue(section);
             section.SaveDefaults(section);
             ReadSoilDefaults(section.WallStructure, true);
             GlobalVar.Preferences.SaveDefaults(GlobalVar.Preferences);

@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Xunit;
+using static CydaZo.Tests.ProgramTests;
+
+namespace CydaZo.Tests
+{
+    /// <summary>
+    /// The project's save and load (Serializer's file and the text form), the ini defaults and the
+    /// commands that use them. The main ini goes in a temporary data folder beside a copy of the
+    /// catalogue, not in the shipped one.
+    /// </summary>
+    [Collection("Program")]
+    public class PersistenceTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        readonly string shippedPath = GlobalVar.DefaultPath;
+
+        public PersistenceTests()
+        {
+            Directory.CreateDirectory(dir);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "catalogue.txt"), Path.Combine(dir, "catalogue.txt"));
+            GlobalVar.DefaultPath = dir;
+        }
+
+        public void Dispose()
+        {
+            GlobalVar.DefaultPath = shippedPath;
+            Directory.Delete(dir, true);
+        }
+
+        static cSaveItems ThroughText(cSaveItems items)
+        {
+            var text = new StringWriter();
+            Program.WriteText(items, text);
+            return Program.ReadText(new StringReader(text.ToString()));
+        }
+
+        [Fact]
+        public void DesignSavesAProjectThatDesignReadsBackToTheSameResults()
+        {
+            var saved = Path.Combine(dir, "gravity.bin");
+            var first = Run("design", Example("gravity.txt"), saved);
+            string error = "";
+            Assert.NotNull(new Serializer().DeSerializeObject(saved, ref error));
+            Assert.Equal(first, Run("design", saved));
+        }
+
+        [Fact]
+        public void NewWritesAProjectThatDesignLaysOutOnceItNamesAVendorUnitsAndAHeight()
+        {
+            var file = Path.Combine(dir, "new.txt");
+            Run("new", file);
+            File.AppendAllText(file, "[Project]\nblockCount_ = 2\nblock_0 = Generic Cap\nblock_1 = Generic Face 300\n"
+                + "[Section_0/TheWall]\nBlkVendor = Generic Block Co\n[Section_0/TheWall/Geom]\nHt = 4.0\n");
+            Assert.Matches(@"course 0: Generic Cap at [\d.]+ft", Run("design", file));
+        }
+
+        /// <summary>
+        /// One setting of each kind that defaults stores: ProjectInfo, Preferences, Section, a soil zone.
+        /// </summary>
+        static object[] Settings(Program.Project project)
+        {
+            return new object[] { GlobalVar.Project.Designer, GlobalVar.Preferences.EccentricityCk,
+                project.Sections[0].ZeroDelta, project.Sections[0].WallStructure.LevelingPadSoil.Gamma };
+        }
+
+        [Fact]
+        public void DefaultsStoresTheProjectSettingsThatNewThenStartsFrom()
+        {
+            var before = Path.Combine(dir, "before.txt");
+            var after = Path.Combine(dir, "after.txt");
+            Run("new", before);
+            // Preferences.SaveDefaults ends with the code's "Preferences Saved" box, which throws
+            // without a display once every default is written.
+            Assert.Throws<TypeInitializationException>(() => Run("defaults", Example("gravity.txt")));
+            Run("new", after);
+
+            var expected = Settings(Program.LoadProject(Example("gravity.txt")));
+            var fromIni = Settings(Program.LoadProject(before));
+            Assert.Equal(expected, Settings(Program.LoadProject(after)));
+            Assert.All(Enumerable.Range(0, expected.Length), i => Assert.NotEqual(expected[i], fromIni[i]));
+        }
+
+        [Fact]
+        public void TheTextFormOfASavedProjectReadsBackToTheSameValues()
+        {
+            var saved = Path.Combine(dir, "gravity.bin");
+            Run("design", Example("gravity.txt"), saved);
+            var tree = Program.ReadTree(saved);
+            var a = new Section(tree.GetObjectItems("Section_0"));
+            var b = new Section(ThroughText(tree).GetObjectItems("Section_0"));
+
+            Assert.Equal(a.DesignMethod, b.DesignMethod);
+            Assert.Equal(a.WallStructure.Geometry.BackHt, b.WallStructure.Geometry.BackHt);
+            Assert.Equal(a.WallStructure.Factors.GdDc, b.WallStructure.Factors.GdDc);
+            Assert.Equal(a.WallStructure.SurchargeSoil.FillTypes, b.WallStructure.SurchargeSoil.FillTypes);
+            Assert.NotEmpty(a.WallStructure.WallBlocks);
+            Assert.Equal(a.WallStructure.WallBlocks.Select(r => r.LongName + r.BlockOrigin + r.Length),
+                b.WallStructure.WallBlocks.Select(r => r.LongName + r.BlockOrigin + r.Length));
+            Assert.Equal(a.WallStructure.SoilBlocks.Count, b.WallStructure.SoilBlocks.Count);
+        }
+
+        [Fact]
+        public void MissingKeysAndObjectsLoadAsTheDefaults()
+        {
+            var section = new Section(Program.ReadText(new StringReader("[TheWall/Geom]\nHt = 4.5\n")));
+            var wall = new WallStructure();
+            Assert.Equal(4.5, section.WallStructure.Geometry.Ht);
+            Assert.Equal(wall.Geometry.Increment, section.WallStructure.Geometry.Increment);
+            Assert.Equal(wall.Factors.GdEh, section.WallStructure.Factors.GdEh);
+            Assert.Equal(wall.IFoS.Sliding, section.WallStructure.IFoS.Sliding);
+            Assert.Empty(section.WallStructure.WallBlocks);
+        }
+
+        [Fact]
+        public void AnIniValueWrittenReadsBackAndAMissingOneGivesItsDefault()
+        {
+            var ini = new IniFile(Path.Combine(dir, "test.ini"));
+            Assert.Equal("none", ini.IniReadValue("Soils", "Phi", "none"));
+            ini.IniWriteValue("Soils", "Phi", "0.5");
+            ini.IniWriteValue("Section", "ZeroDelta", "True");
+            ini.IniWriteValue("Soils", "Phi", "0.6");
+            Assert.Equal("0.6", ini.IniReadValue("Soils", "Phi", "none"));
+            Assert.Equal("True", ini.IniReadValue("Section", "ZeroDelta", "none"));
+            Assert.Equal("none", ini.IniReadValue("Soils", "Gamma", "none"));
+            Assert.Equal("none", ini.IniReadValue("Preference", "Phi", "none"));
+        }
+
+        /// <summary>
+        /// Every double, bool and array element of the objects gets its own value.
+        /// </summary>
+        static void SetEach(object o, ref int n)
+        {
+            foreach (var field in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                n++;
+                if (field.FieldType == typeof(double))
+                    field.SetValue(o, n + 0.25);
+                else if (field.FieldType == typeof(bool))
+                    field.SetValue(o, !(bool)field.GetValue(o));
+                else if (field.FieldType == typeof(double[]))
+                {
+                    var values = (double[])field.GetValue(o);
+                    for (int i = 0; i < values.Length; i++)
+                        values[i] = n + i * 0.5;
+                }
+            }
+        }
+
+        static IEnumerable<string> Values(object o)
+        {
+            return o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Select(f => f.Name + "=" +
+                (f.GetValue(o) is double[] ? string.Join(",", (double[])f.GetValue(o)) : Convert.ToString(f.GetValue(o))));
+        }
+
+        [Fact]
+        public void AWallsInputsSurviveASaveAndALoad()
+        {
+            var wall = new WallStructure();
+            int n = 0;
+            foreach (var part in new object[] { wall.Geometry, wall.IFoS, wall.seisIFoS, wall.Factors })
+                SetEach(part, ref n);
+            var saved = new cSaveItems();
+            wall.SaveObjectData(saved);
+            var loaded = new WallStructure(ThroughText(saved));
+
+            Assert.Equal(Values(wall.Geometry), Values(loaded.Geometry));
+            Assert.Equal(Values(wall.IFoS), Values(loaded.IFoS));
+            Assert.Equal(Values(wall.seisIFoS), Values(loaded.seisIFoS));
+            Assert.Equal(Values(wall.Factors), Values(loaded.Factors));
+        }
+
+        [Fact]
+        public void AWallsCopyHasItsOwnGeometryAndFactors()
+        {
+            var wall = new WallStructure();
+            var copy = new WallStructure(wall);
+            copy.Geometry.DesignHt = wall.Geometry.DesignHt + 1;
+            copy.Factors.GdDc[0] = wall.Factors.GdDc[0] + 1;
+            copy.IFoS.Sliding = wall.IFoS.Sliding + 1;
+            Assert.NotEqual(wall.Geometry.DesignHt, copy.Geometry.DesignHt);
+            Assert.NotEqual(wall.Factors.GdDc[0], copy.Factors.GdDc[0]);
+            Assert.NotEqual(wall.IFoS.Sliding, copy.IFoS.Sliding);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void MySortOrdersTheLayersByTheirTops(bool isUpDown)
+        {
+            var soil = new Soils();
+            var layers = new[] { 2.0, 5.0, 1.0, 3.0 }.Select((top, i) => new DSNLayerData(i, "L" + i, top, 0, soil, 0)).ToList();
+            var tops = layers.Select(l => l.TopPt);
+            Assert.Equal(isUpDown ? tops.OrderByDescending(t => t) : tops.OrderBy(t => t),
+                BubbleSort.MySort(layers, isUpDown).Select(l => l.TopPt));
+        }
+    }
+}
