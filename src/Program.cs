@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using CydaZo.Stubs;
 using CydaZo.Systems;
 
 namespace CydaZo
@@ -274,6 +276,9 @@ namespace CydaZo
                 section.BlockSystem = new MagnumStoneSystem(section);
             if (section.BlockSystem != null)
             {
+                // The systems step to the next deeper unit through the next entry, so the units of
+                // one prefix must sit together (OrderBy keeps them sorted by depth).
+                GlobalVar.BlocksAvailable = GlobalVar.BlocksAvailable.OrderBy(b => b.Blktype[0]).ToList();
                 section.Design = section.BlockSystem.Design;
                 section.BlockSystem.SystemLayout(TCalcMode.cmNewCalc);
                 return section;
@@ -348,6 +353,13 @@ namespace CydaZo
         /// </summary>
         public static int Stack(Project project)
         {
+            var items = project.Items.GetObjectItems("Section_0").GetObjectItems("Stack") ?? project.Items.GetObjectItems("Stack");
+            if (items == null)
+                throw new ArgumentException("The input has no Stack object");
+            var record = CadHost.Record(items);
+            var host = new CadHost(Out);
+            new GravixSystem(project.Sections[0]).CreateStackCode(ref record, host.CreateBlock, host.DrawBlock);
+            Out.WriteLine("stack code " + record.StackCode + ", design height " + F(record.DesignHeight));
             return 0;
         }
 
@@ -356,6 +368,38 @@ namespace CydaZo
         /// </summary>
         public static int Select(Project project)
         {
+            SelectCatalogue(project.Sections[0]);
+            if (!Routines.Routines.StackBlockSystem())
+                throw new ArgumentException("The block vendor " + GlobalVar.BlockVendor.CompanyName + " has no unit-selection panel");
+            bool gravix = Routines.Routines.CheckName(GlobalVar.BlockVendor.CompanyName.ToUpper(), "GRAVIX");
+            var form = new Form { Text = GlobalVar.BlockVendor.CompanyName + " units", AutoSize = true, FormBorderStyle = FormBorderStyle.FixedDialog };
+            var units = new GroupBox { Text = "Units", Location = new Point(8, 8) };
+            var widths = new GroupBox { Text = "Width", Location = new Point(216, 8), Visible = false };
+            form.Controls.Add(units);
+            form.Controls.Add(widths);
+            if (gravix)
+                GravixSystemRoutines.PopulateBlockList(units, GlobalVar.AllBlocksAvailable);
+            else
+                OptimaRoutines.PopulateBlockList(units, widths, GlobalVar.AllBlocksAvailable);
+            var ok = new Button { Text = "OK", Location = new Point(8, (gravix ? units.Bottom : Math.Max(units.Bottom, widths.Bottom)) + 8) };
+            ok.Click += (sender, e) =>
+            {
+                if (!gravix || GravixSystemRoutines.GravixValid())
+                    form.DialogResult = DialogResult.OK;
+            };
+            form.Controls.Add(ok);
+            form.AcceptButton = ok;
+            if (form.ShowDialog() != DialogResult.OK)
+                return 1;
+
+            var chosen = units.Controls.Cast<Control>().Where(c => c is RadioButton ? ((RadioButton)c).Checked : ((CheckBox)c).Checked).Select(c => c.Text).ToList();
+            foreach (var width in widths.Controls.Cast<RadioButton>().Where(r => r.Checked))
+            {
+                var tags = (Tags)width.Tag;
+                chosen.Add(width.Text + ":");
+                chosen.AddRange(new[] { tags.Top, tags.Std, tags.Q5, tags.Q3, tags.Half }.Where(i => i >= 0).Select(i => GlobalVar.AllBlocksAvailable[i].LongName));
+            }
+            Out.WriteLine("chosen units: " + string.Join(", ", chosen));
             return 0;
         }
 

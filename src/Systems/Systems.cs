@@ -19,9 +19,10 @@ namespace CydaZo.Systems
     #region Gravix
     #region Enumerations
     /// <summary>
-    /// TopLevel is the first member, so a default-initialised record holds TopLevel.
+    /// TopLevel is the first member, so a default-initialised record holds TopLevel. None is
+    /// TopLevel: no cap, the wall is topped by a T unit (CreateStackCode).
     /// </summary>
-    public enum GravixTopBlockType { TopLevel, TB46, TB45, TB42, TB36, PP42, None }
+    public enum GravixTopBlockType { TopLevel, TB46, TB45, TB42, TB36, PP42, None = TopLevel }
     #endregion Enumerations
     #region Structures
     /// <summary>
