@@ -392,14 +392,14 @@ namespace CydaZo
             if (form.ShowDialog() != DialogResult.OK)
                 return 1;
 
-            var chosen = units.Controls.Cast<Control>().Where(c => c is RadioButton ? ((RadioButton)c).Checked : ((CheckBox)c).Checked).Select(c => c.Text).ToList();
+            var chosen = string.Join(", ", units.Controls.Cast<Control>().Where(c => c is RadioButton ? ((RadioButton)c).Checked : ((CheckBox)c).Checked).Select(c => c.Text));
             foreach (var width in widths.Controls.Cast<RadioButton>().Where(r => r.Checked))
             {
                 var tags = (Tags)width.Tag;
-                chosen.Add(width.Text + ":");
-                chosen.AddRange(new[] { tags.Top, tags.Std, tags.Q5, tags.Q3, tags.Half }.Where(i => i >= 0).Select(i => GlobalVar.AllBlocksAvailable[i].LongName));
+                chosen += "; " + width.Text + ": " + string.Join(", ", new[] { tags.Top, tags.Std, tags.Q5, tags.Q3, tags.Half }
+                    .Where(i => i >= 0).Select(i => GlobalVar.AllBlocksAvailable[i].LongName));
             }
-            Out.WriteLine("chosen units: " + string.Join(", ", chosen));
+            Out.WriteLine("chosen units: " + chosen);
             return 0;
         }
 
