@@ -353,7 +353,7 @@ namespace CydaZo
         /// </summary>
         public static int Stack(Project project)
         {
-            var items = project.Items.GetObjectItems("Section_0").GetObjectItems("Stack") ?? project.Items.GetObjectItems("Stack");
+            var items = project.Items.GetObjectItems("Section_0")?.GetObjectItems("Stack") ?? project.Items.GetObjectItems("Stack");
             if (items == null)
                 throw new ArgumentException("The input has no Stack object");
             var record = CadHost.Record(items);
