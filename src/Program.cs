@@ -329,13 +329,71 @@ namespace CydaZo
 
         #region Global stability
 
+        /// <summary>
+        /// The global search through the foundation, then the compound search through the wall,
+        /// with the settings of the section's Global object; an absent selection or radius range
+        /// (-1) searches over all.
+        /// </summary>
         public static SlopeDesign SlopeSearch(Section section, cSaveItems settings)
         {
-            return null;
+            settings = settings ?? new cSaveItems();
+            var design = new SlopeDesign(section.Design);
+            if (design.SlopeStructure == null)
+                return null;
+            section.SlopeDesign = GlobalVar.SlopeDesign = design;
+            design.SearchIncrements = settings.GetValue("SearchIncrements", Util.ft_mt(1));
+            design.PointIncrements = settings.GetValue("PointIncrements", 10.0);
+            design.SelectedInput = settings.GetValue("SelectedInput", -1);
+            design.SelectedInputTo = settings.GetValue("SelectedInputTo", design.SelectedInput);
+            design.SelectedOutput = settings.GetValue("SelectedOutput", -1);
+            design.SelectedOutputTo = settings.GetValue("SelectedOutputTo", design.SelectedOutput);
+            design.SelectedRadiusMin = settings.GetValue("SelectedRadiusMin", -1.0);
+            design.SelectedRadiusMax = settings.GetValue("SelectedRadiusMax", -1.0);
+            var slope = design.SlopeStructure;
+            slope.DepthOfSearch = settings.GetValue("DepthOfSearch", slope.DepthOfSearch);
+            slope.PercentRotation = settings.GetValue("PercentRotation", 0.0);
+            slope.noFace = settings.GetValue("noFace", false);
+            slope.noRein = settings.GetValue("noRein", false);
+            slope.AASHTOMethod = settings.GetValue("AASHTOMethod", false);
+            section.SlopeStructure = slope;
+
+            dSetProgessBar progress = value => true;
+            design.MakeRegions();
+            design.DefineRegions();
+            design.DefineInputPoints(design.PointIncrements);
+            design.DefineExitPoints(design.PointIncrements);
+            design.Calc_Global_Stability(progress);
+            design.DefineExitPoints();
+            design.Calc_Compound_Stability(progress);
+            return design;
         }
 
         static void PrintSlope(SlopeDesign design)
         {
+            if (design == null)
+                return;
+            Out.WriteLine("Section " + design.Section.SectionName + ": " + design.Section.Design.GetType().Name + " slip circles");
+            PrintSearch("global", design.SlopeStructure.BaseData);
+            PrintSearch("compound", design.SlopeStructure.ArcData);
+        }
+
+        static void PrintSearch(string name, List<FailurePointData> circles)
+        {
+            if (circles.Count == 0)
+            {
+                Out.WriteLine("  " + name + ": no circle found");
+                return;
+            }
+            var least = circles.OrderBy(c => c.MinBishopFs).First();
+            Out.WriteLine("  " + name + " Bishop: " + F(least.MinBishopFs) + " (ordinary " + F(least.MinNormalFs) + ") of "
+                + circles.Count + " circles; least ordinary " + F(circles.Min(c => c.MinNormalFs)));
+            Out.WriteLine("  " + name + " circle: centre " + P(least.CenterPt) + ", radius " + F(least.Radius) + Util.tLen
+                + ", entry " + P(least.Point1) + ", exit " + P(least.Point3));
+        }
+
+        static string P(System.Drawing.PointF point)
+        {
+            return "(" + F(point.X) + ", " + F(point.Y) + ")";
         }
 
         #endregion

@@ -1069,7 +1069,7 @@ namespace CydaZo {
               aMidPt.Y = aMidPt1.Y;
             }
             if (aMidPt1.Y - aMidPt.Y > 0)
-              vslices.Add(new Slices(vslices.Count, xyslice[0], xyslice[1], xyslice[2], xyslice[3], sliceWidth, aMidPt, aMidPt1));
+              vslices.Add(new Slices(vslices.Count, xyslice[0], xyslice[1], xyslice[2], xyslice[3], xyslice[3].X - xyslice[0].X, aMidPt, aMidPt1));
             slicebtm = sliceTop;
             if (sliceTop >= GlobalVar.varc.Point1.X)
               break;

@@ -15,11 +15,12 @@ namespace CydaZo
     public static class BubbleSort
     {
         /// <summary>
-        /// Sorts the layers by their top elevation: highest first when isUpDown, else lowest first.
+        /// Sorts the layers by their top elevation: lowest first when isUpDown (from the slice base
+        /// up, as SetLayerDataToSlices stacks its bands), else highest first.
         /// </summary>
         public static List<DSNLayerData> MySort(List<DSNLayerData> data, bool isUpDown)
         {
-            return isUpDown ? data.OrderByDescending(d => d.TopPt).ToList() : data.OrderBy(d => d.TopPt).ToList();
+            return isUpDown ? data.OrderBy(d => d.TopPt).ToList() : data.OrderByDescending(d => d.TopPt).ToList();
         }
     }
 }
