@@ -37,10 +37,11 @@ namespace CydaZo {
     #endregion Properties
 
     /// <summary>
-    /// Shows a message and leaves the object unset when the last wall structure has no blocks.
+    /// Shows a message and leaves the object unset when there is no last wall structure or it has
+    /// no blocks.
     /// </summary>
     public SlopeDesign(Design design) {
-      var tWallStruct = design.Section.WallStructures[design.Section.WallStructures.Count - 1];
+      var tWallStruct = design.Section.WallStructures.LastOrDefault();
       if (tWallStruct == null || tWallStruct.WallBlocks.Count == 0) {
         MessageBox.Show("No wall design has been done, please do a gravity " + Environment.NewLine + "or reinforced design first.");
         return;
