@@ -1310,11 +1310,11 @@ namespace CydaZo {
       // added to ArcData or BaseData keep their own values.
       GlobalVar.varc = new FailurePointData(GlobalVar.varc.ID + 1, GlobalVar.varc);
       FindCenters(point);
-      // A radius above SelectedRadiusMax ends the search by returning false, while a radius below
-      // SelectedRadiusMin only zeroes Radius; callers loop while Radius is positive, so both stop
-      // the sweep.
+      // A radius above SelectedRadiusMax or below SelectedRadiusMin zeroes Radius; callers loop
+      // while Radius is positive, so both stop the sweep.
       if (GlobalVar.SlopeDesign.SelectedRadiusMax > -1) {
         if (GlobalVar.varc.Radius > GlobalVar.SlopeDesign.SelectedRadiusMax) {
+          GlobalVar.varc.Radius = 0;
           return false;
         }
       }

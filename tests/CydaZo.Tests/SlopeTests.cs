@@ -87,6 +87,16 @@ namespace CydaZo.Tests
         }
 
         [Fact]
+        public void ARadiusRangeEndsEachSweepAtItsLargestRadius()
+        {
+            var design = Search("0.5236", "SelectedRadiusMax = 5.5");
+            // The first circle of each pair comes before the sweep; the sweep's own stay in range.
+            var swept = design.SlopeStructure.BaseData.Where(c => c.ID > 1).ToList();
+            Assert.NotEmpty(swept);
+            Assert.All(swept, c => Assert.True(c.Radius <= design.SelectedRadiusMax));
+        }
+
+        [Fact]
         public void SliceWeightsStackEveryLayerFromTheBaseUp()
         {
             var design = Search("0.5236");
