@@ -340,7 +340,7 @@ namespace CydaZo
             var design = new SlopeDesign(section.Design);
             if (design.SlopeStructure == null)
                 return null;
-            section.SlopeDesign = GlobalVar.SlopeDesign = design;
+            GlobalVar.SlopeDesign = design;
             design.SearchIncrements = settings.GetValue("SearchIncrements", Util.ft_mt(1));
             design.PointIncrements = settings.GetValue("PointIncrements", 10.0);
             design.SelectedInput = settings.GetValue("SelectedInput", -1);
@@ -355,7 +355,6 @@ namespace CydaZo
             slope.noFace = settings.GetValue("noFace", false);
             slope.noRein = settings.GetValue("noRein", false);
             slope.AASHTOMethod = settings.GetValue("AASHTOMethod", false);
-            section.SlopeStructure = slope;
 
             dSetProgessBar progress = value => true;
             design.MakeRegions();
