@@ -37,10 +37,11 @@ namespace CydaZo {
     #endregion Properties
 
     /// <summary>
-    /// Shows a message and leaves the object unset when the last wall structure has no blocks.
+    /// Shows a message and leaves the object unset when there is no last wall structure or it has
+    /// no blocks.
     /// </summary>
     public SlopeDesign(Design design) {
-      var tWallStruct = design.Section.WallStructures[design.Section.WallStructures.Count - 1];
+      var tWallStruct = design.Section.WallStructures.LastOrDefault();
       if (tWallStruct == null || tWallStruct.WallBlocks.Count == 0) {
         MessageBox.Show("No wall design has been done, please do a gravity " + Environment.NewLine + "or reinforced design first.");
         return;
@@ -1069,7 +1070,7 @@ namespace CydaZo {
               aMidPt.Y = aMidPt1.Y;
             }
             if (aMidPt1.Y - aMidPt.Y > 0)
-              vslices.Add(new Slices(vslices.Count, xyslice[0], xyslice[1], xyslice[2], xyslice[3], sliceWidth, aMidPt, aMidPt1));
+              vslices.Add(new Slices(vslices.Count, xyslice[0], xyslice[1], xyslice[2], xyslice[3], xyslice[3].X - xyslice[0].X, aMidPt, aMidPt1));
             slicebtm = sliceTop;
             if (sliceTop >= GlobalVar.varc.Point1.X)
               break;
@@ -1309,11 +1310,11 @@ namespace CydaZo {
       // added to ArcData or BaseData keep their own values.
       GlobalVar.varc = new FailurePointData(GlobalVar.varc.ID + 1, GlobalVar.varc);
       FindCenters(point);
-      // A radius above SelectedRadiusMax ends the search by returning false, while a radius below
-      // SelectedRadiusMin only zeroes Radius; callers loop while Radius is positive, so both stop
-      // the sweep.
+      // A radius above SelectedRadiusMax or below SelectedRadiusMin zeroes Radius; callers loop
+      // while Radius is positive, so both stop the sweep.
       if (GlobalVar.SlopeDesign.SelectedRadiusMax > -1) {
         if (GlobalVar.varc.Radius > GlobalVar.SlopeDesign.SelectedRadiusMax) {
+          GlobalVar.varc.Radius = 0;
           return false;
         }
       }
