@@ -195,7 +195,7 @@ namespace CydaZo.Tests
             var soil = new Soils();
             var layers = new[] { 2.0, 5.0, 1.0, 3.0 }.Select((top, i) => new DSNLayerData(i, "L" + i, top, 0, soil, 0)).ToList();
             var tops = layers.Select(l => l.TopPt);
-            Assert.Equal(isUpDown ? tops.OrderByDescending(t => t) : tops.OrderBy(t => t),
+            Assert.Equal(isUpDown ? tops.OrderBy(t => t) : tops.OrderByDescending(t => t),
                 BubbleSort.MySort(layers, isUpDown).Select(l => l.TopPt));
         }
     }
