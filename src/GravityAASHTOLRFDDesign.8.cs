@@ -21,7 +21,7 @@ namespace CydaZo
                 // division.
                 WallStructureRef.OFoS.EccLRFD_S1aF = (WallStructureRef.ResultData.SumMomReCLRFD_S1a + WallStructureRef.ResultData.SumMomDrCLRFD_S1a) / WallStructureRef.ResultData.SumVFndnLRFD_S1AEcc;
                 WallStructureRef.OFoS.EccLRFD_S1bF = (WallStructureRef.ResultData.SumMomReCLRFD_S1b + WallStructureRef.ResultData.SumMomDrCLRFD_S1b) / WallStructureRef.ResultData.SumVFndnLRFD_S1B;
-                WallStructureRef.OFoS.EccLRFD_ServiceF = (WallStructureRef.ResultData.SumMomReCLRFD_Service - WallStructureRef.ResultData.SumMomDrCLRFD_Service) / WallStructureRef.ResultData.SumVFndnLRFD_Service;
+                WallStructureRef.OFoS.EccLRFD_ServiceF = (WallStructureRef.ResultData.SumMomReCLRFD_Service + WallStructureRef.ResultData.SumMomDrCLRFD_Service) / WallStructureRef.ResultData.SumVFndnLRFD_Service;
                 WallStructureRef.OFoS.Eccentricity_S1aF = WallStructureRef.OFoS.EccLRFD_S1aF / width;
                 WallStructureRef.OFoS.Eccentricity_S1bF = WallStructureRef.OFoS.EccLRFD_S1bF / width;
                 WallStructureRef.OFoS.Eccentricity_ServiceF = WallStructureRef.OFoS.EccLRFD_ServiceF / width;
@@ -53,7 +53,7 @@ namespace CydaZo
             {
                 WallStructureRef.OFoS.EccLRFD_S1a = (WallStructureRef.ResultData.SumMomReCLRFD_S1a + WallStructureRef.ResultData.SumMomDrCLRFD_S1a) / WallStructureRef.ResultData.SumVLRFD_S1aSldng;
                 WallStructureRef.OFoS.EccLRFD_S1b = (WallStructureRef.ResultData.SumMomReCLRFD_S1b + WallStructureRef.ResultData.SumMomDrCLRFD_S1b) / WallStructureRef.ResultData.SumVLRFD_S1b;
-                WallStructureRef.OFoS.EccLRFD_Service = (WallStructureRef.ResultData.SumMomReCLRFD_Service - WallStructureRef.ResultData.SumMomDrCLRFD_Service) / WallStructureRef.ResultData.SumVLRFD_Service;
+                WallStructureRef.OFoS.EccLRFD_Service = (WallStructureRef.ResultData.SumMomReCLRFD_Service + WallStructureRef.ResultData.SumMomDrCLRFD_Service) / WallStructureRef.ResultData.SumVLRFD_Service;
 
                 // Without a pad, the ratio is offset over base-block length. For example, an
                 // offset of 0.3 on a 1.2 block gives 0.25.

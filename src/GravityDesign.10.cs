@@ -222,6 +222,7 @@ namespace CydaZo
                 // Row height is forced to the nominal block height, overriding whatever the unit
                 // loop left in Height_M.
                 calcRow.Height_M = blkHt;
+                calcRow.Depth_M = calcRow.Length;
 
                 // Slope and intercept values set inside the unit loops are overwritten here with
                 // the first unit's own values, so only these assignments reach the stored row.
