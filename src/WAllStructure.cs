@@ -91,6 +91,7 @@ namespace CydaZo
             DrainZoneSoil = new Soils(wallStructure.DrainZoneSoil);
             // ZeroSoil is never copied; it stays a default Soils in every instance.
             ZeroSoil = new Soils();
+            LevelingPad = wallStructure.LevelingPad;
             SelectFill = wallStructure.SelectFill;
             CrushStoneOverBlock = wallStructure.CrushStoneOverBlock;
 
