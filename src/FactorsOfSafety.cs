@@ -81,6 +81,13 @@ namespace CydaZo
             EccentricityWall = seismic ? 1.0 / 3.0 : 0.25;
         }
 
+        /// <summary>
+        /// A set with nothing computed yet: every value reads 0 until a check writes it.
+        /// </summary>
+        public FactorsOfSafety()
+        {
+        }
+
         public FactorsOfSafety(FactorsOfSafety source)
         {
             Copy(source);

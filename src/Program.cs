@@ -296,17 +296,24 @@ namespace CydaZo
         public static void Print(Section section)
         {
             var wall = section.Design.WallStructureRef ?? section.WallStructure;
+            // A gravity layout gathers the governing factors of its stages on the section's wall
+            // (FinishLayout); a reinforced one leaves them on its last stage.
+            var result = section.Design is ReinforcedDesign ? wall : section.WallStructure;
             Out.WriteLine("Section " + section.SectionName + ": " + section.Design.GetType().Name + " (" + section.DesignMethod + "), "
                 + (Util.EngUnits ? "US" : "SI") + " units, design height " + F(wall.Geometry.DesignHt) + Util.tLen);
             for (int i = 0; i < wall.WallBlocks.Count; i++)
                 Out.WriteLine("  course " + i + ": " + wall.WallBlocks[i].LongName + " at " + F(wall.WallBlocks[i].BlockOrigin.Y) + Util.tLen
                     + ", depth " + F(wall.WallBlocks[i].Length) + Util.tLen);
-            PrintFactors("static", wall.OFoS, wall.IFoS);
-            if (wall.Seismic.SeismicOn)
-                PrintFactors("seismic", wall.seisOFoS, wall.seisIFoS);
-            Out.WriteLine("  bearing: " + F(wall.Bearing) + ", ultimate " + F(wall.Qult) + Util.tPsf
-                + (wall.Seismic.SeismicOn ? ", seismic " + F(wall.sBearing) : ""));
-            var wedge = wall.ExternalEP;
+            PrintFactors("static", result.OFoS, result.IFoS);
+            if (result.Seismic.SeismicOn)
+                PrintFactors("seismic", result.seisOFoS, result.seisIFoS);
+            if (Routines.Routines.IsLRFDMethod(section))
+                Out.WriteLine("  bearing: factored " + F(result.BearingLRFD_S1b) + ", factored resistance " + F(result.QnS1b) + Util.tPsf
+                    + (result.Seismic.SeismicOn ? ", seismic " + F(result.sBearingLRFD_S1b) : ""));
+            else
+                Out.WriteLine("  bearing: " + F(result.Bearing) + ", ultimate " + F(result.Qult) + Util.tPsf
+                    + (result.Seismic.SeismicOn ? ", seismic " + F(result.sBearing) : ""));
+            var wedge = result.ExternalEP;
             if (wedge != null && wedge.FKaTrialWedge)
                 Out.WriteLine("  trial wedge: governing angle " + F(Util.Degrees(wedge.FRho)) + " deg, thrust " + F(wedge.FPa) + Util.tWt);
             foreach (var layer in wall.Reinforcing)
@@ -320,8 +327,10 @@ namespace CydaZo
             foreach (var field in typeof(FactorsOfSafety).GetFields())
             {
                 double value = (double)field.GetValue(computed);
-                if (value != 0 && value != (double)field.GetValue(new FactorsOfSafety(name == "seismic")))
-                    Out.WriteLine("  " + name + " " + field.Name + ": " + F(value) + " (required " + F((double)field.GetValue(required)) + ")");
+                double limit = (double)field.GetValue(required);
+                // OverturningMin only repeats the Gr_Overturning that FinishLayout sets from it.
+                if (value != 0 && value != (double)field.GetValue(new FactorsOfSafety(name == "seismic")) && field.Name != "OverturningMin")
+                    Out.WriteLine("  " + name + " " + field.Name + ": " + F(value) + (limit != 0 ? " (required " + F(limit) + ")" : ""));
             }
         }
 

@@ -113,9 +113,9 @@ namespace CydaZo
             CenterOfMassSoil = new PointD(0, 0);
             CenterOfMassSoilWedge = new PointD(0, 0);
 
-            OFoS = new FactorsOfSafety(false);
+            OFoS = new FactorsOfSafety();
             IFoS = new FactorsOfSafety(wallStructure.IFoS);
-            seisOFoS = new FactorsOfSafety(true);
+            seisOFoS = new FactorsOfSafety();
             seisIFoS = new FactorsOfSafety(wallStructure.seisIFoS);
 
             Factors = new Factors(wallStructure.Factors);
