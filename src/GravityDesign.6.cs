@@ -616,7 +616,7 @@ namespace CydaZo
                 if (WallStructureRef.Geometry.Water && WallStructureRef.GeoPts.W_ElevBack.Y >= 0f &&
                     WallStructureRef.GeoPts.BottomBack.Y < WallStructureRef.Geometry.ElevFront)
                 {
-                    results.LenYC[9] = CalcEquivalentHt() + WallStructureRef.GeoPts.BottomBackLvlPd.Y;
+                    results.LenYC[9] = CalcEquivalentHt();
                 }
                 else
                 {
