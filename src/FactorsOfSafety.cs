@@ -93,7 +93,7 @@ namespace CydaZo
             Copy(source);
         }
 
-        public FactorsOfSafety(cSaveItems items) : this(false)
+        public FactorsOfSafety(cSaveItems items, bool seismic = false) : this(seismic)
         {
             LoadObjectData(items);
         }

@@ -328,8 +328,9 @@ namespace CydaZo
             {
                 double value = (double)field.GetValue(computed);
                 double limit = (double)field.GetValue(required);
-                // OverturningMin only repeats the Gr_Overturning that FinishLayout sets from it.
-                if (value != 0 && value != (double)field.GetValue(new FactorsOfSafety(name == "seismic")) && field.Name != "OverturningMin")
+                // OverturningMin only repeats the Gr_Overturning that FinishLayout sets from it; a
+                // ratio of sums a method does not fill (0/0) is no check it made.
+                if (value != 0 && !double.IsNaN(value) && value != (double)field.GetValue(new FactorsOfSafety(name == "seismic")) && field.Name != "OverturningMin")
                     Out.WriteLine("  " + name + " " + field.Name + ": " + F(value) + (limit != 0 ? " (required " + F(limit) + ")" : ""));
             }
         }

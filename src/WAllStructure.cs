@@ -218,7 +218,7 @@ namespace CydaZo
             CrushStoneOverBlock = items.GetValue("CrushStoneOverBlock", false);
 
             IFoS = new FactorsOfSafety(items.GetObjectItems("FactorsOfSafety"));
-            seisIFoS = new FactorsOfSafety(items.GetObjectItems("SeisFactorsOfSafety"));
+            seisIFoS = new FactorsOfSafety(items.GetObjectItems("SeisFactorsOfSafety"), true);
             OFoS = new FactorsOfSafety(items.GetObjectItems("OFoS"));
             seisOFoS = new FactorsOfSafety(items.GetObjectItems("seisOFoS"));
 
