@@ -1,0 +1,201 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace CydaZo.Tests
+{
+    /// <summary>
+    /// Gravity walls (no grid named) designed through the start under each design method, then the
+    /// rules their checks rest on.
+    /// </summary>
+    [Collection("Program")]
+    public class GravityTests
+    {
+        const string Lrfd = "AASHTO_LRFD AASHTO_LRFD_2012 AASHTO_LRFD_2014 AASHTO_LRFD_2020 CAN_CSA_S6";
+
+        /// <summary>
+        /// The example input with its method replaced and the given lines added; under an LRFD
+        /// method the required factors are the capacity/demand ratios a user enters.
+        /// </summary>
+        static string Input(string example, string method, params string[] lines)
+        {
+            var text = Regex.Replace(File.ReadAllText(ProgramTests.Example(example)), "(?m)^DesignMethod = .*$", "DesignMethod = " + method);
+            if (Lrfd.Split(' ').Contains(method))
+                foreach (var set in new[] { "FactorsOfSafety", "SeisFactorsOfSafety" })
+                    text += "\n[Section_0/TheWall/" + set + "]\nSliding = 1.0\nSlidingBase = 1.0\nSlidingFndn = 1.0\nBearing = 1.0\nBearing_GR = 1.0\n";
+            var file = Path.Combine(Path.GetTempPath(), "gravity-" + Guid.NewGuid() + ".txt");
+            File.WriteAllText(file, text + "\n" + string.Join("\n", lines) + "\n");
+            return file;
+        }
+
+        static string Design(string example, string method, params string[] lines)
+        {
+            var file = Input(example, method, lines);
+            try
+            {
+                return ProgramTests.Run("design", file);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        static double Value(string output, string name)
+        {
+            var match = Regex.Match(output, "  " + name + ": (-?[0-9.]+)");
+            Assert.True(match.Success, name + " not printed in\n" + output);
+            return double.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture);
+        }
+
+        [Theory]
+        [InlineData("NCMA_09_3rd_Ed", "GravityNCMA97", "gravity.txt")]
+        [InlineData("NCMA_09_3rd_Ed", "GravityNCMA97", "gravity-si.txt")]
+        [InlineData("AASHTO_2002", "GravityAASHTO96", "gravity.txt")]
+        [InlineData("AASHTO_2002", "GravityAASHTO96", "gravity-si.txt")]
+        [InlineData("AASHTO_LRFD", "GravityAASHTOLRFDDesign", "gravity.txt")]
+        [InlineData("AASHTO_LRFD", "GravityAASHTOLRFDDesign", "gravity-si.txt")]
+        [InlineData("AASHTO_LRFD_2012", "GravityLRFD2012Design", "gravity.txt")]
+        [InlineData("AASHTO_LRFD_2012", "GravityLRFD2012Design", "gravity-si.txt")]
+        [InlineData("AASHTO_LRFD_2014", "GravityLrfd2014Design", "gravity.txt")]
+        [InlineData("AASHTO_LRFD_2014", "GravityLrfd2014Design", "gravity-si.txt")]
+        [InlineData("AASHTO_LRFD_2020", "GravityLrfd2020Design", "gravity.txt")]
+        [InlineData("AASHTO_LRFD_2020", "GravityLrfd2020Design", "gravity-si.txt")]
+        [InlineData("CAN_CSA_S6", "GravityCsa2012Design", "gravity.txt")]
+        [InlineData("CAN_CSA_S6", "GravityCsa2012Design", "gravity-si.txt")]
+        public void EachMethodLaysOutAStableWallThatPasses(string method, string design, string example)
+        {
+            var text = Design(example, method);
+            Assert.Contains(design + " (" + method + "), " + (example.Contains("si") ? "SI" : "US") + " units", text);
+            Assert.Contains("course 0: Generic Cap", text);
+            // The short top courses need no more than the smallest unit; the base is wider.
+            Assert.Contains("course 1: Generic Face 300", text);
+            Assert.Contains("course 6: Generic Face 450", text);
+            if (Lrfd.Split(' ').Contains(method))
+            {
+                Assert.InRange(Value(text, "static Sliding"), 1.5, 3.0);
+                Assert.Contains("(required 1.000)", text);
+                Assert.InRange(Value(text, "static BearingLRFD_S1b"), 1.5, 4.0);
+                Assert.InRange(Value(text, "static Eccentricity_S1a"), 0.05, 1.0 / 3);
+            }
+            else
+            {
+                // Hand check (US): about 825 lbf of units and soil over the heel against 270 lbf of
+                // horizontal thrust at a third of 4 ft; the base friction coefficient is 1 on a
+                // base tilted more than 2 degrees.
+                Assert.InRange(Value(text, "static Sliding"), 2.5, 3.5);
+                Assert.InRange(Value(text, "static Overturning"), 2.0, 2.6);
+                Assert.InRange(Value(text, "static Bearing"), 2.0, 10.0);
+            }
+        }
+
+        [Theory]
+        [InlineData("NCMA_09_3rd_Ed")]
+        [InlineData("AASHTO_LRFD_2012")]
+        public void AWallTooTallForItsUnitsTakesTheLargestAndShowsTheFailingCheck(string method)
+        {
+            var text = Design("gravity.txt", method, "[Section_0/TheWall/Geom]", "Ht = 10.0");
+            Assert.Contains("course 15: Generic Face 900", text);
+            if (method == "NCMA_09_3rd_Ed")
+            {
+                Assert.InRange(Value(text, "static Overturning"), 1.0, 2.0);
+                Assert.InRange(Value(text, "static Bearing"), 1.0, 2.0);
+            }
+            else
+            {
+                Assert.InRange(Value(text, "static BearingLRFD_S1b"), 0.1, 1.0);
+                Assert.InRange(Value(text, "static Eccentricity_S1a"), 1.0 / 3, 1.0);
+            }
+        }
+
+        /// <summary>
+        /// The resisting moment of the units: each course's weight acts at half its depth behind
+        /// its face (a vertical wall, so no setback), also in courses the layout never upsized.
+        /// </summary>
+        [Fact]
+        public void UnitsActAtHalfTheirDepth()
+        {
+            var file = Input("gravity.txt", "AASHTO_LRFD_2012", "[Section_0/TheWall/Geom]", "Tilt = 0.0");
+            try
+            {
+                ProgramTests.Run("design", file);
+                var section = Program.Design(Program.LoadProject(file).Sections[0]);
+                var wall = section.WallStructures.Last();
+                var rows = wall.WallBlocks;
+                double weight = rows.Sum(r => r.Height_M * r.Length * r.Density_M);
+                double moment = rows.Sum(r => r.Height_M * r.Length * r.Density_M * (r.BlockOrigin.X - rows.Last().BlockOrigin.X + r.Length / 2));
+                Assert.Equal(moment / weight, wall.CenterOfMassBlocks.X, 2);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Theory]
+        [InlineData("AASHTO_LRFD")]
+        [InlineData("AASHTO_LRFD_2012")]
+        public void ServiceEccentricityLiesBelowTheStrengthCases(string method)
+        {
+            // Unfactored loads push the resultant least off centre; the strength cases factor the
+            // thrust by 1.5 and the weights by at most 1.35.
+            var text = Design("gravity.txt", method);
+            double service = Value(text, "static Eccentricity_Service");
+            Assert.InRange(service, 0.01, Value(text, "static Eccentricity_S1b"));
+            Assert.InRange(Value(text, "static Eccentricity_S1b"), service, Value(text, "static Eccentricity_S1a"));
+        }
+
+        [Fact]
+        public void WaterBehindTheWallMovesTheResultantTowardTheToe()
+        {
+            var dry = Design("gravity.txt", "AASHTO_LRFD_2012");
+            // 2 ft of water behind the wall (held by a drain at that level) and 0.5 ft in front.
+            var wet = Design("gravity.txt", "AASHTO_LRFD_2012", "[Section_0/TheWall/Geom]", "Water = true", "waterAboveFooting = true",
+                "ElevBack = 2.0", "ElevDrain = 2.0", "ElevFront = 0.5");
+            Assert.True(Value(wet, "static Eccentricity_S1a") > Value(dry, "static Eccentricity_S1a") + 0.05);
+            Assert.True(Value(wet, "static BearingLRFD_S1b") < Value(dry, "static BearingLRFD_S1b"));
+        }
+
+        [Theory]
+        [InlineData("0", 100.0, 100.0)]
+        [InlineData("1", 1.5, 3.0)]
+        public void AConcretePadIsCheckedForSlidingOnTheFoundation(string pad, double low, double high)
+        {
+            // Hand check of the concrete pad: (825 lbf + 0.5 ft x 2.5 ft x 130 pcf) x tan 30 over
+            // 270 lbf is about 2.1; a gravel pad leaves the foundation plane out (100).
+            var text = Design("gravity.txt", "NCMA_09_3rd_Ed", "[Section_0/TheWall]", "LevelingPad = " + pad);
+            Assert.InRange(Value(text, "static SlidingFndn"), low, high);
+        }
+
+        [Theory]
+        [InlineData("LiveLoad = 250", "LiveWidth = 30", "DeadLoad = 100", "DeadWidth = 30")]
+        [InlineData("SlopeAngle = 0.4636", "SlopeLength = 50.0")]
+        public void ASurchargeOrALongBackSlopeLowersSlidingWithoutATrialWedge(params string[] geometry)
+        {
+            var plain = Design("gravity.txt", "NCMA_09_3rd_Ed");
+            var loaded = Design("gravity.txt", "NCMA_09_3rd_Ed", new[] { "[Section_0/TheWall/Geom]" }.Concat(geometry).ToArray());
+            Assert.InRange(Value(loaded, "static Sliding"), 1.5, Value(plain, "static Sliding") - 0.3);
+            Assert.DoesNotContain("trial wedge", loaded);
+        }
+
+        [Theory]
+        [InlineData("NCMA_09_3rd_Ed", "1.125")]
+        [InlineData("AASHTO_2002", "1.125")]
+        [InlineData("AASHTO_LRFD", "1.000")]
+        [InlineData("AASHTO_LRFD_2014", "1.000")]
+        [InlineData("CAN_CSA_S6", "1.000")]
+        public void SeismicOnABrokenBackSlopeRunsASeismicTrialWedge(string method, string required)
+        {
+            var text = Design("gravity.txt", method, "[Section_0/TheWall/Geom]", "SlopeAngle = 0.4636", "SlopeLength = 4.0",
+                "[Section_0/TheWall/Seismic]", "SeismicOn = true", "Acc = 0.2", "Displacement = 2.0");
+            var wedge = Regex.Match(text, "trial wedge: governing angle ([0-9.]+) deg, thrust ([0-9.]+)lbf");
+            Assert.True(wedge.Success, text);
+            Assert.InRange(double.Parse(wedge.Groups[1].Value, CultureInfo.InvariantCulture), 40, 70);
+            Assert.InRange(Value(text, "seismic Sliding"), 0.5, 3.0);
+            Assert.Contains("seismic Sliding: " + Value(text, "seismic Sliding").ToString("0.000", CultureInfo.InvariantCulture) + " (required " + required + ")", text);
+        }
+    }
+}
