@@ -91,6 +91,7 @@ namespace CydaZo
             DrainZoneSoil = new Soils(wallStructure.DrainZoneSoil);
             // ZeroSoil is never copied; it stays a default Soils in every instance.
             ZeroSoil = new Soils();
+            LevelingPad = wallStructure.LevelingPad;
             SelectFill = wallStructure.SelectFill;
             CrushStoneOverBlock = wallStructure.CrushStoneOverBlock;
 
@@ -112,9 +113,9 @@ namespace CydaZo
             CenterOfMassSoil = new PointD(0, 0);
             CenterOfMassSoilWedge = new PointD(0, 0);
 
-            OFoS = new FactorsOfSafety(false);
+            OFoS = new FactorsOfSafety();
             IFoS = new FactorsOfSafety(wallStructure.IFoS);
-            seisOFoS = new FactorsOfSafety(true);
+            seisOFoS = new FactorsOfSafety();
             seisIFoS = new FactorsOfSafety(wallStructure.seisIFoS);
 
             Factors = new Factors(wallStructure.Factors);
@@ -217,7 +218,7 @@ namespace CydaZo
             CrushStoneOverBlock = items.GetValue("CrushStoneOverBlock", false);
 
             IFoS = new FactorsOfSafety(items.GetObjectItems("FactorsOfSafety"));
-            seisIFoS = new FactorsOfSafety(items.GetObjectItems("SeisFactorsOfSafety"));
+            seisIFoS = new FactorsOfSafety(items.GetObjectItems("SeisFactorsOfSafety"), true);
             OFoS = new FactorsOfSafety(items.GetObjectItems("OFoS"));
             seisOFoS = new FactorsOfSafety(items.GetObjectItems("seisOFoS"));
 
