@@ -525,11 +525,11 @@ namespace CydaZo
                         min = this.Section.WallStructures[i].OFoS.Gr_Overturning;
                 }
 
-                if (this.Section.WallStructures[i].OFoS.Sliding < slid)
+                // Stages without a sliding result (0) do not pull the minimum down.
+                if (this.Section.WallStructures[i].OFoS.Sliding < slid && this.Section.WallStructures[i].OFoS.Sliding > 0)
                     slid = this.Section.WallStructures[i].OFoS.Sliding;
 
-                // Base sliding joins the same minimum as sliding, but only when it is positive.
-                // Plain sliding has no positive check.
+                // Base sliding joins the same minimum as sliding, also only when it is positive.
                 if (this.Section.WallStructures[i].OFoS.SlidingBase < slid)
                 {
                     if (this.Section.WallStructures[i].OFoS.SlidingBase > 0)

@@ -56,7 +56,11 @@ namespace CydaZo.Tests
         [InlineData("magnumstone.txt", "AASHTO_LRFD_2020", "GravityLrfd2020Design", "T24,F,F,F,F,F,F")]
         public void DesignStacksTheCodeAndGrowsTheUnitsUntilTheWallPasses(string example, string method, string design, string stackCode)
         {
-            var text = Run("design", Input(example, "DesignMethod = NCMA_09_3rd_Ed", "DesignMethod = " + method));
+            var input = Input(example, "DesignMethod = NCMA_09_3rd_Ed", "DesignMethod = " + method);
+            // An LRFD sliding check is a capacity-demand ratio, required to reach 1.
+            if (method != "NCMA_09_3rd_Ed")
+                File.AppendAllText(input, "\n[Section_0/TheWall/FactorsOfSafety]\nSliding = 1.0\n");
+            var text = Run("design", input);
             Assert.Contains(design + " (" + method + ")", text);
             var courses = Courses(text, stackCode);
             Assert.True(Number(courses.Last().Groups[3].Value) > Number(courses[1].Groups[3].Value));
