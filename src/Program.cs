@@ -218,6 +218,7 @@ namespace CydaZo
                 if (grid < 0)
                     throw new ArgumentException("Grid " + names[i] + " is not in the catalogue");
                 GlobalVar.GridsAvailable.Add(new Reinforcing(GlobalVar.AllGridsAvailable[grid]) { Reintype = (TReinTypes)i });
+                Routines.Routines.UpdateReinforcing(GlobalVar.GridsAvailable[GlobalVar.GridsAvailable.Count - 1]);
             }
         }
 

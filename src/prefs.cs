@@ -126,6 +126,7 @@ namespace CydaZo
       DrawImageBlockLabels = items.GetValue("DrawImageBlockLabels", false);
       MinLh = items.GetValue("MinL_H", 0.35);
       LvlPadLimit = items.GetValue("LvlPadLimit", LvlPadLimit);
+      LevelingPadInteraction = items.GetValue("LevelingPadInteraction", LevelingPadInteraction);
       ManualReCalc = items.GetValue("ManualReCalc", false);
       UserName = items.GetValue("UserName", "");
       UserImage = items.GetValue("UserImage", "");
@@ -191,6 +192,7 @@ namespace CydaZo
       items.AddValue("DrawImageBlockLabels", DrawImageBlockLabels);
       items.AddValue("MinL_H", MinLh);
       items.AddValue("LvlPadLimit", LvlPadLimit);
+      items.AddValue("LevelingPadInteraction", LevelingPadInteraction);
       items.AddValue("ManualReCalc", ManualReCalc);
       items.AddValue("UserName", UserName);
       items.AddValue("UserImage", UserImage);
