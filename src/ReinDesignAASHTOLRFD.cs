@@ -17,6 +17,23 @@ namespace CydaZo
       section.DesignMethod = TDesignMethod.AASHTO_LRFD;
     }
 
+    /// <summary>
+    /// The factored sums the LRFD sliding check of the reinforced mass reads: vertical loads at
+    /// their minimum Strength I factors against horizontal loads at their maximum ones, and the
+    /// seismic sums at the extreme event factors.
+    /// </summary>
+    public override void SumForces()
+    {
+      base.SumForces();
+      var r = WallStructureRef.ResultData;
+      var f = WallStructureRef.Factors;
+      r.SumVLRFD_S1aSldng = (r.Vert[0] + r.Vert[2] + r.Vert[3] + r.Vert[4] + r.Vert[5] + r.Vert[6] + r.Vert[19]) * f.GdEv[1]
+        + r.Vert[1] * f.GdDc[1] + (r.Vert[8] + r.Vert[11]) * f.GdEs[1] + r.Vert[9] * f.GdEh[1] + (r.Vert[10] + r.Vert[25]) * f.GdLl[1];
+      r.SumForcesDrLRFD_S1a = r.Horiz[9] * f.GdEh[0] + (r.Horiz[10] + r.Horiz[25]) * f.GdLl[0] + (r.Horiz[11] + r.Horiz[19]) * f.GdEs[0] + r.Horiz[22];
+      r.SumVsLRFD_S1a = r.SumVs * f.GdEv[3];
+      r.SumForcesDrSLRFD_S1a = r.SumHs * f.GdEh[2];
+    }
+
     public override void Layout(TCalcMode calc)
     {
       if (calc == TCalcMode.cmNewCalc)

@@ -691,11 +691,11 @@ namespace CydaZo
                 {
                     if (GlobalVar.Preferences.MaxBottomSpacing == 0)
                     {
-                        bottomSpacing = Math.Min(GlobalVar.Preferences.MaxBottomSpacing, Math.Min(WMaxSpacing, Util.ConvertUnits_inxxft(32)));
+                        bottomSpacing = Math.Min(GlobalVar.Preferences.MaxBottomSpacing, Math.Min(WMaxSpacing, Util.ConvertUnits_inxxft(Util.in_mm(32))));
                     }
                     else
                     {
-                        bottomSpacing = Math.Min(GlobalVar.Preferences.MaxBottomSpacing, Math.Min(GlobalVar.Preferences.MaxBottomSpacing * BlockHt, Util.ConvertUnits_inxxft(32)));
+                        bottomSpacing = Math.Min(GlobalVar.Preferences.MaxBottomSpacing, Math.Min(GlobalVar.Preferences.MaxBottomSpacing * BlockHt, Util.ConvertUnits_inxxft(Util.in_mm(32))));
                     }
 
                 }

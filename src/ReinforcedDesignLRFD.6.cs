@@ -632,7 +632,7 @@ namespace CydaZo
                 {
                     // The base layer is needed only if the gap below the last layer exceeds two
                     // block heights or 32 in, whichever is smaller.
-                    lastHt = Math.Min(BlockHt * 2, Util.ConvertUnits_inxxft(32.00));
+                    lastHt = Math.Min(BlockHt * 2, Util.ConvertUnits_inxxft(Util.in_mm(32.00)));
                     //take the lesser value of 2 block heights or 32 in., static grid force out to verticle spacing
                 }
                 if (((GlobalVar.BlocksAvailable[0].Vendor.CompanyName == "Redi-Rock PC" || Routines.Routines.CheckName(GlobalVar.BlockVendor.CompanyName.ToUpper(), 0, 7, "BASKETS")) && Math.Abs(WallStructureRef.Geometry.Ht - LayerDepth) < 0.1)
