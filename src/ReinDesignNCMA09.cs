@@ -191,22 +191,22 @@ namespace CydaZo
                     (seisWeight + WallStructureRef.InternalEP.FPif + WallStructureRef.InternalEP.FPidl)
                     / WallStructureRef.Reinforcing.Count;
 
-                Section.WallStructure.Reinforcing[i].Srt_tn = Section.WallStructure.Reinforcing[i].Tmd;
-                Section.WallStructure.Reinforcing[i].Srt_po = Section.WallStructure.Reinforcing[i].Tmd;
+                WallStructureRef.Reinforcing[i].Srt_tn = WallStructureRef.Reinforcing[i].Tmd;
+                WallStructureRef.Reinforcing[i].Srt_po = WallStructureRef.Reinforcing[i].Tmd;
 
                 // Dividing by Rc turns the per-layer load into the load per unit of reinforcement;
                 // for example, Rc = 0.5 doubles it. Rc must not be zero.
-                Section.WallStructure.Reinforcing[i].Srt_cn = Section.WallStructure.Reinforcing[i].Tmd
-                                                                      / Section.WallStructure.Reinforcing[i].Rc;
-                Section.WallStructure.Reinforcing[i].Srt_tn /= WallStructureRef.Reinforcing[i].Rc;
-                Section.WallStructure.Reinforcing[i].Srt_po /= WallStructureRef.Reinforcing[i].Rc;
+                WallStructureRef.Reinforcing[i].Srt_cn = WallStructureRef.Reinforcing[i].Tmd
+                                                                      / WallStructureRef.Reinforcing[i].Rc;
+                WallStructureRef.Reinforcing[i].Srt_tn /= WallStructureRef.Reinforcing[i].Rc;
+                WallStructureRef.Reinforcing[i].Srt_po /= WallStructureRef.Reinforcing[i].Rc;
 
                 // Seismic ultimate demand is the dynamic part plus the static part already stored
                 // in Srs_po and Srs_cn.
-                WallStructureRef.Reinforcing[i].Tult_po = Section.WallStructure.Reinforcing[i].Srt_po
-                                                              + Section.WallStructure.Reinforcing[i].Srs_po;
+                WallStructureRef.Reinforcing[i].Tult_po = WallStructureRef.Reinforcing[i].Srt_po
+                                                              + WallStructureRef.Reinforcing[i].Srs_po;
 
-                WallStructureRef.Reinforcing[i].Tult_cn = Section.WallStructure.Reinforcing[i].Srt_cn
+                WallStructureRef.Reinforcing[i].Tult_cn = WallStructureRef.Reinforcing[i].Srt_cn
                                                               + WallStructureRef.Reinforcing[i].Srs_cn;
 
                 // Negative total tension is clamped to zero.
