@@ -312,8 +312,10 @@ namespace CydaZo
                 Out.WriteLine("  trial wedge: governing angle " + F(Util.Degrees(wedge.FRho)) + " deg, thrust " + F(wedge.FPa) + Util.tWt);
             foreach (var layer in wall.Reinforcing)
                 Out.WriteLine("  grid " + layer.Name + " at " + F(layer.ReinOrigin.Y) + Util.tLen + ", length " + F(layer.Lngth) + Util.tLen
-                    + ": Tmax " + F(layer.Tmax) + ", connection " + F(layer.Conn) + ", pullout " + F(layer.Pullout)
+                    + ": Tmax " + F(layer.Tmax) + ", allowable " + F(layer.TAllow) + ", connection " + F(layer.Conn) + ", pullout " + F(layer.Pullout)
                     + ", sliding " + F(layer.OFoS.SlidingRein));
+            if (wall.Reinforcing.Count > 0)
+                Out.WriteLine("  top of wall: height " + F(wall.ResultData.TW_Height) + Util.tLen + ", overturning " + F(wall.ResultData.TW_FS_Overturning));
         }
 
         static void PrintFactors(string name, FactorsOfSafety computed, FactorsOfSafety required)
