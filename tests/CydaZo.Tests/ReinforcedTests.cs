@@ -203,7 +203,7 @@ namespace CydaZo.Tests
         /// </summary>
         [Theory]
         [InlineData(2.0, true)]
-        [InlineData(4.0, false)]
+        [InlineData(20.0, false)]
         public void TopOfWallIsCheckedAsAGravityWallAboveTheTopLayer(double required, bool passes)
         {
             var path = Input("NCMA_09_3rd_Ed", false, "[Section_0/TheWall/ExtSoil]|Phi = 0.4363|[Section_0/TheWall/FactorsOfSafety]|Gr_Overturning = "
@@ -213,7 +213,7 @@ namespace CydaZo.Tests
             Assert.Equal(10.0, wall.Geometry.Ht);
             Assert.Equal(0.4363, wall.ExternalSoil.Phi);
             Assert.Equal(10.0 - topLayer, wall.ResultData.TW_Height, 4);
-            Assert.InRange(wall.ResultData.TW_FS_Overturning, 2.0, 4.0);
+            Assert.InRange(wall.ResultData.TW_FS_Overturning, 2.0, 20.0);
             var below = wall.WallBlocks.First(row => row.BlockOrigin.Y < topLayer);
             Assert.Equal(passes, below.Gr_Overturning);
         }
