@@ -8,18 +8,18 @@ using Xunit;
 namespace CydaZo.Tests
 {
     /// <summary>
-    /// The global and compound slip-circle searches run by `global`, on the gravity example with
-    /// its foundation made weaker or stronger, and the slice and Bishop rules they rest on.
+    /// The global and compound slip-circle searches run by `global`, on the gravity example (and
+    /// for the global search the reinforced one) with the foundation made weaker or stronger, and the slice and Bishop rules they rest on.
     /// </summary>
     [Collection("Program")]
     public class SlopeTests
     {
         static string Output;
 
-        static SlopeDesign Search(string foundationPhi, string settings = "")
+        static SlopeDesign Search(string foundationPhi, string settings = "", string example = "gravity.txt")
         {
-            var file = Path.Combine(Path.GetTempPath(), "slope-" + foundationPhi + settings.GetHashCode() + ".txt");
-            File.WriteAllText(file, File.ReadAllText(ProgramTests.Example("gravity.txt"))
+            var file = Path.Combine(Path.GetTempPath(), "slope-" + foundationPhi + settings.GetHashCode() + example);
+            File.WriteAllText(file, File.ReadAllText(ProgramTests.Example(example))
                 + "\n[Section_0/TheWall/FndSoil]\nPhi = " + foundationPhi + "\n[Section_0/Global]\n" + settings + "\n");
             Output = ProgramTests.Run("global", file);
             return GlobalVar.SlopeDesign;
@@ -40,11 +40,13 @@ namespace CydaZo.Tests
             Assert.InRange(Distance(circle.CenterPt, point), circle.Radius * 0.999, circle.Radius * 1.001);
         }
 
-        [Fact]
-        public void GlobalSearchFindsALowerFactorOnAWeakFoundationOnACircleUnderTheWall()
+        [Theory]
+        [InlineData("gravity.txt")]
+        [InlineData("reinforced.txt")]
+        public void GlobalSearchFindsALowerFactorOnAWeakFoundationOnACircleUnderTheWall(string example)
         {
-            double strong = Least(Search("0.7").SlopeStructure.BaseData).MinBishopFs;
-            var design = Search("0.35");
+            double strong = Least(Search("0.7", "", example).SlopeStructure.BaseData).MinBishopFs;
+            var design = Search("0.35", "", example);
             var least = Least(design.SlopeStructure.BaseData);
             var points = design.SlopeStructure.GeoPts;
 
