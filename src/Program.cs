@@ -49,11 +49,7 @@ namespace CydaZo
                 case "design":
                     var project = LoadProject(args[1]);
                     foreach (var section in project.Sections)
-                    {
-                        // Every layout adds its rows to the wall's; a saved project holds those of its last design.
-                        section.WallStructure.WallBlocks.Clear();
                         Print(Design(section));
-                    }
                     if (args.Length > 2)
                         new Serializer().SerializeObject(args[2], new ObjectToSerialize(project.Save()));
                     return 0;
@@ -274,6 +270,8 @@ namespace CydaZo
         public static Section Design(Section section)
         {
             SelectCatalogue(section);
+            // Every layout adds its rows to the wall's; a saved project holds those of its last design.
+            section.WallStructure.WallBlocks.Clear();
             section.WallStructures = new List<WallStructure>();
             GlobalVar.CheckTopOfWall = false;
             var method = section.DesignMethod;
