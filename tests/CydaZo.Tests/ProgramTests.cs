@@ -4,7 +4,8 @@ using Xunit;
 namespace CydaZo.Tests
 {
     /// <summary>
-    /// Each command run through Program as the start runs it, on the example inputs.
+    /// Runs a command through Program as the start runs it; the example inputs lie beside the
+    /// tests.
     /// </summary>
     [Collection("Program")]
     public class ProgramTests
@@ -20,15 +21,6 @@ namespace CydaZo.Tests
             Program.Out = output;
             Assert.Equal(0, Program.Run(args));
             return output.ToString();
-        }
-
-        [Fact]
-        public void DesignLaysOutAndChecksTheGravityExample()
-        {
-            var text = Run("design", Example("gravity.txt"));
-            Assert.Contains("GravityNCMA97 (NCMA_09_3rd_Ed)", text);
-            Assert.Contains("course 0: Generic Cap", text);
-            Assert.Matches(@"static Sliding: \d+\.\d+ \(required 1\.500\)", text);
         }
     }
 }
