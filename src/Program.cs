@@ -312,8 +312,11 @@ namespace CydaZo
             // A gravity layout gathers the governing factors of its stages on the section's wall
             // (FinishLayout); a reinforced one leaves them on its last stage.
             var result = section.Design is ReinforcedDesign ? wall : section.WallStructure;
+            // A reinforced layout ends with CalcGeometry(Ht), which leaves DesignHt at zero; its
+            // design height is the one the layout set, the height less the lowest course's elevation.
+            double designHt = section.Design is ReinforcedDesign ? wall.Geometry.Ht - wall.WallBlocks[wall.WallBlocks.Count - 1].BlockOrigin.Y : wall.Geometry.DesignHt;
             Out.WriteLine("Section " + section.SectionName + ": " + section.Design.GetType().Name + " (" + section.DesignMethod + "), "
-                + (Util.EngUnits ? "US" : "SI") + " units, design height " + F(wall.Geometry.DesignHt) + Util.tLen);
+                + (Util.EngUnits ? "US" : "SI") + " units, height " + F(wall.Geometry.Ht) + Util.tLen + ", design height " + F(designHt) + Util.tLen);
             for (int i = 0; i < wall.WallBlocks.Count; i++)
                 Out.WriteLine("  course " + i + ": " + wall.WallBlocks[i].LongName + " at " + F(wall.WallBlocks[i].BlockOrigin.Y) + Util.tLen
                     + ", depth " + F(wall.WallBlocks[i].Length) + Util.tLen);

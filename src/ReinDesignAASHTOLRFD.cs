@@ -292,6 +292,7 @@ namespace CydaZo
 
       // Seeded at 1000 so that the first layer's value replaces it when taking the minimum.
       Section.WallStructure.OFoS.SlidingRein = 1000;
+      Section.WallStructure.OFoS.ConnPeak = 1000;
       Section.WallStructure.seisOFoS.SlidingRein = 1000;
       Section.WallStructure.seisOFoS.SlidingReinPae = 1000;
       Section.WallStructure.seisOFoS.SlidingReinPir = 1000;
@@ -351,7 +352,7 @@ namespace CydaZo
                          WallStructureRef.Reinforcing[ritem].Tmax;
         }
 
-        if (conct < Section.WallStructure.OFoS.SlidingRein)
+        if (conct < Section.WallStructure.OFoS.ConnPeak)
         {
           Section.WallStructure.OFoS.ConnPeak = conct;
         }

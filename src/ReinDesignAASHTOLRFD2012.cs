@@ -849,7 +849,7 @@ namespace CydaZo
                                 return false;
                             }
 
-                            this.CalcReactions(this.Section.WallStructure.Reinforcing[x].ReinOrigin.Y, this.Section.WallStructure.ResultData.FreinLength);
+                            this.CalcReactions(this.Section.WallStructure.Reinforcing[x].ReinOrigin.Y, this.Section.WallStructure.Reinforcing[x].Lngth);
 
                             normal = this.GetNormal(x); //get the normal pressure along the wall length
 

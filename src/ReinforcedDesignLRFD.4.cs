@@ -203,14 +203,14 @@ namespace CydaZo
             WallStructureRef.OFoS.SlidingBase = WallStructureRef.OFoS.Sliding;
             WallStructureRef.OFoS.SlidingFndn = WallStructureRef.ResultData.SumForcesReFndnLRFD_S1a / WallStructureRef.ResultData.SumForcesDrLRFD_S1a;
 
-            if (WallStructureRef.Seismic.SeismicOn && (this.Section.DesignMethod == TDesignMethod.AASHTO_LRFD))
+            if (WallStructureRef.Seismic.SeismicOn && (this.Section.DesignMethod == TDesignMethod.AASHTO_LRFD || this.Section.DesignMethod == TDesignMethod.AASHTO_2002))
             {
                 WallStructureRef.ResultData.SumForcesReSLRFD_S1a = WallStructureRef.ResultData.SumVsLRFD_S1a * Math.Tan(WallStructureRef.InternalSoil.Phi) + WallStructureRef.ResultData.FreinLength * WallStructureRef.InternalSoil.Coh;
                 WallStructureRef.ResultData.SumForcesReFndnSLRFD_S1a = WallStructureRef.ResultData.SumVsLRFD_S1a * Math.Tan(WallStructureRef.FoundationSoil.Phi) + WallStructureRef.ResultData.FreinLength * WallStructureRef.FoundationSoil.Coh;
                 WallStructureRef.seisOFoS.Sliding = WallStructureRef.ResultData.SumForcesReSLRFD_S1a / WallStructureRef.ResultData.SumForcesDrSLRFD_S1a;
                 WallStructureRef.seisOFoS.SlidingBase = WallStructureRef.seisOFoS.Sliding;
                 WallStructureRef.seisOFoS.SlidingFndn = WallStructureRef.ResultData.SumForcesReFndnSLRFD_S1a / WallStructureRef.ResultData.SumForcesDrSLRFD_S1a;
-                // With seismic on under AASHTO LRFD the result depends only on the seismic ratios;
+                // With seismic on under AASHTO LRFD or 2002 the result depends only on the seismic ratios;
                 // the static ratios are computed but not checked on this path.
                 if ((Math.Round(WallStructureRef.seisOFoS.Sliding, 2) >= 1) && (Math.Round(WallStructureRef.seisOFoS.SlidingFndn, 2) >= 1))
                 {

@@ -90,6 +90,10 @@ namespace CydaZo.Tests
             double height = si ? 3.0 : 10.0;
             var text = ProgramTests.Run("design", Input(method, si));
             Assert.Contains(design + " (" + method + "), " + (si ? "SI" : "US"), text);
+            var header = Regex.Match(text, @"units, height ([\d.]+) ?(?:ft|m), design height ([\d.]+)");
+            var lowest = Regex.Matches(text, @"course \d+: .* at ([\d.]+)").Cast<Match>().Last();
+            Assert.Equal(height, D(header.Groups[1].Value));
+            Assert.Equal(height - D(lowest.Groups[1].Value), D(header.Groups[2].Value), 3);
             var layers = Layers(text);
             Assert.True(layers.Length >= 4, text);
             for (int i = 0; i < layers.Length; i++)
@@ -107,6 +111,10 @@ namespace CydaZo.Tests
             Assert.True(Check(text, "static Sliding") >= 1.5);
             Assert.True(Check(text, "static Overturning") >= 2.0);
             Assert.True(Check(text, "static Bearing") >= 2.0);
+            // The connection factor is the least over the layers; the ASD methods scale the
+            // allowable connection back up by the required factor.
+            double scale = method == "NCMA_09_3rd_Ed" || method == "AASHTO_2002" ? 1.5 : 1.0;
+            Assert.Equal(layers.Min(l => l.Connection * scale / l.Tmax), Check(text, "static ConnPeak"), 2);
             var top = Regex.Match(text, @"top of wall: height ([\d.]+) ?(?:ft|m), overturning ([\d.]+)");
             Assert.Equal(height - layers[0].Y, D(top.Groups[1].Value), 2);
             Assert.True(D(top.Groups[2].Value) >= 2.0);
@@ -122,17 +130,21 @@ namespace CydaZo.Tests
 
         /// <summary>
         /// Each load or option reaches the layers: a surcharge or back slope raises the top layer's
-        /// tension, water lowers the bottom layer's sliding, a secondary grid seeds the layout, and
-        /// seismic adds the seismic internal sliding check.
+        /// tension, water lowers the bottom layer's sliding while every layer still passes, a
+        /// secondary grid seeds the layout, and seismic adds the seismic sliding checks, which
+        /// reach their required values (also when the grids may differ in length).
         /// </summary>
         [Theory]
         [InlineData("surcharge", "AASHTO_2002", false, "[Section_0/TheWall/Geom]|LiveLoad = 250|LiveWidth = 30|DeadLoad = 100|DeadOffset = 2|DeadWidth = 10")]
         [InlineData("slope", "AASHTO_LRFD", true, "[Section_0/TheWall/Geom]|SlopeAngle = 0.3218|SlopeLength = 6")]
         [InlineData("slope", "NCMA_09_3rd_Ed", false, "[Section_0/TheWall/Geom]|SlopeAngle = 0.3218|SlopeLength = 20")]
         [InlineData("water", "AASHTO_LRFD_2014", false, "[Section_0/TheWall/Geom]|Water = true|ElevFront = 1.0|ElevBack = 3.0|ElevDrain = 4.0|DepthDrain = 5.0|ElevMSEBack = 3.0")]
-        [InlineData("water", "NCMA_09_3rd_Ed", true, "[Section_0/TheWall/Geom]|Water = true|ElevFront = 0.3|ElevBack = 0.9|ElevDrain = 1.2|DepthDrain = 1.5|ElevMSEBack = 0.9")]
+        [InlineData("water", "AASHTO_2002", false, "[Section_0/TheWall/Geom]|Water = true|ElevFront = 1.0|ElevBack = 3.0|ElevDrain = 4.0|DepthDrain = 5.0|ElevMSEBack = 3.0")]
+        [InlineData("water", "NCMA_09_3rd_Ed", true, "[Section_0/TheWall/Geom]|Water = true|ElevFront = 0.21|ElevBack = 0.23|ElevDrain = 0.3|DepthDrain = 0.6|ElevMSEBack = 0.23")]
         [InlineData("second", "CAN_CSA_S6", true, "[Section_0]|Second = Grid 20")]
         [InlineData("seismic", "NCMA_09_3rd_Ed", false, "[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.1|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|SlidingRein = 1.125")]
+        [InlineData("seismic", "AASHTO_2002", false, "[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.1|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|Sliding = 1.125|SlidingRein = 1.125")]
+        [InlineData("seismic", "AASHTO_LRFD_2012", false, "[Preferences]|GridsEqualLength = false|[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.3|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|SlidingRein = 1.0")]
         [InlineData("seismic", "AASHTO_LRFD", true, "[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.1|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|Sliding = 1.125|SlidingRein = 1.125")]
         [InlineData("seismic", "AASHTO_LRFD_2020", false, "[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.1|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|SlidingRein = 1.125")]
         public void LoadsAndOptionsReachTheLayers(string option, string method, bool si, string lines)
@@ -149,13 +161,17 @@ namespace CydaZo.Tests
                     break;
                 case "water":
                     Assert.True(layers.Last().Sliding < plain.Last().Sliding, text);
+                    Assert.All(layers, layer => Assert.True(layer.Tmax < layer.Allowable && layer.Tmax < layer.Connection, text));
                     break;
                 case "second":
                     Assert.Equal("Grid 20", layers[0].Grid);
                     Assert.True(layers[0].Connection < plain[0].Connection, text);
                     break;
                 case "seismic":
-                    Assert.True(Check(text, "seismic SlidingRein") >= 1.125, text);
+                    var sliding = Regex.Match(text, @"seismic (Sliding|SlidingRein): ([\d.]+) \(required ([\d.]+)\)");
+                    for (; sliding.Success; sliding = sliding.NextMatch())
+                        Assert.True(D(sliding.Groups[2].Value) >= D(sliding.Groups[3].Value), text);
+                    Assert.True(Check(text, "seismic SlidingRein") > 0, text);
                     break;
             }
         }
