@@ -210,8 +210,8 @@ namespace CydaZo
                 WallStructureRef.seisOFoS.Sliding = WallStructureRef.ResultData.SumForcesReSLRFD_S1a / WallStructureRef.ResultData.SumForcesDrSLRFD_S1a;
                 WallStructureRef.seisOFoS.SlidingBase = WallStructureRef.seisOFoS.Sliding;
                 WallStructureRef.seisOFoS.SlidingFndn = WallStructureRef.ResultData.SumForcesReFndnSLRFD_S1a / WallStructureRef.ResultData.SumForcesDrSLRFD_S1a;
-                // With seismic on under AASHTO LRFD or 2002 the result depends only on the seismic ratios;
-                // the static ratios are computed but not checked on this path.
+                // With seismic on under AASHTO LRFD or 2002 the result depends only on the seismic
+                // ratios; the static ratios are computed but not checked on this path.
                 if ((Math.Round(WallStructureRef.seisOFoS.Sliding, 2) >= 1) && (Math.Round(WallStructureRef.seisOFoS.SlidingFndn, 2) >= 1))
                 {
                     return true;
