@@ -28,7 +28,6 @@ namespace CydaZo
             catch (Exception ex)
             {
                 Console.Error.WriteLine("error: " + (ex.InnerException ?? ex).Message);
-                if (Environment.GetEnvironmentVariable("CYDAZO_TRACE") != null) Console.Error.WriteLine(ex);
                 return 1;
             }
         }
