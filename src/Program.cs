@@ -172,9 +172,13 @@ namespace CydaZo
                 for (int i = 0; i < Sections.Count; i++)
                 {
                     Sections[i].SaveObjectData(items.AddObject("Section_" + i));
-                    var search = Items.GetObjectItems("Section_" + i).GetObjectItems("Global");
-                    if (search != null)
-                        items.GetObjectItems("Section_" + i).AddValue("Global", search);
+                    // The settings of the slope search and of the CAD host are the input's own.
+                    foreach (var name in new[] { "Global", "Stack" })
+                    {
+                        var settings = Items.GetObjectItems("Section_" + i).GetObjectItems(name);
+                        if (settings != null)
+                            items.GetObjectItems("Section_" + i).AddValue(name, settings);
+                    }
                 }
                 return items;
             }
