@@ -91,20 +91,13 @@ namespace CydaZo
             }
         }
 
-        public class TrialWedgePrintSeismic
+        public class TrialWedgePrintSeismic : TrialWedgePrint
         {
-            public string CaseLabel;
-            public string ZoneLabel;
-            public double X;
-            public double YDistance;
             public List<TrialWedgePrintDetailsSeismic> TwDetailsSeismic = new List<TrialWedgePrintDetailsSeismic>();
 
             public TrialWedgePrintSeismic(string caseLabel, string zoneLabel, double x, double yDistance)
+                : base(caseLabel, zoneLabel, x, yDistance)
             {
-                CaseLabel = caseLabel;
-                ZoneLabel = zoneLabel;
-                X = x;
-                YDistance = yDistance;
             }
         }
 

@@ -209,8 +209,10 @@ namespace CydaZo
             GlobalVar.BlockVendor = GlobalVar.AllVendors[vendor];
             GlobalVar.GridVendor = wall.GrdVendor;
             GlobalVar.AllBlocksAvailable = GlobalVar.AllBlocks.Where(b => b.Vendor.CompanyName == wall.BlkVendor).ToList();
+            // Grouped by the type's first letter and sorted by depth within each group: the layouts
+            // step to the next deeper unit through the next entry.
             GlobalVar.BlocksAvailable = GlobalVar.AllBlocksAvailable
-                .Where(b => GlobalVar.Project.Blocks.Contains(b.LongName)).OrderBy(b => b.Depth_M).ToList();
+                .Where(b => GlobalVar.Project.Blocks.Contains(b.LongName)).OrderBy(b => b.Blktype[0]).ThenBy(b => b.Depth_M).ToList();
             GlobalVar.FaceBlocks = TypeBlocks("F", "B");
             GlobalVar.CapBlocks = TypeBlocks("C");
             GlobalVar.TrunkBlocks = TypeBlocks("T");
@@ -225,8 +227,9 @@ namespace CydaZo
                 int grid = Routines.Routines.FindAvailableGrid(wall.GrdVendor, names[i]);
                 if (grid < 0)
                     throw new ArgumentException("Grid " + names[i] + " is not in the catalogue");
-                GlobalVar.GridsAvailable.Add(new Reinforcing(GlobalVar.AllGridsAvailable[grid]) { Reintype = (TReinTypes)i });
-                Routines.Routines.UpdateReinforcing(GlobalVar.GridsAvailable[GlobalVar.GridsAvailable.Count - 1]);
+                var reinforcing = new Reinforcing(GlobalVar.AllGridsAvailable[grid]) { Reintype = (TReinTypes)i };
+                GlobalVar.GridsAvailable.Add(reinforcing);
+                Routines.Routines.UpdateReinforcing(reinforcing);
             }
         }
 
@@ -285,9 +288,6 @@ namespace CydaZo
                 section.BlockSystem = new MagnumStoneSystem(section);
             if (section.BlockSystem != null)
             {
-                // The systems step to the next deeper unit through the next entry, so the units of
-                // one prefix must sit together (OrderBy keeps them sorted by depth).
-                GlobalVar.BlocksAvailable = GlobalVar.BlocksAvailable.OrderBy(b => b.Blktype[0]).ToList();
                 section.Design = section.BlockSystem.Design;
                 section.BlockSystem.SystemLayout(TCalcMode.cmNewCalc);
                 return section;
