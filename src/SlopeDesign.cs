@@ -216,7 +216,7 @@ namespace CydaZo {
           FindCenters(vpt);
           IncRadius(GlobalVar.SlopeDesign.SearchIncrements);
           tSlicedata.Clear();
-          if (FindCenters(GlobalVar.varc.Point2) == false) {
+          if (GlobalVar.varc.Radius == 0 || FindCenters(GlobalVar.varc.Point2) == false) {
             j++;
             continue;
           }
@@ -307,9 +307,10 @@ namespace CydaZo {
       }
 
       // An exit at base level uses the wall base sliding capacity instead, with the ASD vertical
-      // load for NCMA and AASHTO 2002 and the LRFD service load otherwise.
+      // load for NCMA and AASHTO 2002 and for a reinforced wall (the load its design fills), and
+      // the LRFD service load otherwise.
       if (GlobalVar.varc.Point3.Y < Util.ft_mt(0.1)) {
-        if (Section.DesignMethod == TDesignMethod.NCMA_09_3rd_Ed || Section.DesignMethod == TDesignMethod.AASHTO_2002) // ASD method
+        if (Section.DesignMethod == TDesignMethod.NCMA_09_3rd_Ed || Section.DesignMethod == TDesignMethod.AASHTO_2002 || !GlobalVar.Gravity) // ASD method
           cap = SlopeStructure.GetBaseShear(SlopeStructure.ResultData.SumV);
         else
           cap = SlopeStructure.GetBaseShear(SlopeStructure.ResultData.SumVLRFD_Service);
@@ -1436,6 +1437,10 @@ namespace CydaZo {
       if (varradius != 0) {
         GlobalVar.varc.Radius = varradius;
       }
+      // The pair's first circle keeps to the radius range as IncRadius keeps the sweep's.
+      if ((GlobalVar.SlopeDesign.SelectedRadiusMax > -1 && GlobalVar.varc.Radius > GlobalVar.SlopeDesign.SelectedRadiusMax) ||
+          GlobalVar.varc.Radius < GlobalVar.SlopeDesign.SelectedRadiusMin)
+        return false;
       do {
         tempFs = CallBishop(); //GIVES VALUES TO ALL Slices_SEGMENTS Factor of safety and Xb
 

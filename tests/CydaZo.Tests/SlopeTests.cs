@@ -9,7 +9,7 @@ namespace CydaZo.Tests
 {
     /// <summary>
     /// The global and compound slip-circle searches run by `global`, on the gravity example (and
-    /// for the global search the reinforced one) with the foundation made weaker or stronger, and the slice and Bishop rules they rest on.
+    /// the reinforced one) with the foundation made weaker or stronger, and the slice and Bishop rules they rest on.
     /// </summary>
     [Collection("Program")]
     public class SlopeTests
@@ -79,6 +79,15 @@ namespace CydaZo.Tests
         }
 
         [Fact]
+        public void AReinforcedWallsCompoundFactorUnderLrfdReadsTheLoadItsDesignFilled()
+        {
+            // The same layout under AASHTO 2002 and LRFD: a circle out at the base reads the same SumV.
+            double asd = Least(Search("0.5236", "[Section_0]\nDesignMethod = AASHTO_2002", "reinforced.txt").SlopeStructure.ArcData).MinBishopFs;
+            double lrfd = Least(Search("0.5236", "[Section_0]\nDesignMethod = AASHTO_LRFD_2014", "reinforced.txt").SlopeStructure.ArcData).MinBishopFs;
+            Assert.Equal(asd, lrfd, 6);
+        }
+
+        [Fact]
         public void AnEntrySelectionLimitsBothSearchesToThatEntry()
         {
             var design = Search("0.5236", "SelectedInput = 6");
@@ -89,13 +98,13 @@ namespace CydaZo.Tests
         }
 
         [Fact]
-        public void ARadiusRangeEndsEachSweepAtItsLargestRadius()
+        public void ARadiusRangeBoundsEveryCircleOfBothSearches()
         {
-            var design = Search("0.5236", "SelectedRadiusMax = 5.5");
-            // The first circle of each pair comes before the sweep; the sweep's own stay in range.
-            var swept = design.SlopeStructure.BaseData.Where(c => c.ID > 1).ToList();
-            Assert.NotEmpty(swept);
-            Assert.All(swept, c => Assert.True(c.Radius <= design.SelectedRadiusMax));
+            var design = Search("0.5236", "SelectedRadiusMin = 5\nSelectedRadiusMax = 5.5");
+            Assert.NotEmpty(design.SlopeStructure.BaseData);
+            Assert.NotEmpty(design.SlopeStructure.ArcData);
+            Assert.All(design.SlopeStructure.BaseData.Concat(design.SlopeStructure.ArcData),
+                c => Assert.InRange(c.Radius, design.SelectedRadiusMin, design.SelectedRadiusMax));
         }
 
         [Fact]
