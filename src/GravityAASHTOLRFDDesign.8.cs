@@ -537,10 +537,10 @@ namespace CydaZo
             pf_sld = CalcSliding();
             pf_ecc = this.CalcEccentricity();
 
-            // The foundation-level pass runs only when the design height, rounded to two decimals,
-            // reaches the wall height and the top-of-wall check is off. GTE compares after
+            // The foundation-level pass runs only when the design height reaches the wall height,
+            // both rounded to two decimals, and the top-of-wall check is off. GTE compares after
             // rounding, so a design height of 3.004 against a height of 3.00 still qualifies.
-            if (this.WallStructureRef.WallBlocks.Count > 0 && Routines.Routines.GTE(Math.Round(WallStructureRef.Geometry.DesignHt, 2), WallStructureRef.Geometry.Ht) && !GlobalVar.CheckTopOfWall)
+            if (this.WallStructureRef.WallBlocks.Count > 0 && Routines.Routines.GTE(Math.Round(WallStructureRef.Geometry.DesignHt, 2), Math.Round(WallStructureRef.Geometry.Ht, 2)) && !GlobalVar.CheckTopOfWall)
             {
                 // EccentricityLoads reads this flag to pick the pad-width denominators and the
                 // foundation sums. It must stay true for every call in this block and be cleared

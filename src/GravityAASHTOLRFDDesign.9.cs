@@ -34,7 +34,7 @@ namespace CydaZo
 
             Section.WallStructure.Seismic.Copy(Section.WallStructures[i].Seismic);
             Section.WallStructure.seisOFoS.SlidingPirFndn = Section.WallStructures[i].seisOFoS.SlidingPirFndn;
-            Section.WallStructure.seisOFoS.SlidingPaeFndn = Section.WallStructures[i].seisOFoS.SlidingPirFndn;
+            Section.WallStructure.seisOFoS.SlidingPaeFndn = Section.WallStructures[i].seisOFoS.SlidingPaeFndn;
 
             Section.WallStructure.Bearing = Section.WallStructures[i].Bearing;
             Section.WallStructure.BearingLRFD_S1b = Section.WallStructures[i].BearingLRFD_S1b ;

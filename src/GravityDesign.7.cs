@@ -214,7 +214,7 @@ namespace CydaZo
                 // 0.0998, so the arm is 1.0 - 0.1997, about 0.800.
                 results.MomYC[0] = results.Vert[0] * (results.LenXC[0] - results.LenYC[0] * Math.Sin(this.WallStructureRef.Geometry.Tilt));
                 results.MomYC[1] = results.Vert[1] * (results.LenXC[1] - results.LenYC[1] * Math.Sin(this.WallStructureRef.Geometry.Tilt));
-                results.MomYC[2] = results.Vert[2] * results.LenXC[2] - results.LenYC[2] * Math.Sin(this.WallStructureRef.Geometry.Tilt);
+                results.MomYC[2] = results.Vert[2] * (results.LenXC[2] - results.LenYC[2] * Math.Sin(this.WallStructureRef.Geometry.Tilt));
                 results.MomYC[3] = results.Vert[3] * (results.LenXC[3] - results.LenYC[3] * Math.Sin(this.WallStructureRef.Geometry.Tilt));
                 results.MomYC[4] = results.Vert[4] * (results.LenXC[4] - results.LenYC[4] * Math.Sin(this.WallStructureRef.Geometry.Tilt));
                 results.MomYC[5] = results.Vert[5] * (results.LenXC[5] - results.LenYC[5] * Math.Sin(this.WallStructureRef.Geometry.Tilt));
@@ -251,7 +251,7 @@ namespace CydaZo
             {
                 results.MomYC[0] = results.Vert[0] * (results.LenXC[0] - results.LenYC[0] * Math.Sin(this.WallStructureRef.Geometry.Tilt));
                 results.MomYC[1] = results.Vert[1] * (results.LenXC[1] - results.LenYC[1] * Math.Sin(this.WallStructureRef.Geometry.Tilt));
-                results.MomYC[2] = results.Vert[2] * results.LenXC[2] - results.LenYC[2] * Math.Sin(this.WallStructureRef.Geometry.Tilt);
+                results.MomYC[2] = results.Vert[2] * (results.LenXC[2] - results.LenYC[2] * Math.Sin(this.WallStructureRef.Geometry.Tilt));
                 results.MomYC[3] = results.Vert[3] * (results.LenXC[3] - results.LenYC[3] * Math.Sin(this.WallStructureRef.Geometry.Tilt));
                 results.MomYC[4] = results.Vert[4] * (results.LenXC[4] - results.LenYC[4] * Math.Sin(this.WallStructureRef.Geometry.Tilt));
                 results.MomYC[5] = results.Vert[5] * (results.LenXC[5] - results.LenYC[5] * Math.Sin(this.WallStructureRef.Geometry.Tilt));

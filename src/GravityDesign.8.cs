@@ -600,9 +600,7 @@ namespace CydaZo
                 try
                 {
                     this.WallStructureRef.seisOFoS.EccentricityNoSurcharge = (results.SumMomReSC + results.SumMomDrSC) / results.SumVs;
-                    // Seismic eccentricity here is a ratio: the magnitude divided by the bottom
-                    // block length. Example: 0.15 over 1.2 gives 0.125.
-                    this.WallStructureRef.seisOFoS.Eccentricity = (Math.Abs(this.WallStructureRef.seisOFoS.EccentricityNoSurcharge)) / (this.WallStructureRef.WallBlocks[wallBlocksCount].Length);
+                    this.WallStructureRef.seisOFoS.Eccentricity = (results.SumMomReSC + results.SumMomDrSC) / results.SumVs;
                 }
                 catch
                 {

@@ -53,7 +53,7 @@ namespace CydaZo
             CalcEccentricity();
 
             // If the top of the wall will be lower than the design height at the last block stop the iterations
-            if (Routines.Routines.GTE(Math.Round(WallStructureRef.Geometry.DesignHt, 2), wallStructure.Geometry.Ht) && GlobalVar.CheckTopOfWall == false) {
+            if (Routines.Routines.GTE(Math.Round(WallStructureRef.Geometry.DesignHt, 2), Math.Round(wallStructure.Geometry.Ht, 2)) && GlobalVar.CheckTopOfWall == false) {
 
                 // Calc_Levelpd stays set only while the leveling pad or foundation checks run, and
                 // it is cleared again before the results are combined.

@@ -93,11 +93,14 @@ namespace CydaZo.Tests
         }
 
         [Theory]
-        [InlineData("NCMA_09_3rd_Ed")]
-        [InlineData("AASHTO_LRFD_2012")]
-        public void AWallTooTallForItsUnitsTakesTheLargestAndShowsTheFailingCheck(string method)
+        [InlineData("NCMA_09_3rd_Ed", "gravity.txt", "10.0")]
+        [InlineData("AASHTO_LRFD_2012", "gravity.txt", "10.0")]
+        // 11 ft in metres: a height with a third decimal reaches the base checks as a round one does.
+        [InlineData("NCMA_09_3rd_Ed", "gravity-si.txt", "3.3528")]
+        [InlineData("AASHTO_LRFD_2012", "gravity-si.txt", "3.3528")]
+        public void AWallTooTallForItsUnitsTakesTheLargestAndShowsTheFailingCheck(string method, string example, string height)
         {
-            var text = Design("gravity.txt", method, "[Section_0/TheWall/Geom]", "Ht = 10.0");
+            var text = Design(example, method, "[Section_0/TheWall/Geom]", "Ht = " + height);
             Assert.Contains("course 15: Generic Face 900", text);
             if (method == "NCMA_09_3rd_Ed")
             {
@@ -128,6 +131,27 @@ namespace CydaZo.Tests
                 double weight = rows.Sum(r => r.Height_M * r.Length * r.Density_M);
                 double moment = rows.Sum(r => r.Height_M * r.Length * r.Density_M * (r.BlockOrigin.X - rows.Last().BlockOrigin.X + r.Length / 2));
                 Assert.Equal(moment / weight, wall.CenterOfMassBlocks.X, 2);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// On a tilted wall the soil over the heel turns about the base centre as every other
+        /// weight does: its arm is shortened by its height times the sine of the tilt.
+        /// </summary>
+        [Fact]
+        public void TheSoilOverTheHeelActsOnTheTiltedArm()
+        {
+            var file = Input("gravity.txt", "NCMA_09_3rd_Ed");
+            try
+            {
+                ProgramTests.Run("design", file);
+                var r = Program.Design(Program.LoadProject(file).Sections[0]).WallStructures.Last().ResultData;
+                Assert.True(r.Vert[2] > 0);
+                Assert.Equal(r.LenXC[2] - r.LenYC[2] * Math.Sin(0.1), r.MomYC[2] / r.Vert[2], 6);
             }
             finally
             {
@@ -168,6 +192,32 @@ namespace CydaZo.Tests
             // 270 lbf is about 2.1; a gravel pad leaves the foundation plane out (100).
             var text = Design("gravity.txt", "NCMA_09_3rd_Ed", "[Section_0/TheWall]", "LevelingPad = " + pad);
             Assert.InRange(Value(text, "static SlidingFndn"), low, high);
+        }
+
+        [Fact]
+        public void ASeismicWallBearsAlikeOnAConcreteOrAGravelPad()
+        {
+            // Both take the base unit's depth less twice the seismic eccentricity (a length).
+            Func<string, double> bearing = pad => Value(Design("gravity.txt", "NCMA_09_3rd_Ed", "[Section_0/TheWall]", "LevelingPad = " + pad,
+                "[Section_0/TheWall/Seismic]", "SeismicOn = true", "Acc = 0.2", "Displacement = 2.0"), "seismic Bearing");
+            Assert.Equal(bearing("0"), bearing("1"));
+        }
+
+        [Fact]
+        public void AnLrfdSeismicWallOnAConcretePadReportsThePaeFoundationSlidingOfItsLastStage()
+        {
+            var file = Input("gravity.txt", "AASHTO_LRFD", "[Section_0/TheWall]", "LevelingPad = 1",
+                "[Section_0/TheWall/Seismic]", "SeismicOn = true", "Acc = 0.2", "Displacement = 2.0");
+            try
+            {
+                var text = ProgramTests.Run("design", file);
+                var stage = Program.Design(Program.LoadProject(file).Sections[0]).WallStructures.Last();
+                Assert.Equal(stage.seisOFoS.SlidingPaeFndn, Value(text, "seismic SlidingPaeFndn"), 3);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Theory]
