@@ -60,6 +60,7 @@ namespace CydaZo
 
         public Geometry()
         {
+            Alpha = System.Math.PI / 2;
             Increment = Util.ft_mt(0.5);
             MinLh = 0.6;
             MaxGridSpacing = Util.ft_mt(2.0);

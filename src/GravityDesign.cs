@@ -74,6 +74,8 @@ namespace CydaZo
 
             wallStructure.ExternalEP.Section = section;
             wallStructure.ExternalEP.WallStructure = wallStructure;
+            wallStructure.ExternalEP_lvlpad.Section = section;
+            wallStructure.ExternalEP_lvlpad.WallStructure = wallStructure;
 
             wallStructure.InternalEP.Section = section;
             wallStructure.InternalEP.WallStructure = wallStructure;

@@ -166,6 +166,9 @@ namespace CydaZo
             public cSaveItems Save()
             {
                 var items = new cSaveItems();
+                // ProjectInfo saves the units of BlocksAvailable, which SelectCatalogue narrows to
+                // one section's vendor: the project's whole list is saved.
+                GlobalVar.BlocksAvailable = GlobalVar.AllBlocks.Where(b => GlobalVar.Project.Blocks.Contains(b.LongName)).ToList();
                 GlobalVar.Project.SaveObjectData(items.AddObject("Project"));
                 GlobalVar.Preferences.SaveObjectData(items.AddObject("Preferences"));
                 items.AddValue("Sections", Sections.Count);

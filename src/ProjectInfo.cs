@@ -105,9 +105,8 @@ namespace CydaZo
                 Blocks.Add(strval);
             }
 
-            // WallData is not rebuilt on load, so it still holds the entries built by the
-            // constructor, if one ran.
             ProjectWallInfo = new ProjectWallData(items.GetObjectItems("ProjectWallInfo"));
+            WallData = new List<ProjectWallData>() { ProjectWallInfo };
             DesignForSlopes = items.GetValue("DesignForSlopes", true);
             TopOfWallControls = items.GetValue("TopOfWallControls", true);
             Evaluation = items.GetValue("Evaluation", false);

@@ -288,13 +288,13 @@ namespace CydaZo
                     soil.Coh = pc.CodeParser(ini.IniReadValue("Soils", engUnitLabel + "levelingPadSoilsCoh", "0"));
                     soil.Gamma = pc.CodeParser(ini.IniReadValue("Soils", engUnitLabel + "levelingPadSoilsGamma", gammaLP.ToString()));
                     soil.SpecificGravity = pc.CodeParser(ini.IniReadValue("Soils", "SpecificGravity", "2.68"));
-                    soil.VoidRatio = pc.CodeParser(ini.IniReadValue("Soils", "levelingPadSoilVoidRatio", "0.4"));
+                    soil.VoidRatio = pc.CodeParser(ini.IniReadValue("Soils", "levelingPadSoilsVoidRatio", "0.4"));
                     break;
                 case "levelingPadConcrete":
                     soil.Phi = pc.CodeParser(ini.IniReadValue("Soils", "levelingPadSoilsPhiConcrete", Util.Radians(40.0).ToString("F2")));
                     soil.Coh = pc.CodeParser(ini.IniReadValue("Soils", engUnitLabel + "levelingPadSoilsCohConcrete", "28800"));
                     soil.Gamma = pc.CodeParser(ini.IniReadValue("Soils", engUnitLabel + "levelingPadSoilsGammaConcrete", "140"));
-                    soil.VoidRatio = pc.CodeParser(ini.IniReadValue("Soils", "levelingPadSoilVoidRatio", "0.4"));
+                    soil.VoidRatio = pc.CodeParser(ini.IniReadValue("Soils", "levelingPadSoilsVoidRatio", "0.4"));
                     break;
                 // Only a unit weight is kept for surcharge soil. Its other properties are left as
                 // they are.

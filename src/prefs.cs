@@ -126,6 +126,7 @@ namespace CydaZo
       DrawImageBlockLabels = items.GetValue("DrawImageBlockLabels", false);
       MinLh = items.GetValue("MinL_H", 0.35);
       LvlPadLimit = items.GetValue("LvlPadLimit", LvlPadLimit);
+      ForcesToBaseOfConcretePad = items.GetValue("ForcesToBaseOfConcretePad", ForcesToBaseOfConcretePad);
       LevelingPadInteraction = items.GetValue("LevelingPadInteraction", LevelingPadInteraction);
       ManualReCalc = items.GetValue("ManualReCalc", false);
       UserName = items.GetValue("UserName", "");
@@ -192,6 +193,7 @@ namespace CydaZo
       items.AddValue("DrawImageBlockLabels", DrawImageBlockLabels);
       items.AddValue("MinL_H", MinLh);
       items.AddValue("LvlPadLimit", LvlPadLimit);
+      items.AddValue("ForcesToBaseOfConcretePad", ForcesToBaseOfConcretePad);
       items.AddValue("LevelingPadInteraction", LevelingPadInteraction);
       items.AddValue("ManualReCalc", ManualReCalc);
       items.AddValue("UserName", UserName);
@@ -201,6 +203,7 @@ namespace CydaZo
       items.AddValue("RemoveMinLengths", RemoveMinLengths);
       items.AddValue("SlidingOnFoundation", SlidingOnFoundation);
       items.AddValue("EstimatingForm", EstimatingForm);
+      items.AddValue("AASHTOTrialWedge", AASHTOTrialWedge);
       items.AddValue("LimitFrictionAngleTo34Degrees", LimitFrictionAngleTo34Degrees);
       // This is written under the key LoadObjectData reads for MatchLinesInPaperSpace.
       items.AddValue("WallWidthInPaperSpace", MatchLinesInPaperSpace);

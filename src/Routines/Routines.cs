@@ -859,8 +859,6 @@ namespace CydaZo.Routines
 				return;
 			}
 
-			wallStructure.SoilBlocks = new List<SoilBlock>();
-			wallStructure.SoilBlocksLvlpad = new List<SoilBlock>();
 			double lvlPdBottomBack = wallStructure.ExternalEP.FFaceAngle;
 			if (GetCalcLevelingPad(wallStructure))
 			{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Xunit;
 using static CydaZo.Tests.ProgramTests;
 
@@ -39,33 +40,69 @@ namespace CydaZo.Tests
             return Program.ReadText(new StringReader(text.ToString()));
         }
 
-        [Fact]
-        public void DesignSavesAProjectThatDesignReadsBackToTheSameResults()
+        /// <summary>
+        /// The example with input lines added ('|' between lines; a later value wins).
+        /// </summary>
+        string Input(string example, string lines)
         {
-            var saved = Path.Combine(dir, "gravity.bin");
-            var first = Run("design", Example("gravity.txt"), saved);
+            var path = Path.Combine(dir, "input.txt");
+            File.WriteAllText(path, File.ReadAllText(Example(example)) + "\n" + lines.Replace("|", "\n"));
+            return path;
+        }
+
+        /// <summary>
+        /// A setting added to the input changes the design, and its saved project designs the same.
+        /// </summary>
+        [Theory]
+        [InlineData("gravity.txt", "", "")]
+        [InlineData("reinforced.txt", "[Section_0]|DesignMethod = AASHTO_LRFD_2012|[Section_0/TheWall/Geom]|SlopeAngle = 0.3|SlopeLength = 20",
+            "[Preferences]|AASHTOTrialWedge = true")]
+        [InlineData("gravity.txt", "[Section_0/TheWall]|LevelingPad = 1", "[Preferences]|ForcesToBaseOfConcretePad = true")]
+        [InlineData("reinforced.txt", "[Section_0/TheWall/Geom]|TopElevation = 120", "[Project/ProjectWallInfo]|defaultElevation = 1207")]
+        public void DesignSavesAProjectThatDesignReadsBackToTheSameResults(string example, string input, string setting)
+        {
+            var saved = Path.Combine(dir, "saved.bin");
+            var first = Run("design", Input(example, input + "|" + setting), saved);
             string error = "";
             Assert.NotNull(new Serializer().DeSerializeObject(saved, ref error));
             Assert.Equal(first, Run("design", saved));
+            if (setting != "")
+                Assert.NotEqual(Run("design", Input(example, input)), first);
         }
 
         [Fact]
-        public void NewWritesAProjectThatDesignLaysOutOnceItNamesAVendorUnitsAndAHeight()
+        public void AProjectOfTwoVendorsDesignsAgainFromItsSavedFile()
+        {
+            var saved = Path.Combine(dir, "two.bin");
+            var gravix = Regex.Replace(File.ReadAllText(Example("gravix.txt")).Replace("Section_0", "Section_1").Replace("blockCount_ = 15", "blockCount_ = 20"),
+                @"block_(\d+)", m => "block_" + (int.Parse(m.Groups[1].Value) + 5));
+            var input = Input("gravity.txt", gravix);
+            File.WriteAllText(input, File.ReadAllText(input).Replace("Sections = 1", "Sections = 2"));
+            Assert.Equal(Run("design", input, saved), Run("design", saved));
+        }
+
+        [Theory]
+        [InlineData("4.0", "", @"course 0: Generic Cap at [\d.]+ft")]
+        [InlineData("10.0", "[Section_0]\nPrimary = Grid 40\n[Section_0/TheWall]\nGridVendor = Generic Grid Co\n[Preferences]\nLevelingPadInteraction = 0.7\n",
+            @"grid Grid 40 at [\d.]+ft")]
+        public void NewWritesAProjectThatDesignLaysOutOnceItNamesAVendorUnitsAndAHeight(string height, string grid, string laidOut)
         {
             var file = Path.Combine(dir, "new.txt");
             Run("new", file);
             File.AppendAllText(file, "[Project]\nblockCount_ = 2\nblock_0 = Generic Cap\nblock_1 = Generic Face 300\n"
-                + "[Section_0/TheWall]\nBlkVendor = Generic Block Co\n[Section_0/TheWall/Geom]\nHt = 4.0\n");
-            Assert.Matches(@"course 0: Generic Cap at [\d.]+ft", Run("design", file));
+                + "[Section_0/TheWall]\nBlkVendor = Generic Block Co\n[Section_0/TheWall/Geom]\nHt = " + height + "\n" + grid);
+            Assert.Matches(laidOut, Run("design", file));
         }
 
         /// <summary>
-        /// One setting of each kind that defaults stores: ProjectInfo, Preferences, Section, a soil zone.
+        /// One setting of each kind that defaults stores: ProjectInfo, Preferences, Section, a soil
+        /// zone (two of the leveling pad's).
         /// </summary>
         static object[] Settings(Program.Project project)
         {
+            var pad = project.Sections[0].WallStructure.LevelingPadSoil;
             return new object[] { GlobalVar.Project.Designer, GlobalVar.Preferences.EccentricityCk,
-                project.Sections[0].ZeroDelta, project.Sections[0].WallStructure.LevelingPadSoil.Gamma };
+                project.Sections[0].ZeroDelta, pad.Gamma, pad.VoidRatio };
         }
 
         [Fact]
@@ -76,10 +113,11 @@ namespace CydaZo.Tests
             Run("new", before);
             // Preferences.SaveDefaults ends with the code's "Preferences Saved" box, which throws
             // without a display once every default is written.
-            Assert.Throws<TypeInitializationException>(() => Run("defaults", Example("gravity.txt")));
+            var input = Input("gravity.txt", "[Section_0/TheWall/LevelingPadSoil]|voidRatio = 0.25");
+            Assert.Throws<TypeInitializationException>(() => Run("defaults", input));
             Run("new", after);
 
-            var expected = Settings(Program.LoadProject(Example("gravity.txt")));
+            var expected = Settings(Program.LoadProject(input));
             var fromIni = Settings(Program.LoadProject(before));
             Assert.Equal(expected, Settings(Program.LoadProject(after)));
             Assert.All(Enumerable.Range(0, expected.Length), i => Assert.NotEqual(expected[i], fromIni[i]));
