@@ -289,6 +289,8 @@ namespace CydaZo
             if (section.BlockSystem != null)
             {
                 section.Design = section.BlockSystem.Design;
+                if (section.Design == null)
+                    throw new ArgumentException("No design class for the method " + section.DesignMethod);
                 section.BlockSystem.SystemLayout(TCalcMode.cmNewCalc);
                 return section;
             }

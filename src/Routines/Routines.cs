@@ -3074,7 +3074,7 @@ namespace CydaZo.Routines
                 wallstructure.WallBlocks[0].Name == "TB46" ||
                 wallstructure.WallBlocks[0].Name == "PP42")
             {
-                result = Util.in_ft(30);
+                result = Util.ft_mt(30 / 12.0);
             }
             else if (wallstructure.WallBlocks[0].Name == "T04" ||
                 wallstructure.WallBlocks[0].Name == "T05" ||
@@ -3082,7 +3082,7 @@ namespace CydaZo.Routines
                      wallstructure.WallBlocks[0].Name == "T08" || 
 					 wallstructure.WallBlocks[0].Name == "T10")
             {
-                result = wallstructure.GeoPts.GradeTop.Y - wallstructure.WallBlocks[0].BlockOrigin.Y - Util.in_ft(18);
+                result = wallstructure.GeoPts.GradeTop.Y - wallstructure.WallBlocks[0].BlockOrigin.Y - Util.ft_mt(18 / 12.0);
             }
             return result;
         }

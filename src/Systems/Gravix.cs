@@ -404,9 +404,10 @@ namespace CydaZo.Systems
             if (height > 0)
             {
                 // The panel height uses the first control's height and the larger of the right or
-                // middle counters, which already include their starting offsets.
+                // middle counters, which already include their starting offsets, plus the row the
+                // controls start below the top.
                 int buttonHeight = ButtonBox.Controls[0].Height;
-                ButtonBox.Height = Convert.ToInt32(Math.Max(counterRight, counterMiddle) * buttonHeight);
+                ButtonBox.Height = Convert.ToInt32((Math.Max(counterRight, counterMiddle) + 1) * buttonHeight);
                 ButtonBox.Width = 200;
             }
             SetTopRadio();

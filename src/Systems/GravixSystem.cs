@@ -248,8 +248,8 @@ namespace CydaZo.Systems
         /// <param name="drawcallback">Callback to drawing the Gravix block.</param>
         public void CreateStackCode(ref GravixStackCodeRecord bscr, CreateGravixLTBlock createcallback, DrawGravixBlock drawcallback)
         {
-            // Heights are in the caller's drawing units. The stack code heights below are divided
-            // by 12 or 1000 only when Inches or Millimeters is set.
+            // Heights are in the caller's drawing units. With Inches or Millimeters set, the stack
+            // code heights below are divided by 12 or 304.8 into feet, the unit SystemLayout reads.
             double bhd2 = bscr.BlockHeight / 2.0;  // block height divided by 2
             double bhto = bscr.BlockHeight * 1.5;   // block height times 1.5
             double bhfs = bscr.BlockHeight * 2.5;   // block heigt times 2.5
@@ -419,7 +419,7 @@ namespace CydaZo.Systems
                     if (bscr.Inches)
                         bscr.StackCode = "T" + (bscr.SHeight / 12.0).ToString("000.00");
                     else if (bscr.Millimeters)
-                        bscr.StackCode = "T" + (bscr.SHeight / 1000.0).ToString("000.00");
+                        bscr.StackCode = "T" + (bscr.SHeight / 304.8).ToString("000.00");
                     else
                         bscr.StackCode = "T" + bscr.SHeight.ToString("000.00");
                 }
@@ -430,7 +430,7 @@ namespace CydaZo.Systems
                     if (bscr.Inches)
                         bscr.StackCode += ",L" + (bscr.SHeight / 12.0).ToString("000.00");
                     else if (bscr.Millimeters)
-                        bscr.StackCode += ",L" + (bscr.SHeight / 1000.0).ToString("000.00");
+                        bscr.StackCode += ",L" + (bscr.SHeight / 304.8).ToString("000.00");
                     else
                         bscr.StackCode += ",L" + bscr.SHeight.ToString("000.00");
                 }

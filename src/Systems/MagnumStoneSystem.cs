@@ -66,37 +66,32 @@ namespace CydaZo.Systems
 				if (temp.Blktype.Substring(0, 1) == "T")
 				{
 					double ft = temp.Depth_M;
-					// Gross volume of one surface unit: width 8.0625 ft times block depth times
-					// height.
-					double ConcAreaFt = Util.ft_mt(8.0625) * ft * height;
+					// Gross volume per foot of wall: block depth times height.
+					double ConcAreaFt = ft * height;
 
 					// Concrete part that scales with depth only; the next one scales with height
-					// only.
-					double ConcAreaFt1 = Util.ft2_mt2(1.875) * ft;
+					// only. Both are one 8.0625 ft surface unit's volumes spread over its width.
+					double ConcAreaFt1 = Util.ft2_mt2(1.875) * ft / Util.ft_mt(8.0625);
 
-					double ConcAreaFt2 = Util.ft2_mt2(4.068999767303467) * height;
+					double ConcAreaFt2 = Util.ft2_mt2(4.068999767303467) * height / Util.ft_mt(8.0625);
 
-					double ConcLeverArmFt = ConcAreaFt1 * Util.ft_mt(ft / 2);
+					double ConcLeverArmFt = ConcAreaFt1 * (ft / 2);
 
 					double ConcLeverArmFt2 = ConcAreaFt2 * Util.ft_mt(0.5);
 
-					double ConcW = (ConcAreaFt1 + ConcAreaFt2) * temp.Density_M;
-
-					// The sum of the moments is divided by the weight, not by the volume, so
-					// density enters only the divisor.
-					double ConcCG = (ConcLeverArmFt + ConcLeverArmFt2) / ConcW;
+					double ConcCG = (ConcLeverArmFt + ConcLeverArmFt2) / (ConcAreaFt1 + ConcAreaFt2);
 
 					temp.Height_M = height;
 
 					temp.Concrete_Vol = (ConcAreaFt1 + ConcAreaFt2);
 
-					temp.Concrete_CG = new PointF((float)ConcCG, 0);   //In one surface unit only.
+					temp.Concrete_CG = new PointF((float)ConcCG, 0);
 
 					// Granular fill is whatever gross volume the two concrete parts do not take
 					// up.
 					temp.Granular_V = (ConcAreaFt - (ConcAreaFt1 + ConcAreaFt2));
 
-					temp.Granular_CG = new PointF((float)(Util.ft_mt(ft / 2)), 0);
+					temp.Granular_CG = new PointF((float)(ft / 2), 0);
 				}
 			}
 		}
@@ -250,7 +245,7 @@ namespace CydaZo.Systems
 						{
 							// A first "C" course is a fixed 4 ft unit; TotalHt tracks the
 							// elevation of the top of the course just placed.
-							TotalHt -= 4;
+							TotalHt -= Util.ft_mt(4);
 
 							Block.BlockOrigin = new PointF(0, (float)TotalHt);
 							Block.Blocks[0].BlockOrigin = Block.BlockOrigin;

@@ -49,6 +49,37 @@ namespace CydaZo.Tests
             return courses;
         }
 
+        /// <summary>
+        /// The example with the given stack code, in SI units when asked (lengths in m, unit
+        /// weights in kN/m³, the host's drawing in mm), written beside it.
+        /// </summary>
+        static string Wall(string example, string stackCode, bool si)
+        {
+            var text = Regex.Replace(File.ReadAllText(Example(example)), "BlockStackCode = .*", "BlockStackCode = " + stackCode);
+            if (si)
+            {
+                text = text.Replace("EngUnits = true", "EngUnits = false").Replace("Inches = true", "Millimeters = true");
+                foreach (var (keys, factor) in new[] { ("Ht|Embed|Lp\\w+|LvlPadLimit", 0.3048), ("Gamma", 0.157087),
+                    ("BlockHeight|BlockWidth|TopBlockOffset|VerticalOffset|RightX|LeftYTop|RightYTop|MinBase", 25.4) })
+                    text = Regex.Replace(text, "^(" + keys + ") = ([\\d.]+)",
+                        m => m.Groups[1].Value + " = " + (Number(m.Groups[2].Value) * factor).ToString(CultureInfo.InvariantCulture), RegexOptions.Multiline);
+            }
+            var fileName = Example("edited-" + (si ? "si-" : "") + example);
+            File.WriteAllText(fileName, text);
+            return fileName;
+        }
+
+        /// <summary>
+        /// Each course's unit and origin in millimetres, and the overturning factor.
+        /// </summary>
+        static List<string> Figures(string text, double millimetres)
+        {
+            var figures = Regex.Matches(text, @"course \d+: (.+) at (-?[\d.]+)").Cast<Match>()
+                .Select(m => m.Groups[1].Value + " " + (Number(m.Groups[2].Value) * millimetres).ToString("0", CultureInfo.InvariantCulture)).ToList();
+            figures.Add(Regex.Match(text, @"static Overturning: [\d.]+").Value);
+            return figures;
+        }
+
         [Theory]
         [InlineData("gravix.txt", "NCMA_09_3rd_Ed", "GravityNCMA97Gravix", "C,L001.50,F,F,F,F,F,F,X")]
         [InlineData("gravix.txt", "AASHTO_LRFD_2020", "GravityLRFD2020Gravix", "C,L001.50,F,F,F,F,F,F,X")]
@@ -68,6 +99,13 @@ namespace CydaZo.Tests
             Assert.True(Number(sliding.Groups[1].Value) >= Number(sliding.Groups[2].Value));
         }
 
+        [Fact]
+        public void ASystemUnderAMethodWithoutItsDesignClassIsReported()
+        {
+            var error = Assert.Throws<ArgumentException>(() => Run("design", Input("gravix.txt", "DesignMethod = NCMA_09_3rd_Ed", "DesignMethod = AASHTO_2002")));
+            Assert.Equal("No design class for the method AASHTO_2002", error.Message);
+        }
+
         [Theory]
         [InlineData("TB46", "192", "192", "C,L001.50,F,F,F,F,F,F,X", 183)]
         [InlineData("TopLevel", "201", "207", "T002.00,F,F,F,F,F,F,F,F,X", 195)]
@@ -84,6 +122,27 @@ namespace CydaZo.Tests
             var design = Run("design", Input("gravix.txt", "BlockStackCode = C,L001.50,F,F,F,F,F,F,X", "BlockStackCode = " + stackCode, "Ht = 15.25", "Ht = " + feet));
             Assert.Contains("design height " + (height / 12).ToString("0.000", CultureInfo.InvariantCulture) + "ft", design);
             Courses(design, stackCode);
+        }
+
+        [Theory]
+        [InlineData("gravix.txt", "C,L001.50,F,F,F,F,F,F,X", "C,L001.50,F,F,F,F,F,F,X")]
+        [InlineData("magnumstone.txt", "C,F,F,F,F,F,F", "C,F,F,F,F,F,F")]
+        [InlineData("magnumstone.txt", "T24,F,F,F,F,F,F", "T609.6,F,F,F,F,F,F")]
+        public void AnSIWallGivesTheFiguresOfTheUSWall(string example, string stackCode, string siCode)
+        {
+            var si = Wall(example, siCode, true);
+            // The code that stack makes from a drawing in millimetres is the one made from inches.
+            if (example == "gravix.txt")
+                Assert.Contains("stack code " + siCode + ",", Run("stack", si));
+            Assert.Equal(Figures(Run("design", Wall(example, stackCode, false)), 304.8), Figures(Run("design", si), 1000));
+        }
+
+        [Fact]
+        public void ATCourseWeighsAboutWhatTheCapOfItsSizeDoes()
+        {
+            // A 4 ft T course is as deep and high as the MS Cap; it holds less concrete and more fill.
+            var sliding = new[] { "T48", "C" }.Select(top => Number(Regex.Match(Run("design", Wall("magnumstone.txt", top + ",F,F,F,F,F,F", false)), @"static Sliding: ([\d.]+)").Groups[1].Value)).ToList();
+            Assert.InRange(sliding[0], sliding[1] - 0.1, sliding[1] + 0.1);
         }
     }
 
@@ -117,8 +176,15 @@ namespace CydaZo.Tests
         [Fact]
         public void SelectShowsTheGravixPanelAndPrintsTheCheckedUnits()
         {
-            var text = Select(Example("gravix.txt"), form => ((CheckBox)form.Controls.Find("T06", true)[0]).Checked = true);
+            Control last = null;
+            var text = Select(Example("gravix.txt"), form =>
+            {
+                last = form.Controls.Find("X10", true)[0];
+                ((CheckBox)form.Controls.Find("T06", true)[0]).Checked = true;
+            });
             Assert.Contains("chosen units: Top, T06", text);
+            // The longest column's last unit lies inside the panel.
+            Assert.InRange(last.Bottom, 0, last.Parent.Height);
         }
 
         [Fact]
