@@ -321,10 +321,13 @@ namespace CydaZo
             for (int i = 0; i < wall.WallBlocks.Count; i++)
                 Out.WriteLine("  course " + i + ": " + wall.WallBlocks[i].LongName + " at " + F(wall.WallBlocks[i].BlockOrigin.Y) + Util.tLen
                     + ", depth " + F(wall.WallBlocks[i].Length) + Util.tLen);
-            PrintFactors("static", result.OFoS, result.IFoS);
+            // A wall the reinforced design laid grids in (not one its gravity trial passed) has the
+            // bearing of the ASD line under every method.
+            bool reinforced = wall.Reinforcing.Count > 0;
+            PrintFactors(section, reinforced, "static", result.OFoS, result.IFoS);
             if (result.Seismic.SeismicOn)
-                PrintFactors("seismic", result.seisOFoS, result.seisIFoS);
-            if (Routines.Routines.IsLRFDMethod(section))
+                PrintFactors(section, reinforced, "seismic", result.seisOFoS, result.seisIFoS);
+            if (Routines.Routines.IsLRFDMethod(section) && !reinforced)
                 Out.WriteLine("  bearing: factored " + F(result.BearingLRFD_S1b) + ", factored resistance " + F(result.QnS1b) + Util.tPsf
                     + (result.Seismic.SeismicOn ? ", seismic " + F(result.sBearingLRFD_S1b) : ""));
             else
@@ -341,15 +344,35 @@ namespace CydaZo
                 Out.WriteLine("  top of wall: height " + F(wall.ResultData.TW_Height) + Util.tLen + ", overturning " + F(wall.ResultData.TW_FS_Overturning));
         }
 
-        static void PrintFactors(string name, FactorsOfSafety computed, FactorsOfSafety required)
+        static void PrintFactors(Section section, bool reinforced, string name, FactorsOfSafety computed, FactorsOfSafety required)
         {
+            bool seismic = name == "seismic";
+            // Each check beside the limit the code compares it with: base and static foundation
+            // sliding with Sliding, bearing with Bearing_GR, Eccentricity (a length) with none. A
+            // gravity wall's overturning is its least stage's, which CalcOverturning judges against
+            // the internal factor above the base, save with seismic under NCMA (the method of value 0).
+            var limits = new FactorsOfSafety(required) { Bearing = required.Bearing_GR, BearingWSurcharge = required.Bearing_GR, SlidingBase = required.Sliding, Eccentricity = 0 };
+            if (!seismic)
+                limits.SlidingFndn = required.Sliding;
+            var least = section.WallStructures.FirstOrDefault(stage => stage.OFoS.Gr_Overturning == computed.Overturning);
+            if (!reinforced && !seismic && least != null)
+                limits.Overturning = limits.Gr_Overturning = least.GeoPts.BottomBack.Y > 0.1 && !(least.Seismic.SeismicOn && section.DesignMethod == default(TDesignMethod))
+                    ? required.Gr_Overturning_Internal : required.Gr_Overturning;
             foreach (var field in typeof(FactorsOfSafety).GetFields())
             {
                 double value = (double)field.GetValue(computed);
-                double limit = (double)field.GetValue(required);
+                double limit = (double)field.GetValue(limits);
                 // OverturningMin only repeats the Gr_Overturning that FinishLayout sets from it; a
-                // ratio of sums a method does not fill (0/0) is no check it made.
-                if (value != 0 && !double.IsNaN(value) && value != (double)field.GetValue(new FactorsOfSafety(name == "seismic")) && field.Name != "OverturningMin")
+                // ratio of sums a method does not fill (0/0) is no check it made, nor is a required
+                // default (a loaded seismic set holds the static ones) or a foundation ratio of 100,
+                // set where that plane is not checked. A wall with grids also keeps what its gravity
+                // trial and top-of-wall pass left: the LRFD strength and service cases (but its seismic
+                // Pae and Pir S1a eccentricities), the seismic overturning and, under NCMA, the base
+                // sliding and the seismic foundation sliding.
+                bool left = reinforced && (field.Name.Contains("_S") && !field.Name.EndsWith("ae_S1a") && !field.Name.EndsWith("ir_S1a") || seismic && field.Name == "Gr_Overturning"
+                    || !(section.Design is ReinforcedDesignLRFD) && (field.Name == "SlidingBase" || seismic && field.Name == "SlidingFndn"));
+                if (value != 0 && !double.IsNaN(value) && value != (double)field.GetValue(new FactorsOfSafety(seismic)) && value != (double)field.GetValue(new FactorsOfSafety(false))
+                    && field.Name != "OverturningMin" && !(field.Name.EndsWith("Fndn") && value == 100) && !left)
                     Out.WriteLine("  " + name + " " + field.Name + ": " + F(value) + (limit != 0 ? " (required " + F(limit) + ")" : ""));
             }
         }

@@ -89,6 +89,8 @@ namespace CydaZo.Tests
                 Assert.InRange(Value(text, "static Sliding"), 2.5, 3.5);
                 Assert.InRange(Value(text, "static Overturning"), 2.0, 2.6);
                 Assert.InRange(Value(text, "static Bearing"), 2.0, 10.0);
+                // Eccentricity is a length here, which no limit is set against.
+                Assert.Matches(@"static Eccentricity: [\d.]+\r?\n", text);
             }
         }
 
@@ -160,14 +162,19 @@ namespace CydaZo.Tests
         }
 
         [Theory]
-        [InlineData("0", 100.0, 100.0)]
+        [InlineData("0", 0.0, 0.0)]
         [InlineData("1", 1.5, 3.0)]
         public void AConcretePadIsCheckedForSlidingOnTheFoundation(string pad, double low, double high)
         {
             // Hand check of the concrete pad: (825 lbf + 0.5 ft x 2.5 ft x 130 pcf) x tan 30 over
-            // 270 lbf is about 2.1; a gravel pad leaves the foundation plane out (100).
-            var text = Design("gravity.txt", "NCMA_09_3rd_Ed", "[Section_0/TheWall]", "LevelingPad = " + pad);
-            Assert.InRange(Value(text, "static SlidingFndn"), low, high);
+            // 270 lbf is about 2.1; a gravel pad leaves the foundation plane out (not printed).
+            // The code checks it against Sliding, and the bearing against Bearing_GR.
+            var text = Design("gravity.txt", "NCMA_09_3rd_Ed", "[Section_0/TheWall]", "LevelingPad = " + pad,
+                "[Section_0/TheWall/FactorsOfSafety]", "SlidingFndn = 2.5", "Bearing = 9.0");
+            var fndn = Regex.Match(text, @"static SlidingFndn: ([\d.]+) \(required 1\.500\)");
+            Assert.InRange(fndn.Success ? double.Parse(fndn.Groups[1].Value, CultureInfo.InvariantCulture) : 0, low, high);
+            Assert.Equal(fndn.Success, text.Contains("SlidingFndn"));
+            Assert.Matches(@"static Bearing: [\d.]+ \(required 2\.000\)", text);
         }
 
         [Theory]

@@ -111,6 +111,13 @@ namespace CydaZo.Tests
             Assert.True(Check(text, "static Sliding") >= 1.5);
             Assert.True(Check(text, "static Overturning") >= 2.0);
             Assert.True(Check(text, "static Bearing") >= 2.0);
+            // The bearing is the reinforced design's under every method; the LRFD strength and
+            // service cases, and NCMA's base sliding, are left from the gravity passes.
+            var bearing = Regex.Match(text, @"bearing: ([\d.]+), ultimate ([\d.]+)");
+            Assert.Equal(Check(text, "static Bearing"), D(bearing.Groups[2].Value) / D(bearing.Groups[1].Value), 2);
+            Assert.DoesNotMatch(@"static \w+_S", text);
+            if (text.Contains("static SlidingBase"))
+                Assert.Equal(Check(text, "static Sliding"), Check(text, "static SlidingBase"));
             // The connection factor is the least over the layers; the ASD methods scale the
             // allowable connection back up by the required factor.
             double scale = method == "NCMA_09_3rd_Ed" || method == "AASHTO_2002" ? 1.5 : 1.0;
@@ -142,7 +149,7 @@ namespace CydaZo.Tests
         [InlineData("water", "AASHTO_2002", false, "[Section_0/TheWall/Geom]|Water = true|ElevFront = 1.0|ElevBack = 3.0|ElevDrain = 4.0|DepthDrain = 5.0|ElevMSEBack = 3.0")]
         [InlineData("water", "NCMA_09_3rd_Ed", true, "[Section_0/TheWall/Geom]|Water = true|ElevFront = 0.21|ElevBack = 0.23|ElevDrain = 0.3|DepthDrain = 0.6|ElevMSEBack = 0.23")]
         [InlineData("second", "CAN_CSA_S6", true, "[Section_0]|Second = Grid 20")]
-        [InlineData("seismic", "NCMA_09_3rd_Ed", false, "[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.1|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|SlidingRein = 1.125")]
+        [InlineData("seismic", "NCMA_09_3rd_Ed", false, "[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.1|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|SlidingRein = 1.125|[Section_0/TheWall]|LevelingPad = 1")]
         [InlineData("seismic", "AASHTO_2002", false, "[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.1|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|Sliding = 1.125|SlidingRein = 1.125")]
         [InlineData("seismic", "AASHTO_LRFD_2012", false, "[Preferences]|GridsEqualLength = false|[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.3|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|SlidingRein = 1.0")]
         [InlineData("seismic", "AASHTO_LRFD", true, "[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.1|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|Sliding = 1.125|SlidingRein = 1.125")]
@@ -172,6 +179,10 @@ namespace CydaZo.Tests
                     for (; sliding.Success; sliding = sliding.NextMatch())
                         Assert.True(D(sliding.Groups[2].Value) >= D(sliding.Groups[3].Value), text);
                     Assert.True(Check(text, "seismic SlidingRein") > 0, text);
+                    // No reinforced design computes these: a loaded seismic set holds the static
+                    // required values, the overturning is the top-of-wall pass's, and so under
+                    // NCMA (here on a concrete pad) are the base and foundation sliding.
+                    Assert.DoesNotMatch("seismic (ConnPeak|Pullout|Gr_Overturning" + (method == "NCMA_09_3rd_Ed" ? "|SlidingBase|SlidingFndn)" : ")"), text);
                     break;
             }
         }

@@ -57,15 +57,17 @@ namespace CydaZo.Tests
         public void DesignStacksTheCodeAndGrowsTheUnitsUntilTheWallPasses(string example, string method, string design, string stackCode)
         {
             var input = Input(example, "DesignMethod = NCMA_09_3rd_Ed", "DesignMethod = " + method);
-            // An LRFD sliding check is a capacity-demand ratio, required to reach 1.
-            if (method != "NCMA_09_3rd_Ed")
-                File.AppendAllText(input, "\n[Section_0/TheWall/FactorsOfSafety]\nSliding = 1.0\n");
+            // An LRFD sliding check is a capacity-demand ratio, required to reach 1. Under NCMA
+            // the courses above the base are judged against the internal overturning factor.
+            File.AppendAllText(input, "\n[Section_0/TheWall/FactorsOfSafety]\n" + (method != "NCMA_09_3rd_Ed" ? "Sliding = 1.0" : "Gr_Overturning = 2.3") + "\n");
             var text = Run("design", input);
             Assert.Contains(design + " (" + method + ")", text);
             var courses = Courses(text, stackCode);
             Assert.True(Number(courses.Last().Groups[3].Value) > Number(courses[1].Groups[3].Value));
             var sliding = Regex.Match(text, @"static Sliding: ([\d.]+) \(required ([\d.]+)\)");
             Assert.True(Number(sliding.Groups[1].Value) >= Number(sliding.Groups[2].Value));
+            var overturning = Regex.Match(text, @"static Gr_Overturning: ([\d.]+) \(required ([\d.]+)\)");
+            Assert.True(!overturning.Success || Number(overturning.Groups[1].Value) >= Number(overturning.Groups[2].Value), text);
         }
 
         [Theory]
