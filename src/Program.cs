@@ -355,13 +355,13 @@ namespace CydaZo
             // Each check beside the limit the code compares it with: base and static foundation
             // sliding with Sliding, bearing with Bearing_GR, Eccentricity (a length) with none. A
             // gravity wall's overturning is its least stage's, which CalcOverturning judges against
-            // the internal factor above the base, save with seismic under NCMA (the method of value 0).
+            // the internal factor above the base, save with seismic under NCMA.
             var limits = new FactorsOfSafety(required) { Bearing = required.Bearing_GR, BearingWSurcharge = required.Bearing_GR, SlidingBase = required.Sliding, Eccentricity = 0 };
             if (!seismic)
                 limits.SlidingFndn = required.Sliding;
             var least = section.WallStructures.FirstOrDefault(stage => stage.OFoS.Gr_Overturning == computed.Overturning);
             if (!reinforced && !seismic && least != null)
-                limits.Overturning = limits.Gr_Overturning = least.GeoPts.BottomBack.Y > 0.1 && !(least.Seismic.SeismicOn && section.DesignMethod == default(TDesignMethod))
+                limits.Overturning = limits.Gr_Overturning = least.GeoPts.BottomBack.Y > 0.1 && !(least.Seismic.SeismicOn && section.DesignMethod == TDesignMethod.NCMA_09_3rd_Ed)
                     ? required.Gr_Overturning_Internal : required.Gr_Overturning;
             foreach (var field in typeof(FactorsOfSafety).GetFields())
             {
