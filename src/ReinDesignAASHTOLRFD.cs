@@ -20,13 +20,22 @@ namespace CydaZo
     /// <summary>
     /// The factored sums the LRFD sliding check of the reinforced mass reads: vertical loads at
     /// their minimum Strength I factors against horizontal loads at their maximum ones, and the
-    /// seismic sums at the extreme event factors.
+    /// seismic sums at the extreme event factors. AASHTO 2002, an allowable-stress method, takes
+    /// the same loads at unit factors.
     /// </summary>
     public override void SumForces()
     {
       base.SumForces();
       var r = WallStructureRef.ResultData;
       var f = WallStructureRef.Factors;
+      if (Section.DesignMethod == TDesignMethod.AASHTO_2002)
+      {
+        r.SumVLRFD_S1aSldng = r.SumV - r.Vert[7] - r.Vert[26];
+        r.SumForcesDrLRFD_S1a = r.SumH;
+        r.SumVsLRFD_S1a = r.SumVs;
+        r.SumForcesDrSLRFD_S1a = r.SumHs;
+        return;
+      }
       r.SumVLRFD_S1aSldng = (r.Vert[0] + r.Vert[2] + r.Vert[3] + r.Vert[4] + r.Vert[5] + r.Vert[6] + r.Vert[19]) * f.GdEv[1]
         + r.Vert[1] * f.GdDc[1] + (r.Vert[8] + r.Vert[11]) * f.GdEs[1] + r.Vert[9] * f.GdEh[1] + (r.Vert[10] + r.Vert[25]) * f.GdLl[1];
       r.SumForcesDrLRFD_S1a = r.Horiz[9] * f.GdEh[0] + (r.Horiz[10] + r.Horiz[25]) * f.GdLl[0] + (r.Horiz[11] + r.Horiz[19]) * f.GdEs[0] + r.Horiz[22];

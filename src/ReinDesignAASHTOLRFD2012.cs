@@ -830,9 +830,9 @@ namespace CydaZo
                     driver2 = driverPa + driverPae / 2 + (driverPir + driverPif) + driverPaS + driverPaSD - driverPaC;
                     driver = Math.Max(driver1, driver2);
 
-                    // Lengthening only happens in new-calculation mode and with a positive driving
-                    // force. A driver of zero or less skips the loop.
-                    if (this.Section.WallStructure.CalcMode == TCalcMode.cmNewCalc && driver > 0)
+                    // Lengthening only happens in new-calculation mode, with a positive driving
+                    // force and no fixed length. Otherwise the ratio is only reported.
+                    if (this.Section.WallStructure.CalcMode == TCalcMode.cmNewCalc && driver > 0 && this.Section.WallStructure.Geometry.FixedLen <= 0)
                     {
                        
                         while (fricForce / driver < 1.0)

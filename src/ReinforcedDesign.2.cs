@@ -396,7 +396,7 @@ namespace CydaZo
         /// <summary>
         /// This method does not call the base method and has no cohesion check. Horizontal
         /// components are each force times cos(ResultAngle). Example: 50 at 30 degrees gives about
-        /// 43.3.
+        /// 43.3. Under seismic, slots 12 to 17 take the forces the seismic moments use.
         /// </summary>
         public override void CalcHorizontals()
         {
@@ -411,6 +411,15 @@ namespace CydaZo
             this.WallStructureRef.ResultData.Horiz[25] = FPaS2 * BetaR;
             this.WallStructureRef.ResultData.Horiz[11] = FPaSD * BetaR;
             this.WallStructureRef.ResultData.Horiz[19] = FPaSU * BetaR;
+            if (this.WallStructureRef.Seismic.SeismicOn)
+            {
+                this.WallStructureRef.ResultData.Horiz[12] = this.WallStructureRef.ExternalEP.FPir;
+                this.WallStructureRef.ResultData.Horiz[13] = this.WallStructureRef.ExternalEP.FPif;
+                this.WallStructureRef.ResultData.Horiz[14] = this.WallStructureRef.ExternalEP.FPis;
+                this.WallStructureRef.ResultData.Horiz[15] = this.WallStructureRef.ExternalEP.FPib;
+                this.WallStructureRef.ResultData.Horiz[16] = this.WallStructureRef.ExternalEP.FPae * Math.Cos(this.WallStructureRef.ExternalEP.FDelta);
+                this.WallStructureRef.ResultData.Horiz[17] = this.WallStructureRef.ExternalEP.FPidl;
+            }
         }
     }
 }

@@ -523,8 +523,8 @@ namespace CydaZo
                             reinforcing.Tmax_Paw1 = 2 * WallStructureRef.InternalEP.FPaw1 / FLocalHeight * Math.Cos(WallStructureRef.InternalEP.ResultAngle) - LFPa;   //guess the same distribution across the wall even though local height is a bit different
                             reinforcing.Tmax_Paw2 = reinforcing.Tmax_Paw1;//guess the same as above
                             // The submerged part uses its own height, FLocalHeight2, as the base
-                            // of its triangle.
-                            reinforcing.Tmax_Paw3 = 2 * WallStructureRef.InternalEP.FPaw3 / FLocalHeight2 * Math.Cos(WallStructureRef.InternalEP.ResultAngle) - LFPa;
+                            // of its triangle; FPaw3 less the dry overburden FPaw2 is that part.
+                            reinforcing.Tmax_Paw3 = 2 * (WallStructureRef.InternalEP.FPaw3 - WallStructureRef.InternalEP.FPaw2) / FLocalHeight2 * Math.Cos(WallStructureRef.InternalEP.ResultAngle) - LFPa;
                         }
 
                         if (reinforcing.Tmax_Paw1 < 0)

@@ -456,8 +456,8 @@ namespace CydaZo
             this.CalcEarthForces(height);
             this.CalcWeights();
             this.CalcVerticals();
-            this.CalcHorizontals();
             this.WallStructureRef.ExternalEP.CalcSeismicPa();
+            this.CalcHorizontals();
             this.CalcLengths();
             this.CalcLengthsCenter();
             this.CalcMoments();

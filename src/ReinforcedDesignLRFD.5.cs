@@ -658,7 +658,7 @@ namespace CydaZo
                     // increment and the surcharges, less the facing resistance.
                     Load = Tilt_PaSoil + (Tilt_PaeSoil / 2.0) + Tilt_PaSdLoads + Tilt_PaSd2Loads - Tilt_PacFacing;
 
-                    if (WallStructureRef.CalcMode == TCalcMode.cmNewCalc && Load > 0.0)
+                    if (WallStructureRef.CalcMode == TCalcMode.cmNewCalc && Load > 0.0 && WallStructureRef.Geometry.FixedLen <= 0)
                     {
                         // The loop does not reapply the Load > 0 test. If lengthening drives Load
                         // to zero or below, the ratio can be negative or infinite.

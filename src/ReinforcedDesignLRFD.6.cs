@@ -82,10 +82,12 @@ namespace CydaZo
                 //
                 if (WallStructureRef.Seismic.SeismicOn)
                 {
-                    // The second CalcGridPressure call with seismic on runs after the static
-                    // conversion. Srs_po then takes the Tmax_po value present at that point.
-                    CalcGridPressure(WallStructureRef.Reinforcing[Idx].VertCenter, true, WallStructureRef.Reinforcing[Idx]);
-                    WallStructureRef.Reinforcing[Idx].Srs_po = WallStructureRef.Reinforcing[Idx].Tmax_po;
+                    // The seismic pass works on a copy of the layer, so the static tensions above
+                    // stay as they are; only its Srs_cn and Tmax_po (as Srs_po) are kept.
+                    var seismicLayer = new Reinforcing(WallStructureRef.Reinforcing[Idx]);
+                    CalcGridPressure(WallStructureRef.Reinforcing[Idx].VertCenter, true, seismicLayer);
+                    WallStructureRef.Reinforcing[Idx].Srs_cn = seismicLayer.Srs_cn;
+                    WallStructureRef.Reinforcing[Idx].Srs_po = seismicLayer.Tmax_po;
                 }
 
                 //HERE, StaticGrid Force determination is Done for the Reinforcing LAYER i

@@ -359,7 +359,7 @@ namespace CydaZo
 
     /// <summary>
     /// Geometry must run before earth forces, which read CalcSlopeInt and SlopeOff. Seismic Pa is
-    /// computed after the horizontals and before the lever arms and moments.
+    /// computed before the horizontals, which take its forces, and the lever arms and moments.
     /// </summary>
     public override void CalcReactions(double height, double length)
     {
@@ -367,8 +367,8 @@ namespace CydaZo
       this.CalcEarthForces(height);
       this.CalcWeights();
       this.CalcVerticals();
-      this.CalcHorizontals();
       base.WallStructureRef.ExternalEP.CalcSeismicPa();
+      this.CalcHorizontals();
       this.CalcLengths();
       this.CalcLengthsCenter();
       this.CalcMoments();

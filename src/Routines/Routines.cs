@@ -1784,8 +1784,8 @@ namespace CydaZo.Routines
 			{
 				wallStructure.OFoS = new FactorsOfSafety(false);
 			}
-			// Seeded high so that a method with no design class (NCMA is handled, others are not)
-			// reports a passing overturning factor.
+			// Seeded high so that a method with no gravity class below reports a passing
+			// overturning factor.
 			wallStructure.OFoS.Gr_Overturning = 100;
 			ResetGravityOverturning(wallStructure);
 			wallStructure.TopDesignCheck = true;
@@ -1836,15 +1836,20 @@ namespace CydaZo.Routines
 			Soils tmpExternalSoil = new Soils(wallStructure.ExternalSoil);
 			wallStructure.ExternalSoil.Copy(wallStructure.InternalSoil);
 			wallStructure.Geometry.Ht = wallStructure.Geometry.DesignHt;
+			bool passes = true;
 			if (design != null)
 			{
-				design.Calculate(TCalcMode.cmReCalc, wallStructure);
+				passes = design.Calculate(TCalcMode.cmReCalc, wallStructure);
 			}
 			wallStructure.TopDesignCheck = false;
 			wallStructure.Geometry.Ht = tmpHt;
 			wallStructure.ExternalSoil.Copy(tmpExternalSoil);
+			// The LRFD classes check the top of the wall through its eccentricity and write no
+			// overturning factor: their result marks the row, and their eccentricity is reported.
+			bool lrfd = design is GravityAASHTOLRFDDesign;
+			if (lrfd) wallStructure.OFoS.Gr_Overturning = 0;
 			section.WallStructure.OFoS.Gr_Overturning = wallStructure.OFoS.Gr_Overturning;
-			wallStructure.ResultData.TW_FS_Overturning = wallStructure.OFoS.Gr_Overturning;
+			wallStructure.ResultData.TW_FS_Overturning = lrfd ? wallStructure.OFoS.Eccentricity_S1a : wallStructure.OFoS.Gr_Overturning;
 			for (int i = 0; i < wallStructure.WallBlocks.Count; i++)
 			{
 				if (wallStructure.WallBlocks[i].BlockOrigin.Y < tmpReinY)
@@ -1854,8 +1859,8 @@ namespace CydaZo.Routines
 				}
 			}
 			// Marks the first row below the grid as failing gravity overturning when the
-			// top-of-wall factor is below the internal requirement.
-			if (wallStructure.OFoS.Gr_Overturning < section.WallStructure.IFoS.Gr_Overturning)
+			// top-of-wall factor is below the internal requirement, or the LRFD check fails.
+			if (lrfd ? !passes : wallStructure.OFoS.Gr_Overturning < section.WallStructure.IFoS.Gr_Overturning)
 			{
 				wallStructure.WallBlocks[tmpIndex].Gr_Overturning = false;
 			}

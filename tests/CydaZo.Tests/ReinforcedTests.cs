@@ -115,9 +115,10 @@ namespace CydaZo.Tests
             // allowable connection back up by the required factor.
             double scale = method == "NCMA_09_3rd_Ed" || method == "AASHTO_2002" ? 1.5 : 1.0;
             Assert.Equal(layers.Min(l => l.Connection * scale / l.Tmax), Check(text, "static ConnPeak"), 2);
-            var top = Regex.Match(text, @"top of wall: height ([\d.]+) ?(?:ft|m), overturning ([\d.]+)");
+            var top = Regex.Match(text, @"top of wall: height ([\d.]+) ?(?:ft|m), overturning (-?[\d.]+)");
             Assert.Equal(height - layers[0].Y, D(top.Groups[1].Value), 2);
-            Assert.True(D(top.Groups[2].Value) >= 2.0);
+            // The LRFD methods give the top of the wall's eccentricity ratio, not an overturning factor.
+            Assert.True(scale == 1.0 ? D(top.Groups[2].Value) <= 1.0 / 3 : D(top.Groups[2].Value) >= 2.0);
 
             // Under a surcharge the weaker grid takes more layers, or longer ones.
             var surcharge = "[Section_0/TheWall/Geom]|LiveLoad = " + (si ? "12|LiveWidth = 10" : "250|LiveWidth = 30");
@@ -132,7 +133,8 @@ namespace CydaZo.Tests
         /// Each load or option reaches the layers: a surcharge or back slope raises the top layer's
         /// tension, water lowers the bottom layer's sliding while every layer still passes, a
         /// secondary grid seeds the layout, and seismic adds the seismic sliding checks, which
-        /// reach their required values (also when the grids may differ in length).
+        /// reach their required values (also when the grids may differ in length), lowers the
+        /// external sliding and leaves the static tensions as they are; a fixed length stays fixed.
         /// </summary>
         [Theory]
         [InlineData("surcharge", "AASHTO_2002", false, "[Section_0/TheWall/Geom]|LiveLoad = 250|LiveWidth = 30|DeadLoad = 100|DeadOffset = 2|DeadWidth = 10")]
@@ -140,13 +142,14 @@ namespace CydaZo.Tests
         [InlineData("slope", "NCMA_09_3rd_Ed", false, "[Section_0/TheWall/Geom]|SlopeAngle = 0.3218|SlopeLength = 20")]
         [InlineData("water", "AASHTO_LRFD_2014", false, "[Section_0/TheWall/Geom]|Water = true|ElevFront = 1.0|ElevBack = 3.0|ElevDrain = 4.0|DepthDrain = 5.0|ElevMSEBack = 3.0")]
         [InlineData("water", "AASHTO_2002", false, "[Section_0/TheWall/Geom]|Water = true|ElevFront = 1.0|ElevBack = 3.0|ElevDrain = 4.0|DepthDrain = 5.0|ElevMSEBack = 3.0")]
-        [InlineData("water", "NCMA_09_3rd_Ed", true, "[Section_0/TheWall/Geom]|Water = true|ElevFront = 0.21|ElevBack = 0.23|ElevDrain = 0.3|DepthDrain = 0.6|ElevMSEBack = 0.23")]
+        [InlineData("water", "NCMA_09_3rd_Ed", true, "[Section_0/TheWall/Geom]|Water = true|ElevFront = 0.3|ElevBack = 0.9|ElevDrain = 1.2|DepthDrain = 1.5|ElevMSEBack = 0.9")]
         [InlineData("second", "CAN_CSA_S6", true, "[Section_0]|Second = Grid 20")]
         [InlineData("seismic", "NCMA_09_3rd_Ed", false, "[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.1|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|SlidingRein = 1.125")]
         [InlineData("seismic", "AASHTO_2002", false, "[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.1|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|Sliding = 1.125|SlidingRein = 1.125")]
         [InlineData("seismic", "AASHTO_LRFD_2012", false, "[Preferences]|GridsEqualLength = false|[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.3|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|SlidingRein = 1.0")]
         [InlineData("seismic", "AASHTO_LRFD", true, "[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.1|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|Sliding = 1.125|SlidingRein = 1.125")]
         [InlineData("seismic", "AASHTO_LRFD_2020", false, "[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.1|Displacement = 0|[Section_0/TheWall/SeisFactorsOfSafety]|SlidingRein = 1.125")]
+        [InlineData("fixed", "AASHTO_LRFD_2012", false, "[Section_0/TheWall/Geom]|FixedLen = 9|[Section_0/TheWall/Seismic]|SeismicOn = true|Acc = 0.6|Displacement = 0")]
         public void LoadsAndOptionsReachTheLayers(string option, string method, bool si, string lines)
         {
             var plain = Layers(ProgramTests.Run("design", Input(method, si)));
@@ -172,8 +175,25 @@ namespace CydaZo.Tests
                     for (; sliding.Success; sliding = sliding.NextMatch())
                         Assert.True(D(sliding.Groups[2].Value) >= D(sliding.Groups[3].Value), text);
                     Assert.True(Check(text, "seismic SlidingRein") > 0, text);
+                    Assert.True(Check(text, "seismic Sliding") < Check(text, "static Sliding"), text);
+                    Assert.Equal(plain.Select(l => l.Tmax), layers.Select(l => l.Tmax));
+                    break;
+                case "fixed":
+                    Assert.All(layers, layer => Assert.Equal(9.0, layer.Length));
                     break;
             }
+        }
+
+        /// <summary>
+        /// AASHTO 2002 is an allowable-stress method: its sliding sums take the loads unfactored, so
+        /// the LRFD load factors leave its sliding as it is.
+        /// </summary>
+        [Fact]
+        public void Aashto2002SlidingTakesNoLoadFactors()
+        {
+            var plain = ProgramTests.Run("design", Input("AASHTO_2002", false));
+            var factored = ProgramTests.Run("design", Input("AASHTO_2002", false, "[Section_0/TheWall/Factors]|GdEh = 3.0, 0.9, 3.0, 0.9, 1.0|GdEv = 1.35, 0.5, 1.35, 0.5, 1.0"));
+            Assert.Equal(Check(plain, "static Sliding"), Check(factored, "static Sliding"));
         }
 
         /// <summary>
@@ -232,6 +252,21 @@ namespace CydaZo.Tests
             Assert.InRange(wall.ResultData.TW_FS_Overturning, 2.0, 20.0);
             var below = wall.WallBlocks.First(row => row.BlockOrigin.Y < topLayer);
             Assert.Equal(passes, below.Gr_Overturning);
+        }
+
+        /// <summary>
+        /// The LRFD methods check the top of the wall through its eccentricity: the result holds the
+        /// ratio their gravity class computed, which a surcharge raises, and a failing check marks
+        /// the first course below the top layer.
+        /// </summary>
+        [Fact]
+        public void LrfdTopOfWallGivesTheEccentricityOfItsCheck()
+        {
+            var plain = Designed(Input("CAN_CSA_S6", false)).Design.WallStructureRef;
+            var wall = Designed(Input("CAN_CSA_S6", false, "[Section_0/TheWall/Geom]|LiveLoad = 1000|LiveWidth = 30")).Design.WallStructureRef;
+            Assert.InRange(plain.ResultData.TW_FS_Overturning, 0.0, 1.0 / 3);
+            Assert.True(wall.ResultData.TW_FS_Overturning > 1.0 / 3, "eccentricity " + wall.ResultData.TW_FS_Overturning);
+            Assert.False(wall.WallBlocks.First(row => row.BlockOrigin.Y < wall.Reinforcing[0].ReinOrigin.Y).Gr_Overturning);
         }
     }
 }
