@@ -345,8 +345,12 @@ namespace CydaZo
                 Out.WriteLine("  grid " + layer.Name + " at " + F(layer.ReinOrigin.Y) + Util.tLen + ", length " + F(layer.Lngth) + Util.tLen
                     + ": Tmax " + F(layer.Tmax) + ", allowable " + F(layer.TAllow) + ", connection " + F(layer.Conn) + ", pullout " + F(layer.Pullout)
                     + ", sliding " + F(layer.OFoS.SlidingRein));
+            // The LRFD methods check the top of the wall through its eccentricity (e/B); a failing
+            // check marks the first course below the top layer.
+            var below = wall.Reinforcing.Count > 0 ? wall.WallBlocks.FirstOrDefault(row => row.BlockOrigin.Y < wall.Reinforcing[0].ReinOrigin.Y) : null;
             if (wall.Reinforcing.Count > 0)
-                Out.WriteLine("  top of wall: height " + F(wall.ResultData.TW_Height) + Util.tLen + ", overturning " + F(wall.ResultData.TW_FS_Overturning));
+                Out.WriteLine("  top of wall: height " + F(wall.ResultData.TW_Height) + Util.tLen + (Routines.Routines.IsLRFDMethod(section) ? ", eccentricity " : ", overturning ")
+                    + F(wall.ResultData.TW_FS_Overturning) + (below == null || below.Gr_Overturning ? ", passes" : ", fails"));
         }
 
         static void PrintFactors(Section section, bool reinforced, string name, FactorsOfSafety computed, FactorsOfSafety required)

@@ -122,10 +122,10 @@ namespace CydaZo.Tests
             // allowable connection back up by the required factor.
             double scale = method == "NCMA_09_3rd_Ed" || method == "AASHTO_2002" ? 1.5 : 1.0;
             Assert.Equal(layers.Min(l => l.Connection * scale / l.Tmax), Check(text, "static ConnPeak"), 2);
-            var top = Regex.Match(text, @"top of wall: height ([\d.]+) ?(?:ft|m), overturning (-?[\d.]+)");
+            var top = Regex.Match(text, @"top of wall: height ([\d.]+) ?(?:ft|m), (overturning|eccentricity) (-?[\d.]+), passes");
             Assert.Equal(height - layers[0].Y, D(top.Groups[1].Value), 2);
             // The LRFD methods give the top of the wall's eccentricity ratio, not an overturning factor.
-            Assert.True(scale == 1.0 ? D(top.Groups[2].Value) <= 1.0 / 3 : D(top.Groups[2].Value) >= 2.0);
+            Assert.True(scale == 1.0 ? top.Groups[2].Value == "eccentricity" && D(top.Groups[3].Value) <= 1.0 / 3 : D(top.Groups[3].Value) >= 2.0, text);
 
             // Under a surcharge the weaker grid takes more layers, or longer ones.
             var surcharge = "[Section_0/TheWall/Geom]|LiveLoad = " + (si ? "12|LiveWidth = 10" : "250|LiveWidth = 30");
@@ -273,11 +273,9 @@ namespace CydaZo.Tests
         [Fact]
         public void LrfdTopOfWallGivesTheEccentricityOfItsCheck()
         {
-            var plain = Designed(Input("CAN_CSA_S6", false)).Design.WallStructureRef;
-            var wall = Designed(Input("CAN_CSA_S6", false, "[Section_0/TheWall/Geom]|LiveLoad = 1000|LiveWidth = 30")).Design.WallStructureRef;
-            Assert.InRange(plain.ResultData.TW_FS_Overturning, 0.0, 1.0 / 3);
-            Assert.True(wall.ResultData.TW_FS_Overturning > 1.0 / 3, "eccentricity " + wall.ResultData.TW_FS_Overturning);
-            Assert.False(wall.WallBlocks.First(row => row.BlockOrigin.Y < wall.Reinforcing[0].ReinOrigin.Y).Gr_Overturning);
+            var text = ProgramTests.Run("design", Input("CAN_CSA_S6", false, "[Section_0/TheWall/Geom]|LiveLoad = 1000|LiveWidth = 30"));
+            var top = Regex.Match(text, @"top of wall: height [\d.]+ft, eccentricity (-?[\d.]+), fails");
+            Assert.True(top.Success && D(top.Groups[1].Value) > 1.0 / 3, text);
         }
     }
 }
