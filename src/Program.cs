@@ -363,6 +363,9 @@ namespace CydaZo
             var limits = new FactorsOfSafety(required) { Bearing = required.Bearing_GR, BearingWSurcharge = required.Bearing_GR, SlidingBase = required.Sliding, Eccentricity = 0 };
             if (!seismic)
                 limits.SlidingFndn = required.Sliding;
+            // A reinforced design stores its seismic bearing and overturning but checks neither.
+            else if (reinforced)
+                limits.Bearing = limits.Bearing_GR = limits.Overturning = 0;
             var least = section.WallStructures.FirstOrDefault(stage => stage.OFoS.Gr_Overturning == computed.Overturning);
             if (!reinforced && !seismic && least != null)
                 limits.Overturning = limits.Gr_Overturning = least.GeoPts.BottomBack.Y > 0.1 && !(least.Seismic.SeismicOn && section.DesignMethod == TDesignMethod.NCMA_09_3rd_Ed)

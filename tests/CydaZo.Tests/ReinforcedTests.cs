@@ -186,6 +186,8 @@ namespace CydaZo.Tests
                     // required values, the overturning is the top-of-wall pass's, and so under
                     // NCMA (here on a concrete pad) are the base and foundation sliding.
                     Assert.DoesNotMatch("seismic (ConnPeak|Pullout|Gr_Overturning" + (method == "NCMA_09_3rd_Ed" ? "|SlidingBase|SlidingFndn)" : ")"), text);
+                    // Its seismic bearing and overturning are computed but checked against no limit.
+                    Assert.DoesNotMatch(@"seismic (Bearing|Bearing_GR|Overturning): [\d.]+ \(", text);
                     Assert.True(Check(text, "seismic Sliding") < Check(text, "static Sliding"), text);
                     Assert.Equal(plain.Select(l => l.Tmax), layers.Select(l => l.Tmax));
                     break;
