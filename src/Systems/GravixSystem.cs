@@ -84,7 +84,7 @@ namespace CydaZo.Systems
                     double conArea1 = Util.ft2_mt2(ReSheight / concretearea) * depth;
                     double ConArea2 = Util.ft2_mt2(concretearea / concretearea) * height -
                         Util.ft2_mt2(1.875 / concretearea) * Util.ft_mt(1);
-                    double ConWt1 = conArea1 * bf.Density_M * Util.ft_mt(depth / 2.0);
+                    double ConWt1 = conArea1 * bf.Density_M * (depth / 2.0);
                     double ConWt2 = ConArea2 * bf.Density_M * Util.ft_mt(0.5);
 
                     double concretevol = conArea1 + ConArea2;
@@ -100,8 +100,8 @@ namespace CydaZo.Systems
                     bf.Granular_V = granularv - concretevol;
                     // The granular fill starts one unit behind the face, so its centroid sits
                     // halfway through the remaining depth plus that unit.
-                    double gdepth = depth - 1.0;
-                    bf.Granular_CG = new PointF((float)Util.ft_mt((gdepth / 2.0) + 1.0), 0);
+                    double gdepth = depth - Util.ft_mt(1.0);
+                    bf.Granular_CG = new PointF((float)((gdepth / 2.0) + Util.ft_mt(1.0)), 0);
                 }
             }
         }

@@ -128,13 +128,14 @@ namespace CydaZo.Tests
 
         [Theory]
         [InlineData("gravix.txt", "C,L001.50,F,F,F,F,F,F,X", "C,L001.50,F,F,F,F,F,F,X")]
+        [InlineData("gravix.txt", "T002.00,F,F,F,F,F,F,F,F,X", "T002.00,F,F,F,F,F,F,F,F,X")]
         [InlineData("magnumstone.txt", "C,F,F,F,F,F,F", "C,F,F,F,F,F,F")]
         [InlineData("magnumstone.txt", "T24,F,F,F,F,F,F", "T609.6,F,F,F,F,F,F")]
         public void AnSIWallGivesTheFiguresOfTheUSWall(string example, string stackCode, string siCode)
         {
             var si = Wall(example, siCode, true);
             // The code that stack makes from a drawing in millimetres is the one made from inches.
-            if (example == "gravix.txt")
+            if (example == "gravix.txt" && stackCode[0] == 'C')
                 Assert.Contains("stack code " + siCode + ",", Run("stack", si));
             Assert.Equal(Figures(Run("design", Wall(example, stackCode, false)), 304.8), Figures(Run("design", si), 1000));
         }
