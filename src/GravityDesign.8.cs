@@ -563,8 +563,6 @@ namespace CydaZo
             this.CalcBaseReactions();
             Results results = Routines.Routines.GetResultsData(this.WallStructureRef);
 
-            int wallBlocksCount = this.WallStructureRef.WallBlocks.Count - 1;
-
             if (Routines.Routines.GetCalcLevelingPad(this.WallStructureRef))
             {
                 this.WallStructureRef.OFoS.Eccentricity = (results.SumMomReC + results.SumMomDrC) / results.SumV1;

@@ -345,12 +345,14 @@ namespace CydaZo
                 Out.WriteLine("  grid " + layer.Name + " at " + F(layer.ReinOrigin.Y) + Util.tLen + ", length " + F(layer.Lngth) + Util.tLen
                     + ": Tmax " + F(layer.Tmax) + ", allowable " + F(layer.TAllow) + ", connection " + F(layer.Conn) + ", pullout " + F(layer.Pullout)
                     + ", sliding " + F(layer.OFoS.SlidingRein));
-            // The LRFD methods check the top of the wall through its eccentricity (e/B); a failing
-            // check marks the first course below the top layer.
-            var below = wall.Reinforcing.Count > 0 ? wall.WallBlocks.FirstOrDefault(row => row.BlockOrigin.Y < wall.Reinforcing[0].ReinOrigin.Y) : null;
-            if (wall.Reinforcing.Count > 0)
+            if (reinforced)
+            {
+                // The LRFD methods check the top of the wall through its eccentricity (e/B); a
+                // failing check marks the first course below the top layer.
+                var below = wall.WallBlocks.FirstOrDefault(row => row.BlockOrigin.Y < wall.Reinforcing[0].ReinOrigin.Y);
                 Out.WriteLine("  top of wall: height " + F(wall.ResultData.TW_Height) + Util.tLen + (Routines.Routines.IsLRFDMethod(section) ? ", eccentricity " : ", overturning ")
                     + F(wall.ResultData.TW_FS_Overturning) + (below == null || below.Gr_Overturning ? ", passes" : ", fails"));
+            }
         }
 
         static void PrintFactors(Section section, bool reinforced, string name, FactorsOfSafety computed, FactorsOfSafety required)
@@ -370,6 +372,7 @@ namespace CydaZo
             if (!reinforced && !seismic && least != null)
                 limits.Overturning = limits.Gr_Overturning = least.GeoPts.BottomBack.Y > 0.1 && !(least.Seismic.SeismicOn && section.DesignMethod == TDesignMethod.NCMA_09_3rd_Ed)
                     ? required.Gr_Overturning_Internal : required.Gr_Overturning;
+            var defaults = new[] { new FactorsOfSafety(seismic), new FactorsOfSafety(false) };
             foreach (var field in typeof(FactorsOfSafety).GetFields())
             {
                 double value = (double)field.GetValue(computed);
@@ -383,7 +386,7 @@ namespace CydaZo
                 // sliding and the seismic foundation sliding.
                 bool left = reinforced && (field.Name.Contains("_S") && !field.Name.EndsWith("ae_S1a") && !field.Name.EndsWith("ir_S1a") || seismic && field.Name == "Gr_Overturning"
                     || !(section.Design is ReinforcedDesignLRFD) && (field.Name == "SlidingBase" || seismic && field.Name == "SlidingFndn"));
-                if (value != 0 && !double.IsNaN(value) && value != (double)field.GetValue(new FactorsOfSafety(seismic)) && value != (double)field.GetValue(new FactorsOfSafety(false))
+                if (value != 0 && !double.IsNaN(value) && defaults.All(d => value != (double)field.GetValue(d))
                     && field.Name != "OverturningMin" && !(field.Name.EndsWith("Fndn") && value == 100) && !left)
                     Out.WriteLine("  " + name + " " + field.Name + ": " + F(value) + (limit != 0 ? " (required " + F(limit) + ")" : ""));
             }
