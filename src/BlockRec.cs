@@ -85,8 +85,8 @@ namespace CydaZo
 		}
 
 		/// <summary>
-		/// Deep copy constructor; a null source leaves every field at its default. It does not copy
-		/// ConcreteSlope, concreteintercept_m, BlockFlags or BRARIVOVersion.
+		/// Deep copy constructor; a null source leaves every field at its default. It also copies
+		/// ConcreteSlope, concreteintercept_m, BlockFlags and BRARIVOVersion.
 		/// </summary>
 		public BlockRec(BlockRec blocks)
 		{
@@ -114,6 +114,10 @@ namespace CydaZo
 			intercept_m = blocks.intercept_m;
 			StoneSlope = blocks.StoneSlope;
 			stoneintercept_m = blocks.stoneintercept_m;
+			ConcreteSlope = blocks.ConcreteSlope;
+			concreteintercept_m = blocks.concreteintercept_m;
+			BlockFlags = blocks.BlockFlags;
+			BRARIVOVersion = blocks.BRARIVOVersion;
 			granular_v = blocks.granular_v;
 			granular_m = blocks.granular_m;
 			_granularCg = blocks._granularCg;
@@ -169,8 +173,8 @@ namespace CydaZo
 				intercept_m = source.intercept_m;
 				StoneSlope = source.StoneSlope;
 				stoneintercept_m = source.stoneintercept_m;
-			    // ConcreteSlope is set from StoneSlope here and in Update.
-			    ConcreteSlope = source.StoneSlope;
+			    // ConcreteSlope is copied from the source ConcreteSlope here and in Update.
+			    ConcreteSlope = source.ConcreteSlope;
 				concreteintercept_m = source.concreteintercept_m;
 				BlockFlags = source.BlockFlags;
 				voidarea_m = source.voidarea_m;
@@ -190,7 +194,7 @@ namespace CydaZo
 		}
 		/// <summary>
 		/// Writes source into original; the centre of gravity is reset to half the depth, and
-		/// Blktype is set on this instance rather than on original.
+		/// Blktype is set on original.
 		/// </summary>
 		public void Update(BlockRec original, BlockRec source)
 		{
@@ -206,6 +210,7 @@ namespace CydaZo
 			original.density_m = source.density_m;
 			original.concrete_cg = source.concrete_cg;
 			original.concrete_vol = source.concrete_vol;
+			original.concrete_density = source.concrete_density;
 			original.granular_v = source.granular_v;
 			original.granular_m = source.granular_m;
 			original._granularCg = source._granularCg;
@@ -214,11 +219,11 @@ namespace CydaZo
 			original.intercept_m = source.intercept_m;
 			original.StoneSlope = source.StoneSlope;
 			original.stoneintercept_m = source.stoneintercept_m;
-			original.ConcreteSlope = source.StoneSlope;
+			original.ConcreteSlope = source.ConcreteSlope;
 			original.concreteintercept_m = source.concreteintercept_m;
 			original.BlockFlags = source.BlockFlags;
 			original.voidarea_m = source.voidarea_m;
-			Blktype = source.Blktype;
+			original.Blktype = source.Blktype;
 			original.Batter = source.Batter;
 			original.Batter1 = source.Batter1;
 			original.Batter2 = source.Batter2;
