@@ -42,7 +42,7 @@ namespace CydaZo
 
     public void Copy(FactorsStiffness factorsStiffness)
     {
-      Copy((FactorsStiffness) factorsStiffness);
+      base.Copy((Factors) factorsStiffness);
 
       for (var i = 0; i < 5; i++)
         GdSf[i] = factorsStiffness.GdSf[i];
@@ -52,7 +52,7 @@ namespace CydaZo
         RfCr[i] = factorsStiffness.RfCr[i];
       for (var i = 0; i < 3; i++)
         RfSf[i] = factorsStiffness.RfSf[i];
-      for (var i = 0; i < 3; i++)
+      for (var i = 0; i < 5; i++)
         GdEvCon[i] = factorsStiffness.GdEvCon[i];
     }
 
@@ -75,9 +75,9 @@ namespace CydaZo
       if (items == null) return;
       GdSf = items.GetValue("GdSf", new float[5]);
       GdEvCon = items.GetValue("GdEvCon", new float[5]);
-      RfCr = items.GetValue("RfRr", new float[] { 1.0f, 1.0f, 1.0f });
+      RfCr = items.GetValue("RfCr", new float[] { 1.0f, 1.0f, 1.0f });
       RfRr = items.GetValue("RfRr", new float[] { 1.0f, 1.0f, 1.0f });
-      RfSf = items.GetValue("rf_sf", new float[] { 1.0f, 1.0f, 1.0f });
+      RfSf = items.GetValue("RfSf", new float[] { 1.0f, 1.0f, 1.0f });
     }
 
     public override void SaveObjectData(cSaveItems items)
@@ -87,7 +87,7 @@ namespace CydaZo
       {
         items.AddValue("GdSf", GdSf);
         items.AddValue("GdEvCon", GdEvCon);
-        items.AddValue("RfRr", RfCr);
+        items.AddValue("RfCr", RfCr);
         items.AddValue("RfRr", RfRr);
         items.AddValue("RfSf", RfSf);
       }
