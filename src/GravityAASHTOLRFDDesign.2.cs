@@ -451,7 +451,7 @@ namespace CydaZo
         WallStructureRef.ResultData.SumForcesDrS_Pae_LRFD_S1a = 1;
 
       // Begin LFd F2-30 06/10/06 Applying seismic factor to earth load for Pir force
-      if ((WallStructureRef.ResultData.Horiz[9] * WallStructureRef.Factors.GdEh[(int)LimitStates.lsStrength] +
+      if ((WallStructureRef.ResultData.Vert[9] * WallStructureRef.Factors.GdEh[(int)LimitStates.lsStrength] +
            fRL * WallStructureRef.Factors.GdEh[(int)LimitStates.lsStrength]) >
           0.5 * fTempPir + fRL * WallStructureRef.Factors.GdEh[(int)LimitStates.lsStrength])
         fPir = fTempPir + fRL * WallStructureRef.Factors.GdEh[(int)LimitStates.lsStrength];
