@@ -209,8 +209,8 @@ namespace CydaZo
                     resultsObjStatic.Vert[0] * WallStructureRef.Factors.GdEv[4]
                     + resultsObjStatic.Vert[1] * WallStructureRef.Factors.GdDc[4]
                     + resultsObjStatic.Vert[2] * WallStructureRef.Factors.GdEv[4]
-                    + resultsObjStatic.Vert[5] * WallStructureRef.Factors.GdEv[0]
-                    + resultsObjStatic.Vert[6] * WallStructureRef.Factors.GdEv[0]
+                    + resultsObjStatic.Vert[5] * WallStructureRef.Factors.GdEv[4]
+                    + resultsObjStatic.Vert[6] * WallStructureRef.Factors.GdEv[4]
                     + resultsObjStatic.Vert[7] * WallStructureRef.Factors.GdLl[4]
                     + resultsObjStatic.Vert[26] * WallStructureRef.Factors.GdLl[4]
                     + resultsObjStatic.Vert[8] * WallStructureRef.Factors.GdEs[4]
@@ -374,7 +374,6 @@ namespace CydaZo
             //Still For simple Block'S cases.
 
 
-            resultsObjStatic.SumForcesReLRFD_S1a -= resultsObjStatic.Horiz[23];
             resultsObjStatic.SumForcesReLRFD_Service -= resultsObjStatic.Horiz[23];
 
             if (WallStructureRef.Seismic.SeismicOn == false)
@@ -410,7 +409,7 @@ namespace CydaZo
                     }
                 }
                 // In the seismic branch the reported factor is refreshed from the static S1a
-                // values after the second adjustment.
+                // values.
                 WallStructureRef.OFoS.Sliding = resultsObjStatic.SumForcesReLRFD_S1a / resultsObjStatic.SumForcesDrLRFD_S1a;
             }
             return isPasing;
@@ -712,14 +711,13 @@ namespace CydaZo
                 intercept = WallStructureRef.WallBlocks[WallStructureRef.WallBlocks.Count - 1].Intercept_M;
             }
 
-            // Here the friction term is tan(0.6), with 0.6 taken as an angle in radians, whereas
-            // CalcSlidingInWall multiplies by 0.6 directly. No resistance factor is applied to the
-            // block terms, only RfPs[1] to the passive term.
+            // Here the friction term multiplies by 0.6 directly, as CalcSlidingInWall does. No
+            // resistance factor is applied to the block terms, only RfPs[1] to the passive term.
             WallStructureRef.ResultData.SumForcesReS_Pae_LRFD_S1a =
-                    (WallStructureRef.ResultData.SumVsLRFD_Pae_S1aSldg * Math.Tan(delta) + intercept) * 1;
+                    (WallStructureRef.ResultData.SumVsLRFD_Pae_S1aSldg * delta + intercept) * 1;
 
             WallStructureRef.ResultData.SumForcesReS_Pir_LRFD_S1a =
-                    (WallStructureRef.ResultData.SumVsLRFD_Pir_S1aSldg * Math.Tan(delta) + intercept) * 1;
+                    (WallStructureRef.ResultData.SumVsLRFD_Pir_S1aSldg * delta + intercept) * 1;
 
             WallStructureRef.ResultData.SumForcesReS_Pae_LRFD_S1a += WallStructureRef.ExternalEP.CalcPp(WallStructureRef) * WallStructureRef.Factors.RfPs[1];
             WallStructureRef.ResultData.SumForcesReS_Pir_LRFD_S1a += WallStructureRef.ExternalEP.CalcPp(WallStructureRef) * WallStructureRef.Factors.RfPs[1];
