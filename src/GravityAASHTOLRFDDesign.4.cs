@@ -38,10 +38,6 @@ namespace CydaZo
                     // term and again here through CalcPp with its own factor.
                     WallStructureRef.ResultData_LvlPd.SumForcesReFndnSLRFD_S1a += WallStructureRef.ExternalEP.CalcPp(WallStructureRef) * WallStructureRef.Factors.RfPs[(int)GeographicCounty.eFactorType.Seismic_Foundation];
 
-                    // Replaces the whole value built on the lines above with the sum already held
-                    // in ResultData, so only ResultData's number reaches the safety factor.
-                    WallStructureRef.ResultData_LvlPd.SumForcesReFndnSLRFD_S1a = WallStructureRef.ResultData.SumForcesReFndnSLRFD_S1a;
-
                     WallStructureRef.seisOFoS.SlidingFndn = 
                         WallStructureRef.ResultData_LvlPd.SumForcesReFndnSLRFD_S1a / 
                         WallStructureRef.ResultData_LvlPd.SumForcesDrSLRFD_S1a;
@@ -65,8 +61,6 @@ namespace CydaZo
                     WallStructureRef.ResultData.SumForcesReSLRFD_S1a -= WallStructureRef.ResultData.Horiz[(int)Results.htIdx.htSei];
 
                     WallStructureRef.ResultData.SumForcesReSLRFD_S1a += WallStructureRef.ExternalEP.CalcPpWall(WallStructureRef, false) * WallStructureRef.Factors.RfPs[(int)GeographicCounty.eFactorType.Seismic_Foundation];
-                    // The seismic horizontal force is subtracted a second time on this path.
-                    WallStructureRef.ResultData.SumForcesReSLRFD_S1a -= WallStructureRef.ResultData.Horiz[(int)Results.htIdx.htSei]; //for seismic
 
                     WallStructureRef.seisOFoS.SlidingBase = WallStructureRef.ResultData.SumForcesReSLRFD_S1a / WallStructureRef.ResultData.SumForcesDrSLRFD_S1a;
                     // Sliding mirrors SlidingBase on this path only. SlidingFndn is left as it
@@ -154,12 +148,11 @@ namespace CydaZo
                         (WallStructureRef.GeoPts.BottomBack.X + (WallStructureRef.Geometry.LpWidthFront + WallStructureRef.Geometry.LpWidthRear))) *
                         WallStructureRef.Factors.RfGCipSl[(int)GeographicCounty.eFactorType.Service];
 
-                    // These two lines overwrite the sums just computed. The friction term is no
-                    // longer multiplied by the resistance factor, and the Service cohesion term
-                    // now uses Lsv.
-                    r.SumForcesReFndnLRFD_S1a = r.SumVFndnLRFD_S1aSLDG * Math.Tan(phi) + WallStructureRef.FoundationSoil.Coh * Lsv * WallStructureRef.Factors.RfGCipSl[(int)GeographicCounty.eFactorType.GraviteStrength_Sliding];
+                    // These two lines overwrite the sums just computed, and the Service cohesion
+                    // term now uses Lsv.
+                    r.SumForcesReFndnLRFD_S1a = (r.SumVFndnLRFD_S1aSLDG * Math.Tan(phi) + WallStructureRef.FoundationSoil.Coh * Lsv) * WallStructureRef.Factors.RfGCipSl[(int)GeographicCounty.eFactorType.GraviteStrength_Sliding];
 
-                    r.SumForcesReFndnLRFD_Service = r.SumVFndnLRFD_Service * Math.Tan(phi) + WallStructureRef.FoundationSoil.Coh * Lsv *
+                    r.SumForcesReFndnLRFD_Service = (r.SumVFndnLRFD_Service * Math.Tan(phi) + WallStructureRef.FoundationSoil.Coh * Lsv) *
                         WallStructureRef.Factors.RfGCipSl[(int)GeographicCounty.eFactorType.Service];
 
                     r.SumForcesReFndnLRFD_S1a -= r.Horiz[(int)Results.htIdx.htSei];
@@ -215,19 +208,19 @@ namespace CydaZo
                 }
 
                 // Resistance is computed both through the foundation soil and through the pad
-                // soil, and the lower one governs. Both use the Service factor, even though the
+                // soil, and the lower one governs. Both use the Strength sliding factor, as the
                 // result is stored in the S1a field.
                 double SumForcesWithRetReFrLRFD_S1a_LP =
                     (r.SumVFndnLRFD_S1aSLDG * Math.Tan(WallStructureRef.FoundationSoil.Phi) +
                     WallStructureRef.FoundationSoil.Coh * (WallStructureRef.GeoPts.BottomBack.X + WallStructureRef.Geometry.LpThickness)) *
-                    WallStructureRef.Factors.RfGsl[(int)GeographicCounty.eFactorType.Service];
+                    WallStructureRef.Factors.RfGsl[(int)GeographicCounty.eFactorType.GraviteStrength_Sliding];
 
                 SumForcesWithRetReFrLRFD_S1a_LP -= r.Horiz[(int)Results.htIdx.htSei]; //for seismic
 
                 double SumForcesWithRetReFrLRFD_S1a_LP_lp =
                     (r.SumVFndnLRFD_S1aSLDG * Math.Tan(WallStructureRef.LevelingPadSoil.Phi) +
                     WallStructureRef.LevelingPadSoil.Coh * (WallStructureRef.GeoPts.BottomBack.X + WallStructureRef.Geometry.LpThickness)) *
-                    WallStructureRef.Factors.RfGsl[(int)GeographicCounty.eFactorType.Service];
+                    WallStructureRef.Factors.RfGsl[(int)GeographicCounty.eFactorType.GraviteStrength_Sliding];
 
                 SumForcesWithRetReFrLRFD_S1a_LP_lp -= r.Horiz[(int)Results.htIdx.htSei]; //for seismic
 
