@@ -23,7 +23,7 @@ namespace CydaZo
 
 			//  Strength I-a
 			ResultsData.SumMomReCLRFD_S1a =
-					ResistingMoment(ResultsData.MomXC[0]) * k * WallStructureRef.Factors.GdEv[1] +
+					ResistingMoment(ResultsData.MomXC[0]) * WallStructureRef.Factors.GdEv[1] +
 					ResistingMoment(ResultsData.MomYC[0]) * WallStructureRef.Factors.GdEv[1] +
 					ResistingMoment(ResultsData.MomXC[1]) * WallStructureRef.Factors.GdDc[1] +
 					ResistingMoment(ResultsData.MomYC[1]) * WallStructureRef.Factors.GdDc[1] +
@@ -57,6 +57,7 @@ namespace CydaZo
 			// are added together before DrivingMoment is applied and carry no load factor, so a
 			// negative value in one offsets a positive value in the other.
 			ResultsData.SumMomDrCLRFD_S1a = 
+					DrivingMoment(ResultsData.MomXC[0]) * WallStructureRef.Factors.GdEv[0] +
 					DrivingMoment(ResultsData.MomYC[0]) * WallStructureRef.Factors.GdEv[0] +
 					DrivingMoment(ResultsData.MomXC[1]) * WallStructureRef.Factors.GdDc[0] +
 					DrivingMoment(ResultsData.MomYC[1]) * WallStructureRef.Factors.GdDc[0] +
@@ -308,7 +309,7 @@ namespace CydaZo
 					DrivingMoment(ResultsData.MomYC[13]) * WallStructureRef.Factors.GdDc[2] +                    
 					DrivingMoment(ResultsData.MomYC[16]) * WallStructureRef.Factors.GdEh[2] +
 					DrivingMoment(ResultsData.MomYC[18]) * WallStructureRef.Factors.GdDc[3] +
-					DrivingMoment(ResultsData.MomYC[19]) * WallStructureRef.Factors.GdEv[2] +
+					DrivingMoment(ResultsData.MomYC[19]) * WallStructureRef.Factors.GdEv[3] +
 					DrivingMoment(ResultsData.MomYC[21]) * WallStructureRef.Factors.GdDc[3] +
 					DrivingMoment(ResultsData.MomXC[22] + ResultsData.MomXC[23]);
 				// Driving side of the Pae case. Unlike SumMomDrCSLRFD_S1a, it has no terms for
