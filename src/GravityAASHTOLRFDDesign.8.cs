@@ -36,8 +36,8 @@ namespace CydaZo
                         WallStructureRef.seisOFoS.EccLRFD_S1bF = (WallStructureRef.ResultData.SumMomReCSLRFD_S1b + WallStructureRef.ResultData.SumMomDrCSLRFD_S1b) / WallStructureRef.ResultData.SumVsFndnLRFD_S1b;
                         WallStructureRef.seisOFoS.EccLRFD_Service = (WallStructureRef.ResultData.SumMomReCSLRFD_Service + WallStructureRef.ResultData.SumMomDrCSLRFD_Service) / WallStructureRef.ResultData.SumVsFndnLRFD_Service;
 
-                        WallStructureRef.seisOFoS.Eccentricity_S1aF = WallStructureRef.seisOFoS.EccLRFD_S1a / width;
-                        WallStructureRef.seisOFoS.Eccentricity_S1bF = WallStructureRef.seisOFoS.EccLRFD_S1b / width;
+                        WallStructureRef.seisOFoS.Eccentricity_S1aF = WallStructureRef.seisOFoS.EccLRFD_S1aF / width;
+                        WallStructureRef.seisOFoS.Eccentricity_S1bF = WallStructureRef.seisOFoS.EccLRFD_S1bF / width;
                         WallStructureRef.seisOFoS.Eccentricity_ServiceF = WallStructureRef.seisOFoS.EccLRFD_Service / width;
 
                         WallStructureRef.seisOFoS.EccLRFD_Pae_S1bF = (WallStructureRef.ResultData.SumMomReCSLRFD_Pae_S1b + WallStructureRef.ResultData.SumMomDrCSLRFD_Pae_S1b) / WallStructureRef.ResultData.SumVsFndnLRFD_Pae_S1bEcc;
@@ -108,7 +108,7 @@ namespace CydaZo
                     //Current Wall Block check (Seismic)
                     if (WallStructureRef.Seismic.SeismicOn == true)
                     {
-                        if (WallStructureRef.seisOFoS.Eccentricity_S1aF >= 0 && WallStructureRef.seisOFoS.Eccentricity_S1a > ed_mc)
+                        if (WallStructureRef.seisOFoS.Eccentricity_S1a >= 0 && WallStructureRef.seisOFoS.Eccentricity_S1a > ed_mc)
                             return false;
                         if (WallStructureRef.seisOFoS.Eccentricity_S1b >= 0 && WallStructureRef.seisOFoS.Eccentricity_S1b > ed_mc)
                             return false;
@@ -117,7 +117,7 @@ namespace CydaZo
                     //Base of wall check (Seismic)
                     if (WallStructureRef.Seismic.SeismicOn == true)
                     {
-                        if (WallStructureRef.seisOFoS.Eccentricity_S1aF >= 0 && WallStructureRef.seisOFoS.Eccentricity_S1a > ed_mcs)
+                        if (WallStructureRef.seisOFoS.Eccentricity_S1a >= 0 && WallStructureRef.seisOFoS.Eccentricity_S1a > ed_mcs)
                             return false;
                         if (WallStructureRef.seisOFoS.Eccentricity_S1b >= 0 && WallStructureRef.seisOFoS.Eccentricity_S1b > ed_mcs)
                             return false;
@@ -340,7 +340,7 @@ namespace CydaZo
                     passFlag = false;
             }
             else
-                passFlag = true;
+                passFlag = !(WallStructureRef.OFoS.BearingLRFD_S1b < 1);
 
             return passFlag;
         }
@@ -413,10 +413,10 @@ namespace CydaZo
                 if (WallStructureRef.Geometry.Water == true)
                     WallStructureRef.QnsS1b = (((WallStructureRef.FoundationSoil.Coh * WallStructureRef.ResultData.Ncm) +
                         (pad_depth + depthEmbedment) * WallStructureRef.FoundationSoil.Gamma * WallStructureRef.ResultData.Nqm * WallStructureRef.ResultData.Cwq +
-                      0.5 * WallStructureRef.FoundationSoil.Gamma * bearingS1b * WallStructureRef.ResultData.Ngm *
+                      0.5 * WallStructureRef.FoundationSoil.Gamma * widthPie * WallStructureRef.ResultData.Ngm *
                       WallStructureRef.ResultData.Cwg)) * WallStructureRef.Factors.RfBr[1];
                 else
-                    WallStructureRef.QnsS1b = (((WallStructureRef.ExternalSoil.Coh * WallStructureRef.ResultData.Ncm +
+                    WallStructureRef.QnsS1b = (((WallStructureRef.FoundationSoil.Coh * WallStructureRef.ResultData.Ncm +
                         (pad_depth + depthEmbedment) * WallStructureRef.FoundationSoil.Gamma * WallStructureRef.ResultData.Nqm) +
                           0.5 * WallStructureRef.FoundationSoil.Gamma * widthPie * WallStructureRef.ResultData.Ngm)) * WallStructureRef.Factors.RfBr[1];
 
@@ -427,7 +427,7 @@ namespace CydaZo
 
                 WallStructureRef.QnsService = (((WallStructureRef.FoundationSoil.Coh * WallStructureRef.ResultData.Ncm) +
                                                   (pad_depth + depthEmbedment) * WallStructureRef.FoundationSoil.Gamma * WallStructureRef.ResultData.Nqm * WallStructureRef.ResultData.Cwq +
-                                                  0.5 * WallStructureRef.FoundationSoil.Gamma * bearingService * WallStructureRef.ResultData.Ngm * WallStructureRef.ResultData.Cwg)) * WallStructureRef.Factors.RfBr[2];
+                                                  0.5 * WallStructureRef.FoundationSoil.Gamma * width * WallStructureRef.ResultData.Ngm * WallStructureRef.ResultData.Cwg)) * WallStructureRef.Factors.RfBr[2];
 
                 //Set Qns equal to allowable bearing
                 if (WallStructureRef.FoundationSoil.AllowableBearingSeis > 0)
@@ -459,8 +459,8 @@ namespace CydaZo
                                                           (WallStructureRef.GeoPts.BottomBack.X - (2 * WallStructureRef.OFoS.EccLRFD_Service) + pad_depth);
                 }
 
-                WallStructureRef.seisOFoS.BearingLRFD_S1b = WallStructureRef.Qns_Pir_S1b / WallStructureRef.sBearingLRFD_S1b;
-                WallStructureRef.seisOFoS.BearingLRFD_Service = WallStructureRef.QnService / WallStructureRef.sBearingLRFD_Service;
+                WallStructureRef.seisOFoS.BearingLRFD_S1b = WallStructureRef.QnsS1b / WallStructureRef.sBearingLRFD_S1b;
+                WallStructureRef.seisOFoS.BearingLRFD_Service = WallStructureRef.QnsService / WallStructureRef.sBearingLRFD_Service;
             }
             return SFactor;
         }
@@ -599,14 +599,16 @@ namespace CydaZo
                         this.WallStructureRef.ExternalEP_lvlpad.FFaceAngle = SetFaceAngle("External", true);
                         this.WallStructureRef.ExternalEP_lvlpad.FLocalHeight = WallStructureRef.Geometry.Ht + WallStructureRef.Geometry.LpThickness;
                         // From here the design height includes the pad thickness.
-                        // SetEarthPressuresAtLevelingPad and every later step of this run see the
-                        // taller height. For example, a height of 3.0 with a 0.3 pad gives 3.3.
+                        // SetEarthPressuresAtLevelingPad and the pad checks below see the taller
+                        // height, which is then restored. For example, a height of 3.0 with a 0.3 pad gives 3.3.
+                        double designHt = this.WallStructureRef.Geometry.DesignHt;
                         this.WallStructureRef.Geometry.DesignHt = WallStructureRef.Geometry.Ht + WallStructureRef.Geometry.LpThickness;
 
                         SetEarthPressuresAtLevelingPad();
                         pf_sld2 = CalcSlidingAtBaseOfLevelingPad();
                         pf_ecc2 = this.CalEccentricityAtLevelingPad();
                         pf_bear = this.CalcBearing(baseWidth);
+                        this.WallStructureRef.Geometry.DesignHt = designHt;
                     }
                     else
                     {
@@ -634,6 +636,10 @@ namespace CydaZo
                 passFlag = false;
             }
             if (passFlag == true && (pf_ecc == false || pf_ecc2 == false))
+            {
+                passFlag = false;
+            }
+            if (passFlag == true && pf_bear == false)
             {
                 passFlag = false;
             }
