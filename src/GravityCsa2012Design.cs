@@ -269,7 +269,7 @@ namespace CydaZo
                     BasePartLength = WallStructureRef.WallBlocks[BaseIndex].Length + dThickness;
                 }
             }
-            return true;
+            return OFSNotGood;
         }
     }
 }

@@ -266,7 +266,7 @@ namespace CydaZo
             return PassesEccentricity;
         }
         /// <summary>
-        /// The base check's result is not returned; this method always returns true.
+        /// Returns the base check's result.
         /// </summary>
         public override bool CalcBearing(double baseLength)
         {
@@ -312,7 +312,7 @@ namespace CydaZo
                 // Runs after the base-width choice, since both values feed the correction.
                 WaterCorrectionFactor(EmbedDepth, BaseWidth);
             }
-            return true;
+            return PassesBearing;
         }
     }
 }
