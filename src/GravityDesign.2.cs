@@ -137,12 +137,17 @@ namespace CydaZo
             if (WallStructureRef.GeoPts.SlopeInt.X < WallStructureRef.GeoPts.GradeTop.X)
                 WallStructureRef.GeoPts.SlopeInt.X = WallStructureRef.GeoPts.GradeTop.X;
 
-            // When the grade top lies behind the slope toe, the intercept rises along the
-            // backslope by the horizontal gap times tan(SlopeAngle). Otherwise it sits at grade.
-            if (WallStructureRef.GeoPts.GradeTop.X > WallStructureRef.GeoPts.SlopeToe.X)
+            // When the intercept lies behind the slope toe, it rises along the
+            // backslope by the horizontal gap times tan(SlopeAngle), up to the slope crest.
+            // Otherwise it sits at grade.
+            if (WallStructureRef.GeoPts.SlopeInt.X >= WallStructureRef.GeoPts.SlopeOff.X)
+            {
+                WallStructureRef.GeoPts.SlopeInt.Y = WallStructureRef.GeoPts.SlopeOff.Y;
+            }
+            else if (WallStructureRef.GeoPts.SlopeInt.X > WallStructureRef.GeoPts.SlopeToe.X)
             {
                 WallStructureRef.GeoPts.SlopeInt.Y = WallStructureRef.GeoPts.GradeTop.Y
-                                                   + (WallStructureRef.GeoPts.GradeTop.X - WallStructureRef.GeoPts.SlopeToe.X) * (float)Math.Tan(WallStructureRef.Geometry.SlopeAngle);
+                                                   + (WallStructureRef.GeoPts.SlopeInt.X - WallStructureRef.GeoPts.SlopeToe.X) * (float)Math.Tan(WallStructureRef.Geometry.SlopeAngle);
             }
             else
             {
@@ -214,9 +219,12 @@ namespace CydaZo
 
                 WallStructureRef.GeoPts.DLWidth.X = (float)(WallStructureRef.GeoPts.DLOffset.X + WallStructureRef.Geometry.DeadWidth);
 
-                // This branch has no "before the toe" case. A far edge in front of SlopeToe is
-                // given a Y below toe level when SlopeAngle is positive.
-                if (WallStructureRef.GeoPts.DLWidth.X > WallStructureRef.GeoPts.SlopeOff.X)
+                // A far edge at or in front of SlopeToe stays at toe level.
+                if (WallStructureRef.GeoPts.DLWidth.X <= WallStructureRef.GeoPts.SlopeToe.X)
+                {
+                    WallStructureRef.GeoPts.DLWidth.Y = WallStructureRef.GeoPts.SlopeToe.Y;
+                }
+                else if (WallStructureRef.GeoPts.DLWidth.X > WallStructureRef.GeoPts.SlopeOff.X)
                 {
                     WallStructureRef.GeoPts.DLWidth.Y = WallStructureRef.GeoPts.SlopeOff.Y;
                 }
@@ -311,11 +319,6 @@ namespace CydaZo
                                                       Math.Tan(WallStructureRef.Geometry.SlopeAngle));
             }
 
-            // This needs LL, LL2 and the grade points already set. MaxXTop is only reassigned
-            // below, so the zones use the MaxXTop already stored.
-            GetUniformLoadWidths();
-
-
             // This Embed is replaced by the assignment further down.
             WallStructureRef.GeoPts.Embed.X = 0;
             WallStructureRef.GeoPts.Embed.Y = (float)WallStructureRef.Geometry.Embed;
@@ -335,6 +338,9 @@ namespace CydaZo
                                                      (WallStructureRef.GeoPts.MaxXTop.X - WallStructureRef.GeoPts.SlopeToe.X) +
                                                      WallStructureRef.GeoPts.SlopeToe.Y);
             }
+
+            // This needs LL, LL2, MaxXTop and the grade points already set.
+            GetUniformLoadWidths();
 
             if (GlobalVar.Gravity)
             {
