@@ -430,7 +430,7 @@ namespace CydaZo
                 pWallResultData.Weight[11] = 0;
                 if (WallStructureRef.Geometry.LiveLoad > 0 && WallStructureRef.GeoPts.LLOffset.X < WallStructureRef.GeoPts.CalcReinEndBottom.X)
                 {
-                    if (WallStructureRef.GeoPts.BottomBack.X < WallStructureRef.GeoPts.LLWidth.X)
+                    if (WallStructureRef.GeoPts.CalcReinEndBottom.X < WallStructureRef.GeoPts.LLWidth.X)
                     {
                         pWallResultData.Weight[7] = (WallStructureRef.GeoPts.CalcReinEndBottom.X - WallStructureRef.GeoPts.LLOffset.X) * WallStructureRef.Geometry.LiveLoad;
                     }
@@ -450,7 +450,7 @@ namespace CydaZo
 
                 if (WallStructureRef.Geometry.LiveLoad2 > 0 && WallStructureRef.GeoPts.LL2Offset.X < WallStructureRef.GeoPts.CalcReinEndBottom.X)
                 {
-                    if (WallStructureRef.GeoPts.BottomBack.X < WallStructureRef.GeoPts.LL2Width.X)
+                    if (WallStructureRef.GeoPts.CalcReinEndBottom.X < WallStructureRef.GeoPts.LL2Width.X)
                     {
                         pWallResultData.Weight[11] = (WallStructureRef.GeoPts.CalcReinEndBottom.X - WallStructureRef.GeoPts.LL2Offset.X) * WallStructureRef.Geometry.LiveLoad2;
                     }
