@@ -149,6 +149,7 @@ namespace CydaZo
                         tmpResults.Vert[11] = tFPc_FPc_FPcw3_FPcS_FPcS2_FPcSD_FPcSUniform.Item6 * Math.Sin(tmpEarthPressure.ResultAngle);
                         tmpResults.Vert[10] = tFPc_FPc_FPcw3_FPcS_FPcS2_FPcSD_FPcSUniform.Item4 * Math.Sin(tmpEarthPressure.ResultAngle);
                         tmpResults.Vert[25] = tFPc_FPc_FPcw3_FPcS_FPcS2_FPcSD_FPcSUniform.Item5 * Math.Sin(tmpEarthPressure.ResultAngle);
+                        tmpResults.Vert[19] = dFPaSUniform * Math.Sin(tmpEarthPressure.ResultAngle);
                     }
                 }
                 else
@@ -177,6 +178,7 @@ namespace CydaZo
                         tmpResults.Vert[11] = tFPc_FPcW3_FPcS_FPcS2_FPcSD_FPcSUniform.Item4 * Math.Sin(tmpEarthPressure.ResultAngle);
                         tmpResults.Vert[10] = tFPc_FPcW3_FPcS_FPcS2_FPcSD_FPcSUniform.Item2 * Math.Sin(tmpEarthPressure.ResultAngle);
                         tmpResults.Vert[25] = tFPc_FPcW3_FPcS_FPcS2_FPcSD_FPcSUniform.Item3 * Math.Sin(tmpEarthPressure.ResultAngle);
+                        tmpResults.Vert[19] = dFPaSUniform * Math.Sin(tmpEarthPressure.ResultAngle);
                     }
                 }
             }
@@ -423,7 +425,7 @@ namespace CydaZo
 
                 if (dFPaC > 0.0)
                 {
-                    double fp1 = dFPaw1 + dFPaw2 + dFPaw3 + dFPaS + dFPaSUniform + dFPaSD + (tmpEarthPressure.FPwd - tmpEarthPressure.FPwr);
+                    double fp1 = dFPaw1 + dFPaw2 + dFPaw3 + dFPaS + dFPaS2 + dFPaSUniform + dFPaSD + (tmpEarthPressure.FPwd - tmpEarthPressure.FPwr);
 
                     // Cohesion is redistributed only while it leaves a positive thrust. Otherwise
                     // the wall/soil interface carries no active load.
@@ -513,8 +515,8 @@ namespace CydaZo
                 tmpResults.Horiz[24] = 0.0;
 
             tmpResults.LenX[24] = 0.0;
-            // The passive arm is DepthForPassive / 3 measured from the base.
-            tmpResults.LenY[24] = GlobalVar.Preferences.DepthForPassive / 3;
+            // The passive arm is a third of the embedment below DepthForPassive, measured from the base.
+            tmpResults.LenY[24] = GlobalVar.Preferences.DepthForPassive < WallStructureRef.Geometry.Embed ? (WallStructureRef.Geometry.Embed - GlobalVar.Preferences.DepthForPassive) / 3.0 : 0.0;
 
             tmpResults.Horiz[21] = 0.0;
 
@@ -796,7 +798,7 @@ namespace CydaZo
             }
             else
             {
-                double tmpZ = (eelev - wallStructure.GeoPts.SlopeToe.X) * Math.Tan(wallStructure.Geometry.SlopeAngle);
+                double tmpZ = (wallStructure.GeoPts.SlopeOff.X - wallStructure.GeoPts.SlopeToe.X) * Math.Tan(wallStructure.Geometry.SlopeAngle);
 
                 tmpResults.LenX[5] = (wallStructure.GeoPts.SlopeOff.X - wallStructure.GeoPts.SlopeToe.X) * 2f / 3f + wallStructure.GeoPts.SlopeToe.X;
                 tmpResults.LenY[5] = tmpZ / 3.0 + wallStructure.Geometry.DesignHt;
