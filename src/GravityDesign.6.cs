@@ -71,15 +71,15 @@ namespace CydaZo
                 if (backDepth < WallStructureRef.GeoPts.SlopeOff.X)
                 {
                     double slopeHt = (backDepth - WallStructureRef.GeoPts.SlopeToe.X) * Math.Tan(WallStructureRef.Geometry.SlopeAngle);
-                    results.LenXC[5] = center - (backDepth - WallStructureRef.GeoPts.SlopeToe.X) * 2d / 3d + WallStructureRef.GeoPts.SlopeToe.X;
+                    results.LenXC[5] = center - (backDepth - WallStructureRef.GeoPts.SlopeToe.X) * 2d / 3d - WallStructureRef.GeoPts.SlopeToe.X;
                     results.LenYC[5] = slopeHt / 3d + WallStructureRef.Geometry.DesignHt;
                 }
                 else
                 {
-                    double slopeHt = (backDepth - WallStructureRef.GeoPts.SlopeToe.X) * Math.Tan(WallStructureRef.Geometry.SlopeAngle);
+                    double slopeHt = (WallStructureRef.GeoPts.SlopeOff.X - WallStructureRef.GeoPts.SlopeToe.X) * Math.Tan(WallStructureRef.Geometry.SlopeAngle);
                     // Here the triangle's horizontal extent is capped at SlopeOff.X. The rise
-                    // still uses backDepth.
-                    results.LenXC[5] = center - (WallStructureRef.GeoPts.SlopeOff.X - WallStructureRef.GeoPts.SlopeToe.X) * 2f / 3f + WallStructureRef.GeoPts.SlopeToe.X;
+                    // is capped there as well.
+                    results.LenXC[5] = center - (WallStructureRef.GeoPts.SlopeOff.X - WallStructureRef.GeoPts.SlopeToe.X) * 2f / 3f - WallStructureRef.GeoPts.SlopeToe.X;
                     results.LenYC[5] = slopeHt / 3d + WallStructureRef.Geometry.DesignHt;
                 }
 
@@ -89,7 +89,7 @@ namespace CydaZo
                 if (backDepth > WallStructureRef.GeoPts.SlopeOff.X)
                 {
                     double slopeHt = WallStructureRef.GeoPts.SlopeOff.Y - WallStructureRef.GeoPts.SlopeToe.Y;
-                    results.LenXC[6] = center - (backDepth - WallStructureRef.GeoPts.SlopeOff.X) / 2d + WallStructureRef.GeoPts.SlopeOff.X;
+                    results.LenXC[6] = center - (backDepth - WallStructureRef.GeoPts.SlopeOff.X) / 2d - WallStructureRef.GeoPts.SlopeOff.X;
                     results.LenYC[6] = slopeHt / 2d + WallStructureRef.Geometry.DesignHt;
                 }
 
@@ -186,7 +186,7 @@ namespace CydaZo
                     else
                     {
                         x = (WallStructureRef.GeoPts.BottomBack.X - WallStructureRef.GeoPts.LL2Offset.X) / 2.0f +
-                            WallStructureRef.GeoPts.LLOffset.X - WallStructureRef.GeoPts.BottomFront.X +
+                            WallStructureRef.GeoPts.LL2Offset.X - WallStructureRef.GeoPts.BottomFront.X +
                             WallStructureRef.Geometry.LpWidthFront;
 
                         results.LenXC[26] = center - x;
@@ -218,20 +218,20 @@ namespace CydaZo
                 if (backDepth < WallStructureRef.GeoPts.SlopeOff.X)
                 {
                     double slopeHt = (backDepth - WallStructureRef.GeoPts.SlopeToe.X) * Math.Tan(WallStructureRef.Geometry.SlopeAngle);
-                    results.LenXC[5] = center - (backDepth - WallStructureRef.GeoPts.SlopeToe.X) * 2d / 3d + WallStructureRef.GeoPts.SlopeToe.X;
+                    results.LenXC[5] = center - (backDepth - WallStructureRef.GeoPts.SlopeToe.X) * 2d / 3d - WallStructureRef.GeoPts.SlopeToe.X;
                     results.LenYC[5] = slopeHt / 3d + WallStructureRef.Geometry.DesignHt;
                 }
                 else
                 {
-                    double slopeHt = (backDepth - WallStructureRef.GeoPts.SlopeToe.X) * Math.Tan(WallStructureRef.Geometry.SlopeAngle);
-                    results.LenXC[5] = center - (WallStructureRef.GeoPts.SlopeOff.X - WallStructureRef.GeoPts.SlopeToe.X) * 2f / 3f + WallStructureRef.GeoPts.SlopeToe.X;
+                    double slopeHt = (WallStructureRef.GeoPts.SlopeOff.X - WallStructureRef.GeoPts.SlopeToe.X) * Math.Tan(WallStructureRef.Geometry.SlopeAngle);
+                    results.LenXC[5] = center - (WallStructureRef.GeoPts.SlopeOff.X - WallStructureRef.GeoPts.SlopeToe.X) * 2f / 3f - WallStructureRef.GeoPts.SlopeToe.X;
                     results.LenYC[5] = slopeHt / 3d + WallStructureRef.Geometry.DesignHt;
                 }
 
                 if (backDepth > WallStructureRef.GeoPts.SlopeOff.X)
                 {
                     double slopeHt = WallStructureRef.GeoPts.SlopeOff.Y - WallStructureRef.GeoPts.SlopeToe.Y;
-                    results.LenXC[6] = center - (backDepth - WallStructureRef.GeoPts.SlopeOff.X) / 2d + WallStructureRef.GeoPts.SlopeOff.X;
+                    results.LenXC[6] = center - (backDepth - WallStructureRef.GeoPts.SlopeOff.X) / 2d - WallStructureRef.GeoPts.SlopeOff.X;
                     results.LenYC[6] = slopeHt / 2d + WallStructureRef.Geometry.DesignHt;
                 }
 
@@ -305,7 +305,7 @@ namespace CydaZo
                     }
                     else
                     {
-                        x = (WallStructureRef.GeoPts.BottomBack.X - WallStructureRef.GeoPts.LL2Offset.X) / 2.0f + WallStructureRef.GeoPts.LLOffset.X -
+                        x = (WallStructureRef.GeoPts.BottomBack.X - WallStructureRef.GeoPts.LL2Offset.X) / 2.0f + WallStructureRef.GeoPts.LL2Offset.X -
                             WallStructureRef.GeoPts.BottomFront.X;
 
                         results.LenXC[26] = center - x;
@@ -424,24 +424,24 @@ namespace CydaZo
                 } 
                 else
                 {
-                    // For a positive face angle, LpWidthFront enters this expression twice.
+                    // For a positive face angle, LpWidthFront enters this expression once.
                     x = WallStructureRef.GeoPts.BottomBackLvlPd.X + WallStructureRef.Geometry.LpWidthFront -
-                        (WallStructureRef.GeoPts.BottomBackLvlPd.X - WallStructureRef.GeoPts.GradeTop.X) / 3f + WallStructureRef.Geometry.LpWidthFront;
+                        (WallStructureRef.GeoPts.BottomBackLvlPd.X - WallStructureRef.GeoPts.GradeTop.X) / 3f;
 
                     results.LenXC[9] = center - x;
 
                     x = WallStructureRef.GeoPts.BottomBackLvlPd.X + WallStructureRef.Geometry.LpWidthFront -
-                        (WallStructureRef.GeoPts.BottomBackLvlPd.X - WallStructureRef.GeoPts.GradeTop.X) / 2f + WallStructureRef.Geometry.LpWidthFront;
+                        (WallStructureRef.GeoPts.BottomBackLvlPd.X - WallStructureRef.GeoPts.GradeTop.X) / 2f;
 
                     results.LenXC[10] = center - x;
 
                     x = WallStructureRef.GeoPts.BottomBackLvlPd.X + WallStructureRef.Geometry.LpWidthFront -
-                        (WallStructureRef.GeoPts.BottomBackLvlPd.X - WallStructureRef.GeoPts.GradeTop.X) / 2f + WallStructureRef.Geometry.LpWidthFront;
+                        (WallStructureRef.GeoPts.BottomBackLvlPd.X - WallStructureRef.GeoPts.GradeTop.X) / 2f;
 
                     results.LenXC[11] = center - x;
 
                     x = WallStructureRef.GeoPts.BottomBackLvlPd.X + WallStructureRef.Geometry.LpWidthFront -
-                        (WallStructureRef.GeoPts.BottomBackLvlPd.X - WallStructureRef.GeoPts.GradeTop.X) / 2f + WallStructureRef.Geometry.LpWidthFront;
+                        (WallStructureRef.GeoPts.BottomBackLvlPd.X - WallStructureRef.GeoPts.GradeTop.X) / 2f;
 
                     results.LenXC[25] = center - x;
                 }
@@ -460,7 +460,7 @@ namespace CydaZo
 
                 results.LenYC[10] = (WallStructureRef.GeoPts.GradeTop.Y - WallStructureRef.GeoPts.BottomBackLvlPd.Y) / 2.0f;
                 results.LenYC[11] = (WallStructureRef.GeoPts.GradeTop.Y - WallStructureRef.GeoPts.BottomBackLvlPd.Y) / 2.0f;
-                results.LenYC[10] = (WallStructureRef.GeoPts.GradeTop.Y - WallStructureRef.GeoPts.BottomBackLvlPd.Y) / 2.0f;
+                results.LenYC[25] = (WallStructureRef.GeoPts.GradeTop.Y - WallStructureRef.GeoPts.BottomBackLvlPd.Y) / 2.0f;
 
 
                 // Indices 13 to 16 take the horizontal arm of index 10. Their heights are half the
@@ -637,7 +637,7 @@ namespace CydaZo
 
                 x = WallStructureRef.GeoPts.GradeTop.Y / 2f;
                 results.LenXC[14] = center - x;
-                results.LenY[14] = .6f * (WallStructureRef.GeoPts.GradeTop.Y - WallStructureRef.GeoPts.BottomBack.Y);
+                results.LenYC[14] = .6f * (WallStructureRef.GeoPts.GradeTop.Y - WallStructureRef.GeoPts.BottomBack.Y);
 
                 x = WallStructureRef.GeoPts.GradeTop.Y / 2f;
                 results.LenXC[15] = center - x;
@@ -690,7 +690,7 @@ namespace CydaZo
 
             // This replaces the LenXC[22] copy taken from index 10 above. It is the last write to
             // that index.
-            x = WallStructureRef.GeoPts.BottomFront.X + WallStructureRef.GeoPts.BottomBack.X;
+            x = WallStructureRef.GeoPts.BottomBack.X - WallStructureRef.GeoPts.BottomFront.X;
 
             results.LenXC[22] = center - x;
 
