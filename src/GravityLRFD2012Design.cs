@@ -86,7 +86,7 @@ namespace CydaZo
                         / WallStructureRef.WallBlocks[CalcBlockNo].Length;  // <- Block U
                     WallStructureRef.seisOFoS.Eccentricity_Pir_S1b = WallStructureRef.seisOFoS.EccLRFD_Pir_S1b
                         / WallStructureRef.WallBlocks[CalcBlockNo].Length; // <- Block U
-                    WallStructureRef.seisOFoS.Eccentricity = Math.Max(WallStructureRef.seisOFoS.Eccentricity_Pae_S1b, WallStructureRef.seisOFoS.Eccentricity_Pir_S1a);
+                    WallStructureRef.seisOFoS.Eccentricity = Math.Max(WallStructureRef.seisOFoS.Eccentricity_Pae_S1b, WallStructureRef.seisOFoS.Eccentricity_Pir_S1b);
                 }
                 catch
                 {
