@@ -36,7 +36,6 @@ namespace CydaZo
 
       WallStructureRef.OFoS.Sliding = sr.SumForcesReLRFD_S1a/sr.SumForcesDrLRFD_S1a;
 
-      sr.SumForcesReLRFD_S1a -= sr.Horiz[23];
       sr.SumForcesReLRFD_Service -= sr.Horiz[23];
 
       // Without seismic, the check passes only when factored resistance exceeds the driving force
