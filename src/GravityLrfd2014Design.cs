@@ -31,8 +31,8 @@ namespace CydaZo
 		}
 
 		/// <summary>
-		/// Returns true only when the base check gives false and both seismic bearing ratios are at
-		/// least 1; the base result is read inverted at the final test.
+		/// Returns true only when the base check gives true and, with seismic on, both seismic
+		/// bearing ratios are at least 1.
 		/// </summary>
 		public override bool CalcBearing(double baseLength)
 		{
@@ -150,12 +150,9 @@ namespace CydaZo
 				}
 				else
 				{
-					WallStructureRef.Qns_Pae_S1b = (WallStructureRef.ExternalSoil.Coh * WallStructureRef.ResultData.Ncm + (aae + aal) * WallStructureRef.FoundationSoil.Gamma * WallStructureRef.ResultData.Nqm * aan + 0.5 * (WallStructureRef.FoundationSoil.Gamma * xx) * WallStructureRef.ResultData.Ngm * aao) * WallStructureRef.Factors.RfBr[1];
-				
-					// xz is recomputed from the thick-pad Pir eccentricity whatever the pad type,
-					// so the Pir capacity uses that width here.
-					xz = xt - 2 * WallStructureRef.seisOFoS.EccLRFD_Pir_S1bF;
-					WallStructureRef.Qns_Pir_S1b = (WallStructureRef.ExternalSoil.Coh * WallStructureRef.ResultData.Ncm + (aae + aal) * WallStructureRef.FoundationSoil.Gamma * WallStructureRef.ResultData.Nqm * aan + 0.5 * (WallStructureRef.FoundationSoil.Gamma * xz) * WallStructureRef.ResultData.Ngm * aao) * WallStructureRef.Factors.RfBr[1];
+					WallStructureRef.Qns_Pae_S1b = (WallStructureRef.FoundationSoil.Coh * WallStructureRef.ResultData.Ncm + (aae + aal) * WallStructureRef.FoundationSoil.Gamma * WallStructureRef.ResultData.Nqm * aan + 0.5 * (WallStructureRef.FoundationSoil.Gamma * xx) * WallStructureRef.ResultData.Ngm * aao) * WallStructureRef.Factors.RfBr[1];
+
+					WallStructureRef.Qns_Pir_S1b = (WallStructureRef.FoundationSoil.Coh * WallStructureRef.ResultData.Ncm + (aae + aal) * WallStructureRef.FoundationSoil.Gamma * WallStructureRef.ResultData.Nqm * aan + 0.5 * (WallStructureRef.FoundationSoil.Gamma * xz) * WallStructureRef.ResultData.Ngm * aao) * WallStructureRef.Factors.RfBr[1];
 				}
 				
 				// Applied stress is the factored vertical load divided by the effective width,
@@ -176,13 +173,13 @@ namespace CydaZo
 				WallStructureRef.seisOFoS.BearingLRFD_Pae_S1b = WallStructureRef.Qns_Pae_S1b / WallStructureRef.sBearingLRFD_Pae_S1b;
 				WallStructureRef.seisOFoS.BearingLRFD_Pir_S1b = WallStructureRef.Qns_Pir_S1b / WallStructureRef.sBearingLRFD_Pir_S1b;
 
-				if (WallStructureRef.seisOFoS.BearingLRFD_Pae_S1b < 1 || WallStructureRef.seisOFoS.BearingLRFD_Pir_S1b < 1 || retValue)
+				if (WallStructureRef.seisOFoS.BearingLRFD_Pae_S1b < 1 || WallStructureRef.seisOFoS.BearingLRFD_Pir_S1b < 1 || !retValue)
 				{
 					return false;
 				}
 			}
 
-			return true;
+			return retValue;
 		}
 
 	}
