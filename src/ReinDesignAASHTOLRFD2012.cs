@@ -57,7 +57,7 @@ namespace CydaZo
                                                                           this.Section.WallStructure.ResultData.Vert[4] * this.Section.WallStructure.Factors.GdEv[3] + /*W4 */
                                                                           this.Section.WallStructure.ResultData.Vert[5] * this.Section.WallStructure.Factors.GdEv[3] + /*W5 */
                                                                           this.Section.WallStructure.ResultData.Vert[6] * this.Section.WallStructure.Factors.GdEv[3] + /*W6 */
-                                                                          this.Section.WallStructure.ResultData.Vert[8] * this.Section.WallStructure.Factors.GdEv[3] + /*Ws  */
+                                                                          this.Section.WallStructure.ResultData.Vert[8] * this.Section.WallStructure.Factors.GdEs[3] + /*Ws  */
                                                                           this.Section.WallStructure.ResultData.Vert[9] * this.Section.WallStructure.Factors.GdEh[2] + /* Pae  */
                                                                           this.Section.WallStructure.ResultData.Vert[10] * this.Section.WallStructure.Factors.GdLl[2] + /* Pasll  */
                                                                           this.Section.WallStructure.ResultData.Vert[11] * this.Section.WallStructure.Factors.GdEs[2] + /* PaSD  */
@@ -716,7 +716,7 @@ namespace CydaZo
 
                 if ((this.Ta * this.Section.WallStructure.IFoS.Uncertainty / this.Section.WallStructure.seisIFoS.Uncertainty) < (this.Section.WallStructure.Reinforcing[Idx].Conn * this.Section.WallStructure.IFoS.ConnPeak / this.Section.WallStructure.seisIFoS.ConnPeak))
                 {
-                    this.TsDesign = this.Ta * this.Section.WallStructure.IFoS.Uncertainty * this.Section.WallStructure.IFoS.Uncertainty / this.Section.WallStructure.seisIFoS.Uncertainty;
+                    this.TsDesign = this.Ta * this.Section.WallStructure.IFoS.Uncertainty / this.Section.WallStructure.seisIFoS.Uncertainty;
                 }
                 else
                 {
@@ -729,7 +729,8 @@ namespace CydaZo
                 if (this.Section.WallStructure.CalcMode == TCalcMode.cmNewCalc)
                 {
                     //test to see if THIS grid is stonger than the current grid
-                    Reinforcing rein = new Reinforcing(this.GetNextGrid(this.Section.WallStructure.Reinforcing[Idx]));
+                    var nextGrid = this.GetNextGrid(this.Section.WallStructure.Reinforcing[Idx]);
+                    Reinforcing rein = nextGrid == null ? null : new Reinforcing(nextGrid);
 
                     if (TensionOk(this.Section.WallStructure.Reinforcing[Idx].Tmax))
                     {
@@ -757,7 +758,7 @@ namespace CydaZo
                         rein.Lngth = this.Section.WallStructure.Reinforcing[Idx].Lngth;
                         this.Section.WallStructure.Reinforcing[Idx] = rein;
                     }
-                    else if (this.Section.WallStructure.Reinforcing[Idx].Reintype == TReinTypes.rfprimary)
+                    else
                     {
                         MessageBox.Show("no stronger grid available");
                         return false;

@@ -231,7 +231,7 @@ namespace CydaZo
                 }
                 if (Ta * WallStructureRef.IFoS.Uncertainty / WallStructureRef.seisIFoS.Uncertainty < WallStructureRef.Reinforcing[Idx].Conn * WallStructureRef.IFoS.ConnPeak / WallStructureRef.seisIFoS.ConnPeak)
                 {
-                    this.TsDesign = Ta * WallStructureRef.IFoS.Uncertainty * WallStructureRef.IFoS.Uncertainty / WallStructureRef.seisIFoS.Uncertainty;
+                    this.TsDesign = Ta * WallStructureRef.IFoS.Uncertainty / WallStructureRef.seisIFoS.Uncertainty;
                 }
                 else
                 {
