@@ -132,7 +132,7 @@ namespace CydaZo
                                 MessageBox.Show("Length exceeds 4 x height, aborting calculation");
                                 return false;
                             }
-                            CalcReactions(0, WallStructureRef.ResultData.FreinLength);
+                            CalcReactions(WallStructureRef.Reinforcing[i].ReinOrigin.Y, WallStructureRef.Reinforcing[i].Lngth);
                             normal = GetNormal(i);
                             // Rc splits the normal force: the covered fraction slides on the
                             // reinforcement with Cd, and the rest slides soil-on-soil with
@@ -319,12 +319,12 @@ namespace CydaZo
             CalcGeometry(WallStructureRef.Geometry.Ht);
 
             // initialize FoS
-            WallStructureRef.OFoS.SlidingRein = 1000;
-            WallStructureRef.OFoS.ConnPeak = 1000;
             if (WallStructureRef.OFoS == null)
             {
                 WallStructureRef.OFoS = new FactorsOfSafety(false);
             }
+            WallStructureRef.OFoS.SlidingRein = 1000;
+            WallStructureRef.OFoS.ConnPeak = 1000;
             if (WallStructureRef.seisOFoS == null)
             {
                 WallStructureRef.seisOFoS = new FactorsOfSafety(true);
@@ -357,7 +357,7 @@ namespace CydaZo
                     if ((WallStructureRef.Reinforcing[i].Pullout / WallStructureRef.Reinforcing[i].Tmax_po) < WallStructureRef.OFoS.Pullout)
                     {
                         WallStructureRef.OFoS.Pullout = WallStructureRef.Reinforcing[i].Pullout /
-                                                        WallStructureRef.Reinforcing[i].Tmax;
+                                                        WallStructureRef.Reinforcing[i].Tmax_po;
                     }
 
                     if ((WallStructureRef.Reinforcing[i].SPullout / (WallStructureRef.Reinforcing[i].Srs_po 
