@@ -45,7 +45,7 @@ namespace CydaZo
                 else
                 {
                     // Water is at or below the base, so the whole wedge uses moist unit weight.
-                    this.WallStructureRef.ResultData.Weight[2] = 0.5 * Util.Square(this.WallStructureRef.GeoPts.GradeTop.X - this.WallStructureRef.GeoPts.BottomBack.X - this.WallStructureRef.WallBlocks[0].Height_M) * 
+                    this.WallStructureRef.ResultData.Weight[2] = 0.5 * Util.Square(this.WallStructureRef.GeoPts.GradeTop.Y - this.WallStructureRef.GeoPts.BottomBack.Y - this.WallStructureRef.WallBlocks[0].Height_M) * 
                         Math.Tan(this.WallStructureRef.Geometry.Batter + this.WallStructureRef.Geometry.Tilt)
                         * this.WallStructureRef.InternalSoil.Gamma;
                 }
