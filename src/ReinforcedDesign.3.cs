@@ -331,7 +331,7 @@ namespace CydaZo
             WallStructureRef.ResultData.LenXC[11] = WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0 > wallfrontwidth / 2
                                                     ? wallfrontwidth / 2 - (WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0)
                                                     : WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0 - wallfrontwidth / 2;
-            WallStructureRef.ResultData.LenYC[11] = 0.5f * (WallStructureRef.GeoPts.CalcSlopeInt.Y);
+            WallStructureRef.ResultData.LenYC[11] = 0.5 * (WallStructureRef.GeoPts.CalcSlopeInt.Y - WallStructureRef.Geometry.DeadLoadEmbedment);
 
             WallStructureRef.ResultData.LenXC[12] = WallStructureRef.GetMechanicalHt() / 2.0 / 2 > wallfrontwidth / 2
                                                     ? wallfrontwidth / 2 - WallStructureRef.GetMechanicalHt() / 2.0 / 2
@@ -360,9 +360,7 @@ namespace CydaZo
 
             // This reads LenXC[9], which has already been shifted to the centre, so this line must
             // follow it.
-            WallStructureRef.ResultData.LenXC[19] = WallStructureRef.ResultData.LenXC[9] > wallfrontwidth / 2
-                                                    ? wallfrontwidth / 2 - WallStructureRef.ResultData.LenXC[9]
-                                                    : WallStructureRef.ResultData.LenXC[9] - wallfrontwidth / 2;
+            WallStructureRef.ResultData.LenXC[19] = WallStructureRef.ResultData.LenXC[9];
             WallStructureRef.ResultData.LenYC[19] = WallStructureRef.ResultData.LenYC[10];
             WallStructureRef.ResultData.LenXC[25] = WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0 > wallfrontwidth / 2
                                                     ? wallfrontwidth / 2 - (WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0)
