@@ -205,7 +205,7 @@ namespace CydaZo
             if (wallStructure.GeoPts.SlopeToe.X < wallStructure.GeoPts.CalcReinEndTop.X && wallStructure.Geometry.SlopeAngle != 0)
             {
                 //  Slope triangle Area and Centroid Distance
-                double FSlopeHt1 = ((FLe) - wallStructure.GeoPts.SlopeToe.X) * Math.Tan(wallStructure.Geometry.SlopeAngle);
+                double FSlopeHt1 = FLe > wallStructure.GeoPts.SlopeToe.X ? ((FLe) - wallStructure.GeoPts.SlopeToe.X) * Math.Tan(wallStructure.Geometry.SlopeAngle) : 0.0;
 
                 //  Check Hitting slope or not to cut the length or not
                 double FSlopeHt2;
@@ -257,7 +257,7 @@ namespace CydaZo
             if (wallStructure.GeoPts.SlopeToe.X < wallStructure.GeoPts.CalcReinEndTop.X && wallStructure.Geometry.SlopeAngle != 0)
             {
                 //  Slope triangle Area and Centroid Distance
-                double FSlopeHt1 = ((FLe) - wallStructure.GeoPts.SlopeToe.X) * Math.Tan(wallStructure.Geometry.SlopeAngle);
+                double FSlopeHt1 = FLe > wallStructure.GeoPts.SlopeToe.X ? ((FLe) - wallStructure.GeoPts.SlopeToe.X) * Math.Tan(wallStructure.Geometry.SlopeAngle) : 0.0;
 
                 //  Check Hitting slope or not to cut the length or not
                 double FSlopeHt2;
@@ -358,8 +358,7 @@ namespace CydaZo
                     }
                 }
 
-                // tempLen keeps the running maximum length. The result length is taken from it at
-                // the end.
+                // tempLen keeps the running maximum length.
                 if (wallStructure.CalcMode == TCalcMode.cmNewCalc && GlobalVar.Preferences.MakeGridsEqualLength)
                 {
                     foreach (Reinforcing rein in wallStructure.Reinforcing)
@@ -436,7 +435,7 @@ namespace CydaZo
             // last layer's length.
             if (wallStructure.CalcMode == TCalcMode.cmNewCalc && GlobalVar.Preferences.MakeGridsEqualLength )
             {
-                WallStructureRef.ResultData.FreinLength = tempLen;
+                WallStructureRef.ResultData.FreinLength = Math.Max(tempLen, wallStructure.Reinforcing.Max(r => r.Lngth));
             }
             else
             {
@@ -535,10 +534,10 @@ namespace CydaZo
                         }
 
                         if (FLocalHeight2 > 0)
-                            LFPa -= (reinforcing.Tmax_Paw1 + 2 * WallStructureRef.InternalEP.FPaw3 / reinforcing.Tmax_Paw2 * Math.Cos(WallStructureRef.InternalEP.ResultAngle));
+                            LFPa -= (reinforcing.Tmax_Paw1 + 2 * WallStructureRef.InternalEP.FPaw3 / FLocalHeight2 * Math.Cos(WallStructureRef.InternalEP.ResultAngle));
                         else
                         {
-                            LFPa -= reinforcing.Tmax_Paw1;
+                            if (reinforcing.Tmax_Paw1 > 0) LFPa = 0.0;
                         }
                         if (LFPa < 0) LFPa = 0.0;
 
