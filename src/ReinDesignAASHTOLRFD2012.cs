@@ -844,7 +844,7 @@ namespace CydaZo
 
                             // The run aborts with a message once the reinforcement length passes 4
                             // times the wall height.
-                            if (this.Section.WallStructure.ResultData.FreinLength > 4 * this.Section.WallStructure.Geometry.Ht)
+                            if (this.Section.WallStructure.ResultData.FreinLength > 4 * this.Section.WallStructure.Geometry.Ht || this.Section.WallStructure.Reinforcing[x].Lngth > 4 * this.Section.WallStructure.Geometry.Ht)
                             {
                                 MessageBox.Show("Length exceeds 4 x height, aborting calculation");
                                 return false;

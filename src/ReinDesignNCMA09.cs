@@ -127,7 +127,7 @@ namespace CydaZo
 
                             LengthenReinforcing(i, WallStructureRef.Geometry.Increment);
 
-                            if (WallStructureRef.ResultData.FreinLength > (4 * WallStructureRef.Geometry.Ht))
+                            if (WallStructureRef.ResultData.FreinLength > (4 * WallStructureRef.Geometry.Ht) || WallStructureRef.Reinforcing[i].Lngth > (4 * WallStructureRef.Geometry.Ht))
                             {
                                 MessageBox.Show("Length exceeds 4 x height, aborting calculation");
                                 return false;

@@ -155,8 +155,6 @@ namespace CydaZo
                         confinement += Math.Min(GetShear(i), GetBaseShear());
                     }
 
-                    confinement += WallStructureRef.ExternalEP.FPwr;
-
                     //for water, use the water vertical.
                     if (WallStructureRef.Geometry.Water && WallStructureRef.GeoPts.W_ElevBack.Y >= 0)
                     {
@@ -183,7 +181,7 @@ namespace CydaZo
                                     WallStructureRef.Reinforcing[i].Lngth += WallStructureRef.Geometry.Increment;
                                     LengthenReinforcing(i, WallStructureRef.Geometry.Increment);
 
-                                    if (WallStructureRef.ResultData.FreinLength > 4 * WallStructureRef.Geometry.Ht)
+                                    if (WallStructureRef.ResultData.FreinLength > 4 * WallStructureRef.Geometry.Ht || WallStructureRef.Reinforcing[i].Lngth > 4 * WallStructureRef.Geometry.Ht)
                                     {
                                         MessageBox.Show("Length exceeds 4 x height, aborting calculation");
                                         return false;
@@ -208,7 +206,7 @@ namespace CydaZo
                                     if (WallStructureRef.Geometry.Water && WallStructureRef.GeoPts.W_ElevBack.Y >= 0)
                                     {
                                         eaS = (WallStructureRef.ExternalEP.FPaw1 + WallStructureRef.ExternalEP.FPaw2 + WallStructureRef.ExternalEP.FPaw3) * Math.Cos(WallStructureRef.ExternalEP.ResultAngle);
-                                        waterForce = WallStructureRef.ExternalEP.FPwd - WallStructureRef.ExternalEP.FPwr;
+                                        waterForce = WallStructureRef.ExternalEP.FPwd + WallStructureRef.ExternalEP.FPwr;
                                     }
                                     else
                                         eaS = WallStructureRef.ExternalEP.FPa * Math.Cos(WallStructureRef.ExternalEP.ResultAngle);
@@ -229,11 +227,6 @@ namespace CydaZo
                     confinement = WallStructureRef.Reinforcing[i].Rc * normalForce * Math.Tan(WallStructureRef.InternalSoil.Phi) *
                            WallStructureRef.Reinforcing[i].Cd;
                     confinement += (1 - WallStructureRef.Reinforcing[i].Rc) * normalForce * Math.Tan(WallStructureRef.InternalSoil.Phi);
-
-                    if (!GlobalVar.Preferences.ExcludeFaceShear)
-                    {
-                        confinement += GetShear(i);
-                    }
 
                     //for water, use the water vertical.
                     if (WallStructureRef.Geometry.Water && WallStructureRef.GeoPts.W_ElevBack.Y >= 0)
@@ -377,7 +370,8 @@ namespace CydaZo
                     temp2 = -1;
                 }
 
-                WallStructureRef.OFoS.Shear = temp / temp2;
+                if (i == 0 || temp / temp2 < WallStructureRef.OFoS.Shear)
+                    WallStructureRef.OFoS.Shear = temp / temp2;
 
             } //for
         }
@@ -400,6 +394,7 @@ namespace CydaZo
             {
                 double restoring;
                 double value2 = 0;
+                x = 0;
                 if (i == 0)
                 {
                     x = WallStructureRef.Reinforcing[i].Pa *
@@ -434,9 +429,10 @@ namespace CydaZo
 
                 if (x > 0)
                 {
-                    WallStructureRef.OFoS.Bending = value2 / x;
+                    if (i == 0 || value2 / x < WallStructureRef.OFoS.Bending)
+                        WallStructureRef.OFoS.Bending = value2 / x;
                 }
-                else
+                else if (i == 0 || WallStructureRef.Reinforcing[i].ReinOrigin.Y > 0)
                 {
                     WallStructureRef.OFoS.Bending = -1;
                 }
@@ -453,7 +449,7 @@ namespace CydaZo
             }
             else
             {
-                WallStructureRef.seisOFoS.Sliding = WallStructureRef.ResultData.SumForcesReS * Math.Tan(WallStructureRef.FoundationSoil.Phi) / WallStructureRef.ResultData.SumForcesDrS;
+                WallStructureRef.seisOFoS.Sliding = WallStructureRef.ResultData.SumForcesReS * Math.Tan(WallStructureRef.InternalSoil.Phi) / WallStructureRef.ResultData.SumForcesDrS;
             }
 
             WallStructureRef.seisOFoS.Overturning = Math.Abs(WallStructureRef.ResultData.SumMomReS / WallStructureRef.ResultData.SumMomDrS);

@@ -666,7 +666,7 @@ namespace CydaZo
                         {
                             WallStructureRef.Reinforcing[k].Lngth += WallStructureRef.Geometry.Increment;
                             LengthenReinforcing(k, WallStructureRef.Geometry.Increment);
-                            if (WallStructureRef.ResultData.FreinLength > (4.0 * WallStructureRef.Geometry.Ht))
+                            if (WallStructureRef.ResultData.FreinLength > (4.0 * WallStructureRef.Geometry.Ht) || WallStructureRef.Reinforcing[k].Lngth > (4.0 * WallStructureRef.Geometry.Ht))
                             {
                                 MessageBox.Show("Length exceeds 4 x height, aborting calculation");
                                 return false;

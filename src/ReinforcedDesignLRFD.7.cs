@@ -692,9 +692,8 @@ namespace CydaZo
         }
 
         /// <summary>
-        /// Stores the ratio of resisting moment to driving moment. Each pass overwrites
-        /// OFoS.Bending, so only the last layer's value is kept. A layer at or below the base keeps
-        /// the moments from the layer before.
+        /// Stores the least ratio of resisting moment to driving moment over the layers. A layer at
+        /// or below the base keeps the moments from the layer before.
         /// </summary>
         public void CalcBending()
         {
@@ -732,7 +731,8 @@ namespace CydaZo
                 }
                 if (Mr > 0)
                 {
-                    WallStructureRef.OFoS.Bending = (eM / Mr);
+                    if (i == 0 || eM / Mr < WallStructureRef.OFoS.Bending)
+                        WallStructureRef.OFoS.Bending = (eM / Mr);
                 }
                 else
                 {
