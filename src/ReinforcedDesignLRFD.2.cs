@@ -50,7 +50,7 @@ namespace CydaZo
 				}
 				else
 				{
-					base.WallStructureRef.ResultData.Weight[2] = 0.5 * Util.Square(base.WallStructureRef.GeoPts.GradeTop.X - base.WallStructureRef.GeoPts.BottomBack.X - base.WallStructureRef.WallBlocks[0].Height_M) * Math.Tan(base.WallStructureRef.Geometry.Batter + base.WallStructureRef.Geometry.Tilt) * base.WallStructureRef.InternalSoil.Gamma;
+					base.WallStructureRef.ResultData.Weight[2] = 0.5 * Util.Square(base.WallStructureRef.GeoPts.GradeTop.Y - base.WallStructureRef.GeoPts.BottomBack.Y - base.WallStructureRef.WallBlocks[0].Height_M) * Math.Tan(base.WallStructureRef.Geometry.Batter + base.WallStructureRef.Geometry.Tilt) * base.WallStructureRef.InternalSoil.Gamma;
 				}
 			}
 			else if (base.WallStructureRef.Geometry.Tilt == (double)0)
@@ -254,7 +254,7 @@ namespace CydaZo
 							}
 							else
 							{
-								base.WallStructureRef.ResultData.Weight[7] = base.WallStructureRef.GeoPts.CalcReinEndTop.X - base.WallStructureRef.GeoPts.LLOffset.X - base.WallStructureRef.GeoPts.GradeTop.Y * Math.Tan(base.WallStructureRef.Geometry.Batter + base.WallStructureRef.Geometry.Tilt) * base.WallStructureRef.Geometry.LiveLoad;
+								base.WallStructureRef.ResultData.Weight[7] = (base.WallStructureRef.GeoPts.CalcReinEndTop.X - base.WallStructureRef.GeoPts.LLOffset.X - base.WallStructureRef.GeoPts.GradeTop.Y * Math.Tan(base.WallStructureRef.Geometry.Batter + base.WallStructureRef.Geometry.Tilt)) * base.WallStructureRef.Geometry.LiveLoad;
 							}
 						}
 						else
@@ -288,7 +288,7 @@ namespace CydaZo
 						}
 						else
 						{
-							base.WallStructureRef.ResultData.Weight[11] = base.WallStructureRef.GeoPts.CalcReinEndTop.X - base.WallStructureRef.GeoPts.LL2Offset.X - base.WallStructureRef.GeoPts.GradeTop.Y * Math.Tan(base.WallStructureRef.Geometry.Batter + base.WallStructureRef.Geometry.Tilt) * base.WallStructureRef.Geometry.LiveLoad2;
+							base.WallStructureRef.ResultData.Weight[11] = (base.WallStructureRef.GeoPts.CalcReinEndTop.X - base.WallStructureRef.GeoPts.LL2Offset.X - base.WallStructureRef.GeoPts.GradeTop.Y * Math.Tan(base.WallStructureRef.Geometry.Batter + base.WallStructureRef.Geometry.Tilt)) * base.WallStructureRef.Geometry.LiveLoad2;
 						}
 					}
 					else
