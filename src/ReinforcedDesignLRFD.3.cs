@@ -238,7 +238,7 @@ namespace CydaZo
             WallStructureRef.ResultData.LenXC[10] = (float)WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - (float)WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0 > W / 2f ? (W / 2f - ((float)WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - (float)WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0)) : ((float)WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - (float)WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0 - W / 2f);
             WallStructureRef.ResultData.LenYC[10] = WallStructureRef.GeoPts.CalcSlopeInt.Y / 2f;
             WallStructureRef.ResultData.LenXC[11] = (float)WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - (float)WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0 > W / 2f ? (W / 2f - ((float)WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - (float)WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0)) : ((float)WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - (float)WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0 - W / 2f);
-            WallStructureRef.ResultData.LenYC[11] = 0.5f * WallStructureRef.GeoPts.CalcSlopeInt.Y;
+            WallStructureRef.ResultData.LenYC[11] = (float)0.5 * (WallStructureRef.GeoPts.CalcSlopeInt.Y - WallStructureRef.Geometry.DeadLoadEmbedment);
             // This uses the same quarter of the mechanical height as LenX[12]. Example: height 8
             // gives X 2 before it is taken against W/2.
             WallStructureRef.ResultData.LenXC[12] = WallStructureRef.GetMechanicalHt() / 2.0 / 2.0 > W / 2f ? (W / 2f - WallStructureRef.GetMechanicalHt() / 2.0 / 2.0) : (WallStructureRef.GetMechanicalHt() / 2.0 / 2.0 - W / 2f);
@@ -252,7 +252,7 @@ namespace CydaZo
             WallStructureRef.ResultData.LenYC[15] = WallStructureRef.GetMechanicalHt();
             WallStructureRef.ResultData.LenXC[18] = (WallStructureRef.GeoPts.UniformOffset.X + WallStructureRef.GeoPts.UniformWidth.X) / 2f > W / 2f ? (W / 2f - (WallStructureRef.GeoPts.UniformOffset.X + WallStructureRef.GeoPts.UniformWidth.X) / 2f) : ((WallStructureRef.GeoPts.UniformOffset.X + WallStructureRef.GeoPts.UniformWidth.X) / 2f - W / 2f);
             WallStructureRef.ResultData.LenYC[18] = (WallStructureRef.GeoPts.UniformOffset.Y + WallStructureRef.GeoPts.UniformWidth.Y) / 2f;
-            WallStructureRef.ResultData.LenXC[19] = WallStructureRef.ResultData.LenXC[9] > W / 2f ? (W / 2f - WallStructureRef.ResultData.LenXC[9]) : (WallStructureRef.ResultData.LenXC[9] - W / 2f);
+            WallStructureRef.ResultData.LenXC[19] = WallStructureRef.ResultData.LenXC[9];
             // This copies LenYC[10], so it must come after that entry.
             WallStructureRef.ResultData.LenYC[19] = WallStructureRef.ResultData.LenYC[10];
             WallStructureRef.ResultData.LenXC[25] = (float)WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - (float)WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0 > W / 2f ? (W / 2f - ((float)WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - (float)WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0)) : ((float)WallStructureRef.GeoPts.ReinEndBottom.X + (WallStructureRef.GeoPts.CalcSlopeInt.X - (float)WallStructureRef.GeoPts.ReinEndBottom.X) / 2.0 - W / 2f);
