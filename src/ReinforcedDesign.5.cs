@@ -33,7 +33,7 @@ namespace CydaZo
                                 // Water is only counted when the back water level is above the
                                 // front one. The difference in head times the unit weight of water
                                 // gives a pressure per unit height.
-                                TaqW = (WallStructureRef.GeoPts.W_ElevBack.Y-WallStructureRef.GeoPts.W_ElevFront.Y- WallStructureRef.Reinforcing[Idx].ReinOrigin.Y) * GlobalVar.GammaWater;
+                                TaqW = (WallStructureRef.GeoPts.W_ElevBack.Y - WallStructureRef.Reinforcing[Idx].ReinOrigin.Y) * GlobalVar.GammaWater;
                             } else   
                             {
                                 TaqW = (WallStructureRef.GeoPts.W_ElevBack.Y - WallStructureRef.GeoPts.W_ElevFront.Y)  * GlobalVar.GammaWater;   
@@ -274,7 +274,8 @@ namespace CydaZo
                         // the same position and length. The while loop then retests it.
                         // _tmpReinforcing is updated as well, so the layers added later copy the
                         // stronger grid.
-                        Reinforcing tempGrid = new Reinforcing(GetNextGrid(WallStructureRef.Reinforcing[Idx]));
+                        Reinforcing nextGrid = GetNextGrid(WallStructureRef.Reinforcing[Idx]);
+                        Reinforcing tempGrid = nextGrid != null ? new Reinforcing(nextGrid) : null;
                         if (tempGrid != null)
                         {
                             tempGrid.ReinOrigin = WallStructureRef.Reinforcing[Idx].ReinOrigin;
@@ -284,7 +285,7 @@ namespace CydaZo
                             _tmpReinforcing.Intermediate = false;
                             _tmpReinforcing.IsOnBlockLayer = true;
                         }
-                        else if (WallStructureRef.Reinforcing[Idx].Reintype == TReinTypes.rfprimary)
+                        else
                         {
                             throw new Exception("no stronger grid available");
                         }
@@ -413,13 +414,13 @@ namespace CydaZo
 
             // With base friction, the bottom half of the lowest layer's height is left to base
             // friction and kept out of the section. Example: Upper 1.2 and layer height 0.6 give
-            // VertSection 0.9 and VertCenter 0.9.
+            // VertSection 0.9 and VertCenter 0.75.
             if (Lower == 0)
             {
                 if (GlobalVar.BaseFriction)
                 {
                     WallStructureRef.Reinforcing[Idx].VertSection = Upper - GetHeight(LayerDepth) / 2;
-                    WallStructureRef.Reinforcing[Idx].VertCenter = GetHeight(LayerDepth) / 2 + Upper / 2;
+                    WallStructureRef.Reinforcing[Idx].VertCenter = (GetHeight(LayerDepth) / 2 + Upper) / 2;
                 }
                 else
                 {

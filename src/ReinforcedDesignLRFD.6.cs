@@ -34,7 +34,7 @@ namespace CydaZo
                         {
                             if (WallStructureRef.GeoPts.W_ElevFront.Y < WallStructureRef.Reinforcing[Idx].ReinOrigin.Y)
                                 //Adjustement of waterpressure next to the ReinforcingGrid if L_ElevFront < L_ReinElevation
-                                surcharge = (WallStructureRef.GeoPts.W_ElevBack.Y - WallStructureRef.GeoPts.W_ElevFront.Y - WallStructureRef.Reinforcing[Idx].ReinOrigin.Y) * GlobalVar.GammaWater;
+                                surcharge = (WallStructureRef.GeoPts.W_ElevBack.Y - WallStructureRef.Reinforcing[Idx].ReinOrigin.Y) * GlobalVar.GammaWater;
                             else
                                 surcharge = (WallStructureRef.GeoPts.W_ElevBack.Y - WallStructureRef.GeoPts.W_ElevFront.Y) * GlobalVar.GammaWater;
                         }
@@ -270,7 +270,8 @@ namespace CydaZo
                             // secondary to primary. Position and length carry over, the other
                             // results start from the new record, and the loop tests the layer
                             // again.
-                            Reinforcing newGrid = new Reinforcing(GetNextGrid(WallStructureRef.Reinforcing[Idx]));
+                            Reinforcing nextGrid = GetNextGrid(WallStructureRef.Reinforcing[Idx]);
+                            Reinforcing newGrid = nextGrid != null ? new Reinforcing(nextGrid) : null;
                             if (newGrid != null)
                             {
                                 //Select Next Record, clear Results
@@ -284,7 +285,7 @@ namespace CydaZo
                                 _tmpReinforcing.Intermediate = false;
                                 _tmpReinforcing.IsOnBlockLayer = true;
                             }
-                            else if (WallStructureRef.Reinforcing[Idx].Reintype == TReinTypes.rfprimary)
+                            else
                             {
                                 throw new Exception("no stronger grid available");
                             }
@@ -396,7 +397,7 @@ namespace CydaZo
                     // With base friction a zone reaching the base stops at half the layer height.
                     // The base resists the rest, so it is kept out of VertSection.
                     WallStructureRef.Reinforcing[Idx].VertSection = Upper - (GetHeight(LayerDepth) / 2.0);
-                    WallStructureRef.Reinforcing[Idx].VertCenter = (GetHeight(LayerDepth) / 2) + Upper / 2;
+                    WallStructureRef.Reinforcing[Idx].VertCenter = (GetHeight(LayerDepth) / 2.0 + Upper) / 2.0;
                 }
                 else
                 {
