@@ -699,10 +699,10 @@ namespace CydaZo
         {
             double n;
             double Mr = 0;
+            double eM = 0;
             for (int i = 0; i < WallStructureRef.Reinforcing.Count; i++)
             {
                 double Vr;
-                double eM = 0;
                 if (i == 0)
                 {
                     // For the top layer, the triangular pressure acts at a third of the block
@@ -743,12 +743,11 @@ namespace CydaZo
 
         public void CalcSeismicExt()
         {
-            // Both branches use the friction of the foundation soil, so the result does not depend
-            // on the comparison.
+            // The weaker of the foundation soil and the internal fill sets the sliding friction.
             if (WallStructureRef.FoundationSoil.Phi < WallStructureRef.InternalSoil.Phi)
             { WallStructureRef.seisOFoS.Sliding = (WallStructureRef.ResultData.SumForcesReS * Math.Tan(WallStructureRef.FoundationSoil.Phi) / WallStructureRef.ResultData.SumForcesDrS); }
             else
-            { WallStructureRef.seisOFoS.Sliding = (WallStructureRef.ResultData.SumForcesReS * Math.Tan(WallStructureRef.FoundationSoil.Phi) / WallStructureRef.ResultData.SumForcesDrS); }
+            { WallStructureRef.seisOFoS.Sliding = (WallStructureRef.ResultData.SumForcesReS * Math.Tan(WallStructureRef.InternalSoil.Phi) / WallStructureRef.ResultData.SumForcesDrS); }
             // Abs keeps the overturning ratio positive whatever sign the moment sums have.
             WallStructureRef.seisOFoS.Overturning = System.Math.Abs(WallStructureRef.ResultData.SumMomReS / WallStructureRef.ResultData.SumMomDrS);
         }
