@@ -279,14 +279,8 @@ namespace CydaZo.Routines
 			int tmpRow = wallStructures[kk].WallBlocks[kk].Blocks.Count - 1;
 			Row tmpWallRow = wallStructures[kk].WallBlocks[kk];
 			bool tmpPlacedAt = false;
-			// nextBlock must be evaluated before the last block's vertical origin is shifted
-			// below, because it only reads the row's block count and names.
 			Tuple<bool, BlockRec, BlockRec,int> returnNextBlock = nextBlock(section, wallStructures[kk], tmpWallRow);
 
-			tmpWallRow.Blocks[tmpWallRow.Blocks.Count - 1].BlockOriginVertical 
-				= GetNewPositionHorizontal(tmpWallRow.Blocks[tmpWallRow.Blocks.Count - 1].BlockOriginVertical, 
-				tmpWallRow.Blocks[tmpWallRow.Blocks.Count - 1].Depth_M,
-						 tmpWallRow.Blocks[tmpWallRow.Blocks.Count - 1].BlockOriginVertical.Y);
 			PointF  tmpBlockOrigin;
 			// Item1 false (tmpPlacedAt) means two units are being added, so the next origin is
 			// stepped along the tilt by the last block's depth. Otherwise the tilt-offset helper
@@ -3191,17 +3185,17 @@ namespace CydaZo.Routines
 		{
 			Tuple<double,double> returnVals;
 			double wTilt = wallStructure.Geometry.Tilt;
-			double tmpX = wallStructure.WallBlocks[i].BlockOrigin.X - wallStructure.WallBlocks[counter].BlockOrigin.X;
-			double hypBlockCG = Math.Sqrt(Math.Pow(wallStructure.SoilBlocks[i].Centroid.X + tmpX, 2) + Math.Pow(wallStructure.SoilBlocks[i].Centroid.Y, 2));
-			// The plain soil case ignores tmpX in lengthRel; the leveling-pad case adds it, and
-			// also raises the height by the pad thickness.
+			// AddSoilBlocks already measures each wedge centroid from the base row's origin, so the
+			// row offset is not added again. The leveling-pad case also raises the height by the
+			// pad thickness.
+			double hypBlockCG = Math.Sqrt(Math.Pow(wallStructure.SoilBlocks[i].Centroid.X, 2) + Math.Pow(wallStructure.SoilBlocks[i].Centroid.Y, 2));
 			double lengthRel = wallStructure.SoilBlocks[i].Centroid.Y * Math.Sin(wTilt) + wallStructure.SoilBlocks[i].Centroid.X * Math.Cos(wTilt);
 			double heightRel = Math.Sqrt(Math.Pow(hypBlockCG, 2) - Math.Pow(lengthRel, 2));
             
 			if (GetCalcLevelingPad(wallStructure))
             {
-				hypBlockCG = Math.Sqrt(Math.Pow(wallStructure.SoilBlocksLvlpad[i].Centroid.X + tmpX, 2) + Math.Pow(wallStructure.SoilBlocksLvlpad[i].Centroid.Y, 2));
-                lengthRel = wallStructure.SoilBlocksLvlpad[i].Centroid.Y * Math.Sin(wTilt) + (wallStructure.SoilBlocksLvlpad[i].Centroid.X + tmpX) * Math.Cos(wTilt);
+				hypBlockCG = Math.Sqrt(Math.Pow(wallStructure.SoilBlocksLvlpad[i].Centroid.X, 2) + Math.Pow(wallStructure.SoilBlocksLvlpad[i].Centroid.Y, 2));
+                lengthRel = wallStructure.SoilBlocksLvlpad[i].Centroid.Y * Math.Sin(wTilt) + wallStructure.SoilBlocksLvlpad[i].Centroid.X * Math.Cos(wTilt);
                 heightRel = Math.Sqrt(Math.Pow(hypBlockCG, 2) - Math.Pow(lengthRel, 2));
 				heightRel += wallStructure.Geometry.LpThickness;
             }
