@@ -544,6 +544,7 @@ namespace CydaZo
             Blocks.Add(vblock2);
             Length += vblock1.Depth_M + vblock2.Depth_M;
 
+            Density_M = 0;
             for (int i = 0; i < Blocks.Count; i++)
             {
                 Density_M += Blocks[i].Density_M * Blocks[i].Depth_M;
