@@ -266,7 +266,8 @@ namespace CydaZo.Systems
 
             if (count1 > 0)
             {
-                int buttonHt = ButtonBox1.Controls[0].Height + 2;
+                // The first button sits one row spacing down, so its top gives the row spacing.
+                int buttonHt = ButtonBox1.Controls[0].Top + 2;
                 // One extra row of height leaves room for the group box caption.
                 ButtonBox1.Height = Convert.ToInt32(count1 + 1) * buttonHt;
                 ButtonBox1.Width = 180;
@@ -274,7 +275,7 @@ namespace CydaZo.Systems
 
             if (count2 > 0)
             {
-                int buttonHt = ButtonBox2.Controls[0].Height + 2;
+                int buttonHt = ButtonBox2.Controls[0].Top + 2;
                 ButtonBox2.Height = Convert.ToInt32(count2 + 1) * buttonHt;
                 ButtonBox2.Width = 180;
             }
