@@ -1577,17 +1577,17 @@ namespace CydaZo
                     double xInter = 0;
                     double incr = 0;
                     double areaIncr = 0;
-                    xInter = CalcLenSurchargeOffset(true, wallStructureLocal.GeoPts.UniformOffset.X, wallStructureLocal.GeoPts.UniformWidth.X - wallStructureLocal.GeoPts.UniformOffset.X, breakPt0);
-                    incr = CalcLenSurchargeSlope(true, wallStructureLocal.GeoPts.UniformOffset.X, wallStructureLocal.GeoPts.UniformWidth.X - wallStructureLocal.GeoPts.UniformOffset.X, breakPt0, breakPt1);
-                    areaIncr = CalcLenSurchargeTop(true, wallStructureLocal.GeoPts.UniformOffset.X, wallStructureLocal.GeoPts.UniformWidth.X - wallStructureLocal.GeoPts.UniformOffset.X, breakPt1);
+                    xInter = CalcLenSurchargeOffset(true, wallStructureLocal.GeoPts.UniformOffset.X, wallStructureLocal.GeoPts.UniformWidth.X, breakPt0);
+                    incr = CalcLenSurchargeSlope(true, wallStructureLocal.GeoPts.UniformOffset.X, wallStructureLocal.GeoPts.UniformWidth.X, breakPt0, breakPt1);
+                    areaIncr = CalcLenSurchargeTop(true, wallStructureLocal.GeoPts.UniformOffset.X, wallStructureLocal.GeoPts.UniformWidth.X, breakPt1);
 
-                    xInter = xInter + CalcLenSurchargeOffset(true, wallStructureLocal.GeoPts.UniformOffset2.X, wallStructureLocal.GeoPts.UniformWidth2.X - wallStructureLocal.GeoPts.UniformOffset2.X, breakPt0);
-                    incr = incr + CalcLenSurchargeSlope(true, wallStructureLocal.GeoPts.UniformOffset2.X, wallStructureLocal.GeoPts.UniformWidth2.X - wallStructureLocal.GeoPts.UniformOffset2.X, breakPt0, breakPt1);
-                    areaIncr = areaIncr + CalcLenSurchargeTop(true, wallStructureLocal.GeoPts.UniformOffset2.X, wallStructureLocal.GeoPts.UniformWidth2.X - wallStructureLocal.GeoPts.UniformOffset2.X, breakPt1);
+                    xInter = xInter + CalcLenSurchargeOffset(true, wallStructureLocal.GeoPts.UniformOffset2.X, wallStructureLocal.GeoPts.UniformWidth2.X, breakPt0);
+                    incr = incr + CalcLenSurchargeSlope(true, wallStructureLocal.GeoPts.UniformOffset2.X, wallStructureLocal.GeoPts.UniformWidth2.X, breakPt0, breakPt1);
+                    areaIncr = areaIncr + CalcLenSurchargeTop(true, wallStructureLocal.GeoPts.UniformOffset2.X, wallStructureLocal.GeoPts.UniformWidth2.X, breakPt1);
 
-                    xInter = xInter + CalcLenSurchargeOffset(true, wallStructureLocal.GeoPts.UniformOffset3.X, wallStructureLocal.GeoPts.UniformWidth3.X - wallStructureLocal.GeoPts.UniformOffset3.X, breakPt0);
-                    incr = incr + CalcLenSurchargeSlope(true, wallStructureLocal.GeoPts.UniformOffset3.X, wallStructureLocal.GeoPts.UniformWidth3.X - wallStructureLocal.GeoPts.UniformOffset3.X, breakPt0, breakPt1);
-                    areaIncr = areaIncr + CalcLenSurchargeTop(true, wallStructureLocal.GeoPts.UniformOffset3.X, wallStructureLocal.GeoPts.UniformWidth3.X - wallStructureLocal.GeoPts.UniformOffset3.X, breakPt1);
+                    xInter = xInter + CalcLenSurchargeOffset(true, wallStructureLocal.GeoPts.UniformOffset3.X, wallStructureLocal.GeoPts.UniformWidth3.X, breakPt0);
+                    incr = incr + CalcLenSurchargeSlope(true, wallStructureLocal.GeoPts.UniformOffset3.X, wallStructureLocal.GeoPts.UniformWidth3.X, breakPt0, breakPt1);
+                    areaIncr = areaIncr + CalcLenSurchargeTop(true, wallStructureLocal.GeoPts.UniformOffset3.X, wallStructureLocal.GeoPts.UniformWidth3.X, breakPt1);
 
                     return (xInter + incr + areaIncr) * wallStructureLocal.Geometry.UniformLoad;
                 }
@@ -1713,6 +1713,10 @@ namespace CydaZo
             if (wallStructureLocal.GeoPts.UniformOffset.X > FPLinesIntLocal.X &&
                 wallStructureLocal.GeoPts.UniformOffset2.X > FPLinesIntLocal.X &&
                 wallStructureLocal.GeoPts.UniformOffset3.X > FPLinesIntLocal.X)
+            {
+                areaUni1 = 0;
+            }
+            else if (wallStructureLocal.GeoPts.UniformOffset.X > FPLinesIntLocal.X)
             {
                 areaUni1 = 0;
             }
@@ -1881,7 +1885,7 @@ namespace CydaZo
                     // No cohesion term is used in the seismic Caltrans force.
                     const double c5 = 0.0; //'per Caltrans, use no cohesion values
                     double w2 = weight * ((1 - KVext) * Math.Tan(rho - phi) + KHext) - c5;
-                    double w3 = 1 + Math.Tan(delta + alpha) * Math.Tan(rho - phi) * Math.Cos(delta + alpha);
+                    double w3 = (1 + Math.Tan(delta + alpha) * Math.Tan(rho - phi)) * Math.Cos(delta + alpha);
                     resul = (w2 / w3);
                 }
                 else
