@@ -21,7 +21,7 @@ namespace CydaZo
         // Unit Conversion Constants
         public const double ft3tomt3 = 0.02831657935721365; // cu. feet to cu. meter
         public const double pcftoknm3 = 0.1570874638527647; // conversion pounds per cu. ft to kN per
-        public const double intomt = 3.65760000001463; // inch to meter conversion
+        public const double intomt = 0.0254; // inch to meter conversion
         public const double intomm = 25.4; // 1in = 25.4 mm
         public const double in2tomm2 = 645.16; // 1in2 = 645.16mm2
         public const double psitoMPa = 0.006894744825494008; // 1 psi to MPa
@@ -236,12 +236,12 @@ namespace CydaZo
         // change between psf and kN/m2 determined by length defaults
         public static double psi_kNm2(double x)
         {
-            // In US mode the value is scaled by 144 (psi to psf). The SI branch uses the factor
-            // 6.98475.
+            // In US mode the value is scaled by 144 (psi to psf). The SI branch uses psitoMPa
+            // times 1000.
             if (EngUnits == true)
                 return x * psitopsf;
             else
-                return x * 6.98475;
+                return x * psitoMPa * 1000.0;
         }
 
         public static double psi_GPa(double x)
@@ -276,7 +276,7 @@ namespace CydaZo
             if (EngUnits == true)
                 return x * psitopsf;
             else
-                return x * mttocm;
+                return x * mttocm * mttocm;
         }
 
         public static double ft3xin3(double x)  // convert ft3 to in3 or mm3
@@ -285,7 +285,7 @@ namespace CydaZo
             if (EngUnits == true)
                 return x * psitopsf * 12.0;
             else
-                return x * mttomm;
+                return x * mttomm * mttomm * mttomm;
         }
 
         public static double kNm(double x)
@@ -437,7 +437,7 @@ namespace CydaZo
         public static double pxlxxin(double x)
         {
             // 72 units per inch, so 144 gives 2.0 in US mode.
-            return EngUnits == true ? x / 72.0 : x / intomm / 72.0;
+            return EngUnits == true ? x / 72.0 : x * intomm / 72.0;
         }
 
         /// <summary>
@@ -600,9 +600,10 @@ namespace CydaZo
 
             xx = B.X - A.X;
             xx += C.X - A.X;
-            // Y is measured from C and uses only B and C. The average of the three Y values is C.Y
+            // Y is measured from C and uses A and B. The average of the three Y values is C.Y
             // + ((A.Y-C.Y)+(B.Y-C.Y))/3.
             yy = B.Y - C.Y;
+            yy += A.Y - C.Y;
 
             ptCtr.X = (float)(A.X + xx / 3);
             ptCtr.Y = (float)(C.Y + yy / 3);
