@@ -186,9 +186,9 @@ namespace CydaZo
             VendorID = items.GetValue("VendorID", 0);
             _length = items.GetValue("blkLength", "0");
             _metricLength = items.GetValue("metricLength", "0");
-            // Name goes through its setter, which reads _longName; LongName is loaded only on the
-            // next line, so for a finite-height block it is still unset here.
-            Name = items.GetValue("Name", "");
+            // Name is loaded straight into its backing field, as metricName is; the saved value
+            // already holds the long-name suffix.
+            _name = items.GetValue("Name", "");
             _metricName = items.GetValue("metricName", "");
             LongName = items.GetValue("LongName", "");
             _metricLongName = items.GetValue("metricLongName", "");
@@ -392,9 +392,9 @@ namespace CydaZo
             Name = data.Name;
             Tult_M = data.Tult_M;
             RFcr = data.RFcr;
-            // RFd shares the source's array, while RFid, CiIdx and CdIdx are copied element by
+            // RFd is cloned, while RFid, CiIdx and CdIdx are copied element by
             // element into this object's own arrays.
-            RFd = data.RFd;
+            RFd = (double[])data.RFd.Clone();
             RFid[0] = data.RFid[0];
             RFid[1] = data.RFid[1];
             RFid[2] = data.RFid[2];
@@ -408,6 +408,9 @@ namespace CydaZo
             CdIdx[3] = data.CdIdx[3];
             Alpha = data.Alpha;
             Vendor = data.Vendor;
+            _ltds = data._ltds;
+            _tAllow = data._tAllow;
+            _stAllow = data._stAllow;
             ConnCreep = data.ConnCreep;
             TLot = data.TLot;
             TStrain_2prcnt = data.TStrain_2prcnt;
