@@ -946,11 +946,11 @@ namespace CydaZo {
         retVal.FacePt.Add(new FacePts(5, 4, 6, SlopeStructure.GeoPts.GradeTop));
       }
       if (SlopeStructure.GeoPts.SlopeToe.X > SlopeStructure.GeoPts.GradeTop.X) {
-        retVal.FacePt.Add(new FacePts(retVal.FacePt.Count, retVal.FacePt.Count - 1, retVal.FacePt.Count,
+        retVal.FacePt.Add(new FacePts(retVal.FacePt.Count, retVal.FacePt.Count - 1, retVal.FacePt.Count + 1,
           SlopeStructure.GeoPts.SlopeToe));
       }
       if (SlopeStructure.GeoPts.SlopeOff.X > SlopeStructure.GeoPts.SlopeToe.X) {
-        retVal.FacePt.Add(new FacePts(retVal.FacePt.Count, retVal.FacePt.Count - 1, retVal.FacePt.Count,
+        retVal.FacePt.Add(new FacePts(retVal.FacePt.Count, retVal.FacePt.Count - 1, retVal.FacePt.Count + 1,
           SlopeStructure.GeoPts.SlopeOff));
       }
       retVal.FacePt.Add(new FacePts(retVal.FacePt.Count, retVal.FacePt.Count - 1, 0, SlopeStructure.GeoPts.MaxXBottom));

@@ -47,12 +47,12 @@ namespace CydaZo
             // increasing and computes each index from the current count.
             if (WallStructureRef.GeoPts.SlopeToe.X > WallStructureRef.GeoPts.GradeTop.X)
             {
-                lyrData.FacePt.Add(new FacePts(lyrData.FacePt.Count, lyrData.FacePt.Count - 1, lyrData.FacePt.Count,WallStructureRef.GeoPts.SlopeToe));
+                lyrData.FacePt.Add(new FacePts(lyrData.FacePt.Count, lyrData.FacePt.Count - 1, lyrData.FacePt.Count + 1,WallStructureRef.GeoPts.SlopeToe));
             }
 
             if (WallStructureRef.GeoPts.SlopeOff.X > WallStructureRef.GeoPts.SlopeToe.X)
             {
-                lyrData.FacePt.Add(new FacePts(lyrData.FacePt.Count, lyrData.FacePt.Count - 1, lyrData.FacePt.Count, WallStructureRef.GeoPts.SlopeOff));
+                lyrData.FacePt.Add(new FacePts(lyrData.FacePt.Count, lyrData.FacePt.Count - 1, lyrData.FacePt.Count + 1, WallStructureRef.GeoPts.SlopeOff));
             }
 
             // The last point links on to index 0, closing the outline back to the first point.
