@@ -324,7 +324,7 @@ namespace CydaZo
       preferences.CkbPassiveDepth = Boolean.Parse(ini.IniReadValue("Preference", "CkbPassiveDepth", "false"));
       // A missing, zero or negative value is replaced by 2 ft converted through Util.ft_mt. This
       // means the depth used is never non-positive.
-      preferences.DepthForPassive = par.CodeParser(ini.IniReadValue("Preference", unitBase + "DepthForPassive", "2"));
+      preferences.DepthForPassive = par.CodeParser(ini.IniReadValue("Preference", unitBase + "DepthForPassive", Util.ft_mt(2).ToString(CultureInfo.InvariantCulture)));
       if (preferences.DepthForPassive <= 0)
       {
         preferences.DepthForPassive = Util.ft_mt(2);
@@ -340,7 +340,7 @@ namespace CydaZo
       preferences.PartialCoverage = Boolean.Parse(ini.IniReadValue("Preference", "PartialCoverage", "false"));
       preferences.MinEmbedmentDepth = Boolean.Parse(ini.IniReadValue("Preference", "MinEmbedmentDepth", "false"));
       // A non-positive unit weight is replaced by 120 pcf converted through Util.pcf_kNm3.
-      preferences.DrainageStone = par.CodeParser(ini.IniReadValue("Preference", unitBase + "DrainageStone", "120"));
+      preferences.DrainageStone = par.CodeParser(ini.IniReadValue("Preference", unitBase + "DrainageStone", Util.pcf_kNm3(120).ToString(CultureInfo.InvariantCulture)));
       if (preferences.DrainageStone <= 0)
       {
         preferences.DrainageStone = Util.pcf_kNm3(120);
