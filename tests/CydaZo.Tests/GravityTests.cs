@@ -227,6 +227,31 @@ namespace CydaZo.Tests
             }
         }
 
+        /// <summary>
+        /// An LRFD wall bears on its foundation: a weak foundation widens the base until the
+        /// factored resistance covers the load, a seismic wall (also with water in front) has
+        /// seismic bearing ratios on the base it passes with, and a concrete pad with the forces
+        /// taken to its base leaves the design height as it was.
+        /// </summary>
+        [Theory]
+        [InlineData("AASHTO_LRFD", "[Section_0/TheWall/FndSoil]", "Phi = 0.32")]
+        [InlineData("AASHTO_LRFD_2014", "[Section_0/TheWall/Seismic]", "SeismicOn = true", "Acc = 0.2", "Displacement = 2.0")]
+        [InlineData("AASHTO_LRFD", "[Section_0/TheWall/Seismic]", "SeismicOn = true", "Acc = 0.2", "Displacement = 2.0",
+            "[Section_0/TheWall/Geom]", "Water = true", "waterAboveFooting = true", "ElevBack = 2.0", "ElevDrain = 2.0", "ElevFront = 0.5")]
+        [InlineData("AASHTO_LRFD", "[Section_0/TheWall]", "LevelingPad = 1", "[Preferences]", "ForcesToBaseOfConcretePad = true")]
+        public void AnLrfdWallBearsOnItsFoundation(string method, params string[] lines)
+        {
+            var text = Design("gravity.txt", method, lines);
+            Assert.Contains("height 4.000ft, design height 4.000ft", text);
+            Assert.True(Value(text, "static BearingLRFD_S1b") >= 1.0, text);
+            if (lines.Contains("SeismicOn = true"))
+            {
+                Assert.Contains("course 6: Generic Face 450", text);
+                Assert.InRange(Value(text, "seismic BearingLRFD_S1b"), 1.0, 20.0);
+                Assert.InRange(Value(text, "seismic BearingLRFD_Service"), 1.0, 20.0);
+            }
+        }
+
         [Theory]
         [InlineData("LiveLoad = 250", "LiveWidth = 30", "DeadLoad = 100", "DeadWidth = 30")]
         [InlineData("SlopeAngle = 0.4636", "SlopeLength = 50.0")]

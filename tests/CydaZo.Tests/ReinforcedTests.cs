@@ -233,6 +233,23 @@ namespace CydaZo.Tests
         }
 
         /// <summary>
+        /// A layer slides on the soil's friction on its normal force, reduced over the grid by Cd,
+        /// plus the facing's shear once.
+        /// </summary>
+        [Fact]
+        public void ALayerSlidesOnItsFrictionAndTheFaceShearOnce()
+        {
+            var wall = Designed(Input("NCMA_09_3rd_Ed", false)).Design.WallStructureRef;
+            double tan = Math.Tan(wall.InternalSoil.Phi);
+            Assert.All(wall.Reinforcing, layer =>
+            {
+                double friction = layer.NormalSliding * tan * (layer.Rc * layer.Cd + 1 - layer.Rc);
+                Assert.InRange(layer.FRresisting - friction, 0.001, layer.FaceShear + 0.001);
+                Assert.Equal(layer.FRresisting / layer.FDriving, layer.OFoS.SlidingRein, 6);
+            });
+        }
+
+        /// <summary>
         /// Layers are lengthened until each one's pullout resistance reaches the required factor
         /// times its tension.
         /// </summary>
