@@ -242,8 +242,8 @@ namespace CydaZo
                 // The cap-block count changes the row total, so caps are fetched first.
                 var values = GetTotalCount(blockHeight, GlobalVar.CapBlocks.Count, baseBlockOffset);
 
-                var bCount = values.Item1;
-                var blockButt = values.Item2;
+                var capUnit = values.Item1;
+                var totalCount = values.Item2;
                 // Height left for the base rows, after the base offset and the top row's vertical
                 // height (its height times the cosine of the tilt) are removed.
                 var baseHt = values.Item3 - baseBlockOffset;
@@ -251,10 +251,10 @@ namespace CydaZo
                 if (GlobalVar.CapBlocks.Count == 0)
                     baseHt -= GlobalVar.FaceBlocks[0].Height_M * Math.Cos(Section.WallStructure.Geometry.Tilt);
                 else
-                    baseHt -= GlobalVar.CapBlocks[values.Item1].Height_M * Math.Cos(Section.WallStructure.Geometry.Tilt);
+                    baseHt -= GlobalVar.CapBlocks[capUnit].Height_M * Math.Cos(Section.WallStructure.Geometry.Tilt);
                   
-                CalcFirstRow(false, blockButt, bCount, blockHeight, useCap, ref baseHt);
-                CalcNextRows(false, blockButt, blockHeight, baseHt);
+                CalcFirstRow(false, totalCount, capUnit, blockHeight, useCap, ref baseHt);
+                CalcNextRows(false, totalCount, blockHeight, baseHt);
 
                 // Get last structure in list, should be current...
 
