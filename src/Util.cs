@@ -806,7 +806,6 @@ namespace CydaZo
         /// <summary>
         /// FindGravelSlopeIntercept
         /// </summary>
-        ///  ISSUE #656
         public static PointF FindGravelSlopeIntercept(WallStructure wallStructure, double height, double rho)
         {
             PointF ptOut = new PointF(0.0F, 0.0F);

@@ -13,9 +13,6 @@ namespace CydaZo
         public WallDesign(Section section) : 
             base(section) { }
 
-        /// <summary>
-        /// ISSUE vmlibrary #714 wall profile unknown error
-        /// </summary>
         public DSNLayerData DevelopTopLine()
         {
             // Builds the ground outline as a chain of FacePts. Each entry has its own index, the
