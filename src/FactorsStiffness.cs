@@ -42,7 +42,7 @@ namespace CydaZo
 
     public void Copy(FactorsStiffness factorsStiffness)
     {
-      base.Copy((Factors) factorsStiffness);
+      base.Copy(factorsStiffness);
 
       for (var i = 0; i < 5; i++)
         GdSf[i] = factorsStiffness.GdSf[i];
