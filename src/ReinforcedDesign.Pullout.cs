@@ -435,7 +435,7 @@ namespace CydaZo
             // last layer's length.
             if (wallStructure.CalcMode == TCalcMode.cmNewCalc && GlobalVar.Preferences.MakeGridsEqualLength )
             {
-                WallStructureRef.ResultData.FreinLength = Math.Max(tempLen, wallStructure.Reinforcing.Max(r => r.Lngth));
+                WallStructureRef.ResultData.FreinLength = wallStructure.Reinforcing.Max(r => r.Lngth);
             }
             else
             {
