@@ -86,7 +86,7 @@ namespace CydaZo
                         / WallStructureRef.WallBlocks[CalcBlockNo].Length;  // <- Block U
                     WallStructureRef.seisOFoS.Eccentricity_Pir_S1b = WallStructureRef.seisOFoS.EccLRFD_Pir_S1b
                         / WallStructureRef.WallBlocks[CalcBlockNo].Length; // <- Block U
-                    WallStructureRef.seisOFoS.Eccentricity = Math.Max(WallStructureRef.seisOFoS.Eccentricity_Pae_S1b, WallStructureRef.seisOFoS.Eccentricity_Pir_S1a);
+                    WallStructureRef.seisOFoS.Eccentricity = Math.Max(WallStructureRef.seisOFoS.Eccentricity_Pae_S1b, WallStructureRef.seisOFoS.Eccentricity_Pir_S1b);
                 }
                 catch
                 {
@@ -266,7 +266,7 @@ namespace CydaZo
             return PassesEccentricity;
         }
         /// <summary>
-        /// The base check's result is not returned; this method always returns true.
+        /// Returns the base check's result.
         /// </summary>
         public override bool CalcBearing(double baseLength)
         {
@@ -312,7 +312,7 @@ namespace CydaZo
                 // Runs after the base-width choice, since both values feed the correction.
                 WaterCorrectionFactor(EmbedDepth, BaseWidth);
             }
-            return true;
+            return PassesBearing;
         }
     }
 }

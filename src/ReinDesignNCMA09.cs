@@ -127,12 +127,12 @@ namespace CydaZo
 
                             LengthenReinforcing(i, WallStructureRef.Geometry.Increment);
 
-                            if (WallStructureRef.ResultData.FreinLength > (4 * WallStructureRef.Geometry.Ht))
+                            if (WallStructureRef.ResultData.FreinLength > (4 * WallStructureRef.Geometry.Ht) || WallStructureRef.Reinforcing[i].Lngth > (4 * WallStructureRef.Geometry.Ht))
                             {
                                 MessageBox.Show("Length exceeds 4 x height, aborting calculation");
                                 return false;
                             }
-                            CalcReactions(0, WallStructureRef.ResultData.FreinLength);
+                            CalcReactions(WallStructureRef.Reinforcing[i].ReinOrigin.Y, WallStructureRef.Reinforcing[i].Lngth);
                             normal = GetNormal(i);
                             // Rc splits the normal force: the covered fraction slides on the
                             // reinforcement with Cd, and the rest slides soil-on-soil with
@@ -242,8 +242,8 @@ namespace CydaZo
                 // The cap-block count changes the row total, so caps are fetched first.
                 var values = GetTotalCount(blockHeight, GlobalVar.CapBlocks.Count, baseBlockOffset);
 
-                var bCount = values.Item1;
-                var blockButt = values.Item2;
+                var capUnit = values.Item1;
+                var totalCount = values.Item2;
                 // Height left for the base rows, after the base offset and the top row's vertical
                 // height (its height times the cosine of the tilt) are removed.
                 var baseHt = values.Item3 - baseBlockOffset;
@@ -251,10 +251,10 @@ namespace CydaZo
                 if (GlobalVar.CapBlocks.Count == 0)
                     baseHt -= GlobalVar.FaceBlocks[0].Height_M * Math.Cos(Section.WallStructure.Geometry.Tilt);
                 else
-                    baseHt -= GlobalVar.CapBlocks[values.Item1].Height_M * Math.Cos(Section.WallStructure.Geometry.Tilt);
+                    baseHt -= GlobalVar.CapBlocks[capUnit].Height_M * Math.Cos(Section.WallStructure.Geometry.Tilt);
                   
-                CalcFirstRow(false, blockButt, bCount, blockHeight, useCap, ref baseHt);
-                CalcNextRows(false, blockButt, blockHeight, baseHt);
+                CalcFirstRow(false, totalCount, capUnit, blockHeight, useCap, ref baseHt);
+                CalcNextRows(false, totalCount, blockHeight, baseHt);
 
                 // Get last structure in list, should be current...
 
@@ -319,12 +319,12 @@ namespace CydaZo
             CalcGeometry(WallStructureRef.Geometry.Ht);
 
             // initialize FoS
-            WallStructureRef.OFoS.SlidingRein = 1000;
-            WallStructureRef.OFoS.ConnPeak = 1000;
             if (WallStructureRef.OFoS == null)
             {
                 WallStructureRef.OFoS = new FactorsOfSafety(false);
             }
+            WallStructureRef.OFoS.SlidingRein = 1000;
+            WallStructureRef.OFoS.ConnPeak = 1000;
             if (WallStructureRef.seisOFoS == null)
             {
                 WallStructureRef.seisOFoS = new FactorsOfSafety(true);
@@ -357,7 +357,7 @@ namespace CydaZo
                     if ((WallStructureRef.Reinforcing[i].Pullout / WallStructureRef.Reinforcing[i].Tmax_po) < WallStructureRef.OFoS.Pullout)
                     {
                         WallStructureRef.OFoS.Pullout = WallStructureRef.Reinforcing[i].Pullout /
-                                                        WallStructureRef.Reinforcing[i].Tmax;
+                                                        WallStructureRef.Reinforcing[i].Tmax_po;
                     }
 
                     if ((WallStructureRef.Reinforcing[i].SPullout / (WallStructureRef.Reinforcing[i].Srs_po 

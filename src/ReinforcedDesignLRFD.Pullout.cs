@@ -666,14 +666,12 @@ namespace CydaZo
                         {
                             WallStructureRef.Reinforcing[k].Lngth += WallStructureRef.Geometry.Increment;
                             LengthenReinforcing(k, WallStructureRef.Geometry.Increment);
-                            if (WallStructureRef.ResultData.FreinLength > (4.0 * WallStructureRef.Geometry.Ht))
+                            if (WallStructureRef.ResultData.FreinLength > (4.0 * WallStructureRef.Geometry.Ht) || WallStructureRef.Reinforcing[k].Lngth > (4.0 * WallStructureRef.Geometry.Ht))
                             {
                                 MessageBox.Show("Length exceeds 4 x height, aborting calculation");
                                 return false;
                             }
-                            // The reactions are taken at the base with the lengthened layer, not
-                            // at this layer's height as in the first pass.
-                            CalcReactions(0.0, WallStructureRef.Reinforcing[k].Lngth);
+                            CalcReactions(WallStructureRef.Reinforcing[k].ReinOrigin.Y, WallStructureRef.Reinforcing[k].Lngth);
                             normalLoad = GetNormal(k);
                             // Inside the loop, resistance is split by the coverage ratio Rc: the
                             // covered part uses Cd and the rest is plain soil friction.
