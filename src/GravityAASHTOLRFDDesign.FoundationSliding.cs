@@ -144,14 +144,7 @@ namespace CydaZo
                     r.SumForcesReFndnLRFD_S1a = (r.SumVFndnLRFD_S1aSLDG * Math.Tan(phi) + WallStructureRef.FoundationSoil.Coh * Lsv) *
                         WallStructureRef.Factors.RfGCipSl[(int)GeographicCounty.eFactorType.GraviteStrength_Sliding];
 
-                    r.SumForcesReFndnLRFD_Service = (r.SumVFndnLRFD_Service * Math.Tan(phi) + WallStructureRef.FoundationSoil.Coh *
-                        (WallStructureRef.GeoPts.BottomBack.X + (WallStructureRef.Geometry.LpWidthFront + WallStructureRef.Geometry.LpWidthRear))) *
-                        WallStructureRef.Factors.RfGCipSl[(int)GeographicCounty.eFactorType.Service];
-
-                    // These two lines overwrite the sums just computed, so that the Service cohesion
-                    // term also uses Lsv.
-                    r.SumForcesReFndnLRFD_S1a = (r.SumVFndnLRFD_S1aSLDG * Math.Tan(phi) + WallStructureRef.FoundationSoil.Coh * Lsv) * WallStructureRef.Factors.RfGCipSl[(int)GeographicCounty.eFactorType.GraviteStrength_Sliding];
-
+                    // The Service cohesion term uses the same length Lsv.
                     r.SumForcesReFndnLRFD_Service = (r.SumVFndnLRFD_Service * Math.Tan(phi) + WallStructureRef.FoundationSoil.Coh * Lsv) *
                         WallStructureRef.Factors.RfGCipSl[(int)GeographicCounty.eFactorType.Service];
 
