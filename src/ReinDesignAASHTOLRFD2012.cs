@@ -729,8 +729,7 @@ namespace CydaZo
                 if (this.Section.WallStructure.CalcMode == TCalcMode.cmNewCalc)
                 {
                     //test to see if THIS grid is stonger than the current grid
-                    var nextGrid = this.GetNextGrid(this.Section.WallStructure.Reinforcing[Idx]);
-                    Reinforcing rein = nextGrid == null ? null : new Reinforcing(nextGrid);
+                    Reinforcing rein = this.NewLayerOfNextGrid(this.Section.WallStructure.Reinforcing[Idx]);
 
                     if (TensionOk(this.Section.WallStructure.Reinforcing[Idx].Tmax))
                     {

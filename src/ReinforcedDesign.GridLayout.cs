@@ -274,8 +274,7 @@ namespace CydaZo
                         // the same position and length. The while loop then retests it.
                         // _tmpReinforcing is updated as well, so the layers added later copy the
                         // stronger grid.
-                        Reinforcing nextGrid = GetNextGrid(WallStructureRef.Reinforcing[Idx]);
-                        Reinforcing tempGrid = nextGrid != null ? new Reinforcing(nextGrid) : null;
+                        Reinforcing tempGrid = NewLayerOfNextGrid(WallStructureRef.Reinforcing[Idx]);
                         if (tempGrid != null)
                         {
                             tempGrid.ReinOrigin = WallStructureRef.Reinforcing[Idx].ReinOrigin;
@@ -315,6 +314,15 @@ namespace CydaZo
                 return PrimGrid;
             }
             else return PrimGrid;
+        }
+
+        /// <summary>
+        /// A new layer of the grid GetNextGrid gives, or null when it gives none.
+        /// </summary>
+        public Reinforcing NewLayerOfNextGrid(Reinforcing renRecord)
+        {
+            Reinforcing nextGrid = GetNextGrid(renRecord);
+            return nextGrid != null ? new Reinforcing(nextGrid) : null;
         }
     
         /// <summary>

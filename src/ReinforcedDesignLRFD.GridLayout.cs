@@ -270,8 +270,7 @@ namespace CydaZo
                             // secondary to primary. Position and length carry over, the other
                             // results start from the new record, and the loop tests the layer
                             // again.
-                            Reinforcing nextGrid = GetNextGrid(WallStructureRef.Reinforcing[Idx]);
-                            Reinforcing newGrid = nextGrid != null ? new Reinforcing(nextGrid) : null;
+                            Reinforcing newGrid = NewLayerOfNextGrid(WallStructureRef.Reinforcing[Idx]);
                             if (newGrid != null)
                             {
                                 //Select Next Record, clear Results
