@@ -206,7 +206,7 @@ namespace CydaZo
                 WallStructureRef.OFoS.Eccentricity_S1bF = WallStructureRef.OFoS.EccLRFD_S1bF / (WallStructureRef.Geometry.LpWidth + WallStructureRef.Geometry.LpWidthFront + WallStructureRef.Geometry.LpWidthRear);
 
                 WallStructureRef.OFoS.EccLRFD_ServiceF = (results.SumMomReCLRFD_Service + results.SumMomDrCLRFD_Service) / results.SumVFndnLRFD_Service;
-                WallStructureRef.OFoS.Eccentricity_ServiceF = WallStructureRef.OFoS.EccLRFD_Service / (WallStructureRef.Geometry.LpWidth + WallStructureRef.Geometry.LpWidthFront + WallStructureRef.Geometry.LpWidthRear);
+                WallStructureRef.OFoS.Eccentricity_ServiceF = WallStructureRef.OFoS.EccLRFD_ServiceF / (WallStructureRef.Geometry.LpWidth + WallStructureRef.Geometry.LpWidthFront + WallStructureRef.Geometry.LpWidthRear);
                 // A missing pad or one thinner than the preference limit uses the same driving
                 // moment as the pad case above; a thicker pad uses SumMomDrLRFD_S1a.
                 if (((WallStructureRef.LevelingPad == 0) || (WallStructureRef.Geometry.LpThickness < GlobalVar.Preferences.LvlPadLimit)))
@@ -227,7 +227,7 @@ namespace CydaZo
                 WallStructureRef.OFoS.EccLRFD_S1bF = (results.SumMomReCLRFD_S1b + results.SumMomDrCLRFD_S1b) / results.SumVFndnLRFD_S1B;
                 WallStructureRef.OFoS.Eccentricity_S1bF = WallStructureRef.OFoS.EccLRFD_S1bF / this.WallStructureRef.WallBlocks[num2].Length;
 
-                WallStructureRef.OFoS.EccLRFD_ServiceF = (results.SumMomReCLRFD_S1b + results.SumMomDrCLRFD_S1b) / results.SumVFndnLRFD_Service;
+                WallStructureRef.OFoS.EccLRFD_ServiceF = (results.SumMomReCLRFD_Service + results.SumMomDrCLRFD_Service) / results.SumVFndnLRFD_Service;
                 WallStructureRef.OFoS.Eccentricity_ServiceF = WallStructureRef.OFoS.EccLRFD_ServiceF / this.WallStructureRef.WallBlocks[num2].Length;
                 WallStructureRef.OFoS.EccentricityNoSurcharge = (results.SumMomReCLRFD_S1a + results.SumMomDrCLRFD_S1a) / results.SumVLRFD_S1aEcc;
             }

@@ -385,7 +385,9 @@ namespace CydaZo
                     WallStructureRef.Factors.GdDc[(int)LimitStates.lsSeismic]; // LFd 11-21-2005
 
       // End LFd F2-30 06/10/06 applying seismic factor on earth load for Pir force
-      WallStructureRef.ResultData.SumVsFndnLRFD_Pae_S1aEcc =
+      // The Pae foundation total with Strength factors throughout: the Strength II one, set
+      // again below with the other Strength II totals.
+      WallStructureRef.ResultData.SumVsFndnLRFD_Pae_S1bEcc =
                 WallStructureRef.ResultData.Vert[0] * fStrengthFactor *
                     WallStructureRef.Factors.GdEv[(int)LimitStates.lsStrength] +
                 WallStructureRef.ResultData.Vert[1] * fStrengthFactor *

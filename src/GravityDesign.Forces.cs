@@ -344,22 +344,22 @@ namespace CydaZo
             if (dFPa < 0.0)
             {
                 // Net horizontal thrust: the active and surcharge pressures, minus cohesion, plus
-                // FPhor, minus passive resistance, plus FPwd minus FPwr.
-                dFPaT = dFPaw1 + dFPaw2 + dFPaw3 + dFPaS + dFPaS2 + dFPaSUniform + dFPaSD - dFPaC + dFPhor - dFPpassiveWall + tmpEarthPressure.FPwd - tmpEarthPressure.FPwr;
+                // FPhor, minus passive resistance, plus FPwd and FPwr (the resistance, negative).
+                dFPaT = dFPaw1 + dFPaw2 + dFPaw3 + dFPaS + dFPaS2 + dFPaSUniform + dFPaSD - dFPaC + dFPhor - dFPpassiveWall + tmpEarthPressure.FPwd + tmpEarthPressure.FPwr;
 
                 // The seismic total adds FPae and FPif to the static sum. It is zero when seismic
                 // is off.
                 if (WallStructureRef.Seismic.SeismicOn == true)
-                    tmpEarthPressure.FPaTSeismic = dFPaw1 + dFPaw2 + dFPaw3 + dFPae + dFPif + dFPaS + dFPaS2 + dFPaSUniform + dFPaSD - dFPaC + dFPhor - dFPpassiveWall + tmpEarthPressure.FPwd - tmpEarthPressure.FPwr;
+                    tmpEarthPressure.FPaTSeismic = dFPaw1 + dFPaw2 + dFPaw3 + dFPae + dFPif + dFPaS + dFPaS2 + dFPaSUniform + dFPaSD - dFPaC + dFPhor - dFPpassiveWall + tmpEarthPressure.FPwd + tmpEarthPressure.FPwr;
                 else
                     tmpEarthPressure.FPaTSeismic = 0.0;
             }
             else
             {
-                dFPaT = dFPa + dFPaS + dFPaS2 + dFPaSUniform + dFPaSD - dFPaC + dFPhor - dFPpassiveWall + tmpEarthPressure.FPwd - tmpEarthPressure.FPwr;
+                dFPaT = dFPa + dFPaS + dFPaS2 + dFPaSUniform + dFPaSD - dFPaC + dFPhor - dFPpassiveWall + tmpEarthPressure.FPwd + tmpEarthPressure.FPwr;
 
                 if (WallStructureRef.Seismic.SeismicOn == true)
-                    tmpEarthPressure.FPaTSeismic = dFPa + dFPae + dFPif + dFPaS + dFPaS2 + dFPaSUniform + dFPaSD - dFPaC + dFPhor - dFPpassiveWall + tmpEarthPressure.FPwd - tmpEarthPressure.FPwr;
+                    tmpEarthPressure.FPaTSeismic = dFPa + dFPae + dFPif + dFPaS + dFPaS2 + dFPaSUniform + dFPaSD - dFPaC + dFPhor - dFPpassiveWall + tmpEarthPressure.FPwd + tmpEarthPressure.FPwr;
                 else
                     tmpEarthPressure.FPaTSeismic = 0.0;
             }
@@ -425,7 +425,7 @@ namespace CydaZo
 
                 if (dFPaC > 0.0)
                 {
-                    double fp1 = dFPaw1 + dFPaw2 + dFPaw3 + dFPaS + dFPaS2 + dFPaSUniform + dFPaSD + (tmpEarthPressure.FPwd - tmpEarthPressure.FPwr);
+                    double fp1 = dFPaw1 + dFPaw2 + dFPaw3 + dFPaS + dFPaS2 + dFPaSUniform + dFPaSD + (tmpEarthPressure.FPwd + tmpEarthPressure.FPwr);
 
                     // Cohesion is redistributed only while it leaves a positive thrust. Otherwise
                     // the wall/soil interface carries no active load.

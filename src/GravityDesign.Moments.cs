@@ -336,7 +336,6 @@ namespace CydaZo
                 }
 
                 results.SumMoSC += this.DrivingMoment(results.MomXC[18]);
-                results.SumMoSC += this.DrivingMoment(results.MomXC[18]);
             }
 
             if (this.WallStructureRef.TopDesignCheck)

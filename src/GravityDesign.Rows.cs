@@ -801,13 +801,11 @@ namespace CydaZo
                 int tci = blockCountAndIndex.Item1;
 
                 // Only this branch converts CapOffset from inches to feet. If the count came back
-                // on the bottom cap, the top cap's height is tried instead, which leaves
-                // totalCount unchanged. blockCountAndIndex is not updated, so while both the
-                // bottom-cap condition and the height shortfall hold, the loop repeats the same
-                // calculation.
+                // on the bottom cap, the top cap's height is tried first, which leaves totalCount
+                // unchanged; while the height still falls short, courses are added under that cap.
                 while (Routines.Routines.LT(h + Util.in_ft(this.Section.WallStructure.Geometry.CapOffset), tht))
                 {
-                    if ((blockCountAndIndex.Item1 == bottomCapIndex))
+                    if ((tci == bottomCapIndex))
                     {
                         adjHeight = CalcTiltHeight(tilt, totalCount * blkHt + GlobalVar.CapBlocks[topCapIndex].Height_M, batter);
                         tci = topCapIndex;
@@ -816,7 +814,7 @@ namespace CydaZo
                     else
                     {
                         totalCount++;
-                        adjHeight = CalcTiltHeight(tilt, totalCount * blkHt + GlobalVar.CapBlocks[blockCountAndIndex.Item1].Height_M, batter);
+                        adjHeight = CalcTiltHeight(tilt, totalCount * blkHt + GlobalVar.CapBlocks[tci].Height_M, batter);
                         h = adjHeight.Item2;
                     }
                 }

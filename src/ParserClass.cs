@@ -25,9 +25,7 @@ namespace CydaZo
 		public float CodeParser(string number)
 		{
 			var culture = CultureInfo.CurrentCulture;
-			// Returned as is when parsing fails, including for null input, since every exception
-			// is swallowed.
-			float valor = 123.45f;
+			float valor;
 			try
 			{
 				if (number.Contains(_ni.NumberDecimalSeparator)) //number string contains decimal separator of current culture.
@@ -44,7 +42,8 @@ namespace CydaZo
 			}
 			catch (Exception)
 			{
-				//invalid input
+				//invalid input: the error goes to the caller, as no number was read
+				throw;
 			}
 			return valor;
 		}

@@ -229,7 +229,7 @@ namespace CydaZo
             }
             else
             {
-                int iblk = -1;
+                int iblk = Routines.Routines.FindBlockAll(source.Blocks[0].LongName);
                 Height_M = GlobalVar.AllBlocksAvailable[iblk].Height_M;
                 Density_M = GlobalVar.AllBlocksAvailable[iblk].Density_M;
                 Concrete_CG = GlobalVar.AllBlocksAvailable[iblk].Concrete_CG;

@@ -1,5 +1,7 @@
 using System;
+using System.Drawing;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace CydaZo
@@ -26,7 +28,7 @@ namespace CydaZo
             {
                 using (Stream stream = File.Open(filename, FileMode.Open))
                 {
-                    var bFormatter = new BinaryFormatter();
+                    var bFormatter = new BinaryFormatter { Binder = new SaveTreeBinder() };
                     objectToSerialize = (ObjectToSerialize)bFormatter.Deserialize(stream);
                 }
             }
@@ -37,6 +39,23 @@ namespace CydaZo
             return objectToSerialize;
         }
     } //Serializer
+
+    /// <summary>
+    /// A file is read back only as the types a saved tree holds: this program's own, and plain
+    /// values (numbers, text, points and arrays of them). Any other type named in the file stops
+    /// the read.
+    /// </summary>
+    sealed class SaveTreeBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            var type = Type.GetType(typeName + ", " + assemblyName);
+            var element = type != null && type.IsArray ? type.GetElementType() : type;
+            if (element != null && (element.Assembly == typeof(Serializer).Assembly || element.IsPrimitive || element == typeof(string) || element == typeof(PointF)))
+                return type;
+            throw new SerializationException("A project file does not hold the type " + typeName);
+        }
+    }
 
     [Serializable]
     public class cSaveItem

@@ -372,7 +372,7 @@ namespace CydaZo
                     soil.VoidRatio = pc.CodeParser(ini.IniReadValue("Soils", "defaultLevelingVoidRatio", "0.4"));
                     break;
 
-                case "defauldrainZoneSoil":
+                case "defaultdrainZoneSoil":
                     soil.Phi = pc.CodeParser(ini.IniReadValue("Soils", "defaultdrainZonePhi", Util.Radians(34.0).ToString(CultureInfo.InvariantCulture)));
                     soil.Coh = pc.CodeParser(ini.IniReadValue("Soils", engUnitLabel + "defaultdrainZoneCoh", "0"));
                     soil.Gamma = pc.CodeParser(ini.IniReadValue("Soils", engUnitLabel + "defaultdrainZoneGamma", gammaSoil.ToString()));

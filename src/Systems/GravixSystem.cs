@@ -740,7 +740,7 @@ namespace CydaZo.Systems
                                 x.Concrete_Density = x.Blocks[0].Concrete_Density;
                                 x.Concrete_CG = new PointF((float)conconvert, 0);
 
-                                x.Granular_V = granulararea - (conArea1 + ConArea2);
+                                x.Granular_V = granulararea - (conArea1 + ConArea2 + ConArea3);
                                 x.Granular_CG = new PointF((float)Util.ft_mt(4), 0);
                                 x.Granular_M = x.Blocks[0].Granular_M;
                             }

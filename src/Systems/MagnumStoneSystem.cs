@@ -164,6 +164,9 @@ namespace CydaZo.Systems
 					if (i >= GlobalVar.BlocksAvailable.Count - 1)
 						break;
 				}
+				// A search that ran past the family's last block takes that block.
+				if (i > 0 && GlobalVar.BlocksAvailable[i].Blktype.Substring(0, 1) != prefix)
+					i--;
 			}
 
 			// Take the old block's depth and density off the row totals before swapping, then add

@@ -228,6 +228,86 @@ namespace CydaZo.Tests
         }
 
         /// <summary>
+        /// On a concrete pad that takes the forces to its base, each foundation eccentricity ratio
+        /// is its offset over the pad's width, and a seismic wall's Pae offset there is taken on
+        /// the seismic loads, not on the Strength II ones.
+        /// </summary>
+        [Theory]
+        [InlineData("AASHTO_LRFD", "[Preferences]", "ForcesToBaseOfConcretePad = true")]
+        [InlineData("AASHTO_LRFD_2012", "[Section_0/TheWall/Seismic]", "SeismicOn = true", "Acc = 0.2", "Displacement = 2.0")]
+        public void APadsFoundationEccentricitiesTakeTheirOwnOffsetsAndLoads(string method, params string[] lines)
+        {
+            var file = Input("gravity.txt", method, new[] { "[Section_0/TheWall]", "LevelingPad = 1" }.Concat(lines).ToArray());
+            try
+            {
+                ProgramTests.Run("design", file);
+                var section = Program.Design(Program.LoadProject(file).Sections[0]);
+                var ofos = section.WallStructure.OFoS;
+                var loads = section.WallStructures.Last().ResultData;
+                if (method == "AASHTO_LRFD")
+                    Assert.Equal(ofos.EccLRFD_S1aF / ofos.Eccentricity_S1aF, ofos.EccLRFD_ServiceF / ofos.Eccentricity_ServiceF, 9);
+                else
+                    Assert.NotEqual(loads.SumVsFndnLRFD_Pae_S1bEcc, loads.SumVsFndnLRFD_Pae_S1aEcc);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// A cohesive fill that holds the net thrust of a wall in water, the water in front taken
+        /// off the water behind, leaves the wall no active earth load: here in every stage above
+        /// the base.
+        /// </summary>
+        [Fact]
+        public void ACohesiveFillThatHoldsTheNetWaterThrustLeavesNoActiveLoad()
+        {
+            var file = Input("gravity.txt", "NCMA_09_3rd_Ed", "[Section_0/TheWall/Geom]", "Water = true", "waterAboveFooting = true",
+                "ElevBack = 2.0", "ElevDrain = 2.0", "ElevFront = 1.0", "[Section_0/TheWall/ExtSoil]", "Coh = 150");
+            try
+            {
+                ProgramTests.Run("design", file);
+                var stages = Program.Design(Program.LoadProject(file).Sections[0]).WallStructures;
+                Assert.All(stages.Take(stages.Count - 1), stage => Assert.Equal(0.0, stage.ResultData.Horiz[9]));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// A tilted wall that its short cap leaves short of its height takes the tall cap, then
+        /// courses under it until it reaches the height.
+        /// </summary>
+        [Fact]
+        public void ATiltedWallOfTwoCapsReachesItsHeightUnderTheTallCap()
+        {
+            var shipped = GlobalVar.DefaultPath ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+            var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            var catalogue = File.ReadAllText(Path.Combine(shipped, "catalogue.txt"));
+            var cap = Regex.Match(catalogue, @"\[Blocks_0\][^\[]*\[Blocks_0/Vendor\][^\[]*").Value;
+            File.WriteAllText(Path.Combine(dir, "catalogue.txt"), catalogue.Replace("Blocks = 41", "Blocks = 42")
+                + "\n" + cap.Replace("Blocks_0", "Blocks_41").Replace("Generic Cap", "Generic Tall Cap").Replace("Height_M = 0.1", "Height_M = 0.15"));
+            GlobalVar.DefaultPath = dir;
+            try
+            {
+                var design = System.Threading.Tasks.Task.Run(() => Design("gravity.txt", "NCMA_09_3rd_Ed", "[Project]", "blockCount_ = 6", "block_5 = Generic Tall Cap",
+                    "[Section_0/TheWall/Geom]", "Ht = 4.25", "Tilt = 0.3"));
+                Assert.True(design.Wait(TimeSpan.FromMinutes(1)), "the layout does not end");
+                Assert.Contains("course 0: Generic Tall Cap", design.Result);
+                Assert.Contains("design height 4.250ft", design.Result);
+            }
+            finally
+            {
+                GlobalVar.DefaultPath = shipped;
+                Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>
         /// An LRFD wall bears on its foundation: a weak foundation widens the base until the
         /// factored resistance covers the load, a seismic wall (also with water in front) has
         /// seismic bearing ratios on the base it passes with, and a concrete pad with the forces

@@ -71,6 +71,18 @@ namespace CydaZo.Tests
         }
 
         [Fact]
+        public void AFileHoldingATypeNoProjectSavesIsNotRead()
+        {
+            var saved = Path.Combine(dir, "foreign.bin");
+            var items = new cSaveItems();
+            items.AddValue("Sections", new System.Collections.ArrayList { 1 });
+            new Serializer().SerializeObject(saved, new ObjectToSerialize(items));
+            string error = "";
+            Assert.Null(new Serializer().DeSerializeObject(saved, ref error));
+            Assert.Contains("System.Collections.ArrayList", error);
+        }
+
+        [Fact]
         public void AProjectOfTwoVendorsDesignsAgainFromItsSavedFile()
         {
             var saved = Path.Combine(dir, "two.bin");
@@ -121,6 +133,40 @@ namespace CydaZo.Tests
             var fromIni = Settings(Program.LoadProject(before));
             Assert.Equal(expected, Settings(Program.LoadProject(after)));
             Assert.All(Enumerable.Range(0, expected.Length), i => Assert.NotEqual(expected[i], fromIni[i]));
+        }
+
+        [Fact]
+        public void NewStopsAtAnIniValueThatIsNoNumber()
+        {
+            File.WriteAllText(Path.Combine(dir, "BRARIVOWall.ini"), "[Soils]\ninternalSoilsPhi=steep\n");
+            Assert.Throws<FormatException>(() => Run("new", Path.Combine(dir, "new.txt")));
+        }
+
+        [Fact]
+        public void TheDefaultDrainZoneReadsBackTheDefaultsItSaved()
+        {
+            var soil = new Soils { Phi = 0.5, Coh = 25, Gamma = 130, VoidRatio = 0.25, SpecificGravity = 2.5 };
+            soil.SaveDefaults(soil, "defaultdrainZoneSoil");
+            var read = new Soils();
+            read.ReadDefaults(read, "defaultdrainZoneSoil");
+            Assert.Equal(new[] { soil.Phi, soil.Coh, soil.Gamma, soil.VoidRatio, soil.SpecificGravity },
+                new[] { read.Phi, read.Coh, read.Gamma, read.VoidRatio, read.SpecificGravity });
+        }
+
+        /// <summary>
+        /// A row of an old file whose unit is no taller than 0.2 (here 0.2 m) takes that unit's
+        /// figures from the catalogue.
+        /// </summary>
+        [Fact]
+        public void AnOldFilesRowTakesItsUnitFromTheCatalogue()
+        {
+            Program.LoadCatalogue(Path.Combine(dir, "catalogue.txt"));
+            var row = Program.Design(Program.LoadProject(Example("gravity-si.txt")).Sections[0]).WallStructure.WallBlocks[1];
+            var old = new Row();
+            old.CopyOldFiles(row);
+            var unit = GlobalVar.AllBlocksAvailable.Single(b => b.LongName == row.Blocks[0].LongName);
+            Assert.Equal(unit.Height_M, old.Height_M);
+            Assert.Equal(unit.Concrete_Vol, old.Concrete_Vol);
         }
 
         [Fact]

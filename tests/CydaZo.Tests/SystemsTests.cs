@@ -101,6 +101,24 @@ namespace CydaZo.Tests
             Assert.True(!overturning.Success || Number(overturning.Groups[1].Value) >= Number(overturning.Groups[2].Value), text);
         }
 
+        /// <summary>
+        /// The L course under a Gravix cap holds granular fill where its three concrete parts leave
+        /// room; a MagnumStone wall too tall for its deepest face unit keeps that unit in its low
+        /// courses, not a unit of another family.
+        /// </summary>
+        [Fact]
+        public void EachCourseHoldsAUnitOfItsOwnFamilyAndTheFillItLeavesRoomFor()
+        {
+            Run("design", Example("gravix.txt"));
+            var row = Program.Design(Program.LoadProject(Example("gravix.txt")).Sections[0]).WallStructure.WallBlocks[1];
+            Assert.Equal(Util.ft_mt((float)1) * row.Height_M, row.Granular_V + row.Concrete_Vol, 9);
+
+            var code = "T24" + string.Concat(Enumerable.Repeat(",F", 16));
+            var courses = Courses(Run("design", Input("magnumstone.txt", "BlockStackCode = T24,F,F,F,F,F,F", "BlockStackCode = " + code, "Ht = 11.0", "Ht = 26.0")), code);
+            Assert.All(courses.Skip(1), c => Assert.DoesNotContain("Top", c.Groups[1].Value));
+            Assert.Equal("MS 8", courses.Last().Groups[1].Value);
+        }
+
         [Fact]
         public void ASystemUnderAMethodWithoutItsDesignClassIsReported()
         {
