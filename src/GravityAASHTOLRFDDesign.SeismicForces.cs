@@ -385,35 +385,6 @@ namespace CydaZo
                     WallStructureRef.Factors.GdDc[(int)LimitStates.lsSeismic]; // LFd 11-21-2005
 
       // End LFd F2-30 06/10/06 applying seismic factor on earth load for Pir force
-      // The Pae foundation total with Strength factors throughout: the Strength II one, set
-      // again below with the other Strength II totals.
-      WallStructureRef.ResultData.SumVsFndnLRFD_Pae_S1bEcc =
-                WallStructureRef.ResultData.Vert[0] * fStrengthFactor *
-                    WallStructureRef.Factors.GdEv[(int)LimitStates.lsStrength] +
-                WallStructureRef.ResultData.Vert[1] * fStrengthFactor *
-                    WallStructureRef.Factors.GdDc[(int)LimitStates.lsStrength] +
-                WallStructureRef.ResultData.Vert[2] * fStrengthFactor *
-                    WallStructureRef.Factors.GdEv[(int)LimitStates.lsStrength] +
-                WallStructureRef.ResultData.Vert[5] * fStrengthFactor *
-                    WallStructureRef.Factors.GdEv[(int)LimitStates.lsStrength] +
-                WallStructureRef.ResultData.Vert[6] * fStrengthFactor *
-                    WallStructureRef.Factors.GdEv[(int)LimitStates.lsStrength] +
-                fResWt + WallStructureRef.ResultData.Vert[7] *
-                    WallStructureRef.Factors.GdLl[(int)LimitStates.lsStrength] +
-                WallStructureRef.ResultData.Vert[26] *
-                    WallStructureRef.Factors.GdLl[(int)LimitStates.lsStrength] +
-                WallStructureRef.ResultData.Vert[8] *
-                    WallStructureRef.Factors.GdEs[(int)LimitStates.lsStrength] +
-                WallStructureRef.ResultData.Vert[9] *
-                    WallStructureRef.Factors.GdEh[(int)LimitStates.lsStrength] +
-                WallStructureRef.ResultData.Vert[10] *
-                    WallStructureRef.Factors.GdLl[(int)LimitStates.lsStrength] +
-                WallStructureRef.ResultData.Vert[25] *
-                    WallStructureRef.Factors.GdLl[(int)LimitStates.lsStrength] +
-                WallStructureRef.ResultData.Vert[11] * WallStructureRef.Factors.GdEs[(int)LimitStates.lsStrength] +
-                WallStructureRef.ResultData.Vert[13] * WallStructureRef.Factors.GdDc[(int)LimitStates.lsStrength] +
-                WallStructureRef.ResultData.Vert[16] * WallStructureRef.Factors.GdEh[(int)LimitStates.lsStrength] +
-                WallStructureRef.ResultData.Vert[19] * WallStructureRef.Factors.GdEv[(int)LimitStates.lsStrength];
 
       // ***********************************************************
       // ***********************************************************
