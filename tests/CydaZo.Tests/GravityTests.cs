@@ -44,6 +44,23 @@ namespace CydaZo.Tests
             }
         }
 
+        /// <summary>
+        /// The section as the start designs it from the example with the given lines.
+        /// </summary>
+        static Section Designed(string example, string method, params string[] lines)
+        {
+            var file = Input(example, method, lines);
+            try
+            {
+                ProgramTests.Run("design", file);
+                return Program.Design(Program.LoadProject(file).Sections[0]);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         static double Value(string output, string name)
         {
             var match = Regex.Match(output, "  " + name + ": (-?[0-9.]+)");
@@ -232,27 +249,16 @@ namespace CydaZo.Tests
         /// is its offset over the pad's width, and a seismic wall's Pae offset there is taken on
         /// the seismic loads, not on the Strength II ones.
         /// </summary>
-        [Theory]
-        [InlineData("AASHTO_LRFD", "[Preferences]", "ForcesToBaseOfConcretePad = true")]
-        [InlineData("AASHTO_LRFD_2012", "[Section_0/TheWall/Seismic]", "SeismicOn = true", "Acc = 0.2", "Displacement = 2.0")]
-        public void APadsFoundationEccentricitiesTakeTheirOwnOffsetsAndLoads(string method, params string[] lines)
+        [Fact]
+        public void APadsFoundationEccentricitiesTakeTheirOwnOffsetsAndLoads()
         {
-            var file = Input("gravity.txt", method, new[] { "[Section_0/TheWall]", "LevelingPad = 1" }.Concat(lines).ToArray());
-            try
-            {
-                ProgramTests.Run("design", file);
-                var section = Program.Design(Program.LoadProject(file).Sections[0]);
-                var ofos = section.WallStructure.OFoS;
-                var loads = section.WallStructures.Last().ResultData;
-                if (method == "AASHTO_LRFD")
-                    Assert.Equal(ofos.EccLRFD_S1aF / ofos.Eccentricity_S1aF, ofos.EccLRFD_ServiceF / ofos.Eccentricity_ServiceF, 9);
-                else
-                    Assert.NotEqual(loads.SumVsFndnLRFD_Pae_S1bEcc, loads.SumVsFndnLRFD_Pae_S1aEcc);
-            }
-            finally
-            {
-                File.Delete(file);
-            }
+            var ofos = Designed("gravity.txt", "AASHTO_LRFD", "[Section_0/TheWall]", "LevelingPad = 1",
+                "[Preferences]", "ForcesToBaseOfConcretePad = true").WallStructure.OFoS;
+            Assert.Equal(ofos.EccLRFD_S1aF / ofos.Eccentricity_S1aF, ofos.EccLRFD_ServiceF / ofos.Eccentricity_ServiceF, 9);
+
+            var loads = Designed("gravity.txt", "AASHTO_LRFD_2012", "[Section_0/TheWall]", "LevelingPad = 1",
+                "[Section_0/TheWall/Seismic]", "SeismicOn = true", "Acc = 0.2", "Displacement = 2.0").WallStructures.Last().ResultData;
+            Assert.NotEqual(loads.SumVsFndnLRFD_Pae_S1bEcc, loads.SumVsFndnLRFD_Pae_S1aEcc);
         }
 
         /// <summary>
@@ -263,18 +269,9 @@ namespace CydaZo.Tests
         [Fact]
         public void ACohesiveFillThatHoldsTheNetWaterThrustLeavesNoActiveLoad()
         {
-            var file = Input("gravity.txt", "NCMA_09_3rd_Ed", "[Section_0/TheWall/Geom]", "Water = true", "waterAboveFooting = true",
-                "ElevBack = 2.0", "ElevDrain = 2.0", "ElevFront = 1.0", "[Section_0/TheWall/ExtSoil]", "Coh = 150");
-            try
-            {
-                ProgramTests.Run("design", file);
-                var stages = Program.Design(Program.LoadProject(file).Sections[0]).WallStructures;
-                Assert.All(stages.Take(stages.Count - 1), stage => Assert.Equal(0.0, stage.ResultData.Horiz[9]));
-            }
-            finally
-            {
-                File.Delete(file);
-            }
+            var stages = Designed("gravity.txt", "NCMA_09_3rd_Ed", "[Section_0/TheWall/Geom]", "Water = true", "waterAboveFooting = true",
+                "ElevBack = 2.0", "ElevDrain = 2.0", "ElevFront = 1.0", "[Section_0/TheWall/ExtSoil]", "Coh = 150").WallStructures;
+            Assert.All(stages.Take(stages.Count - 1), stage => Assert.Equal(0.0, stage.ResultData.Horiz[9]));
         }
 
         /// <summary>
