@@ -158,14 +158,16 @@ namespace CydaZo
         }
 
         /// <summary>
-        /// Static ratios are checked against the wall limit first, then against the base limit. The
-        /// first exceedance returns false.
+        /// Static ratios, and with seismic the seismic ratios, are checked against their wall limit
+        /// first, then against their base limit. The first exceedance returns false.
         /// </summary>
         public virtual bool EccentricityAtFoundationLevel()
         {
             //ed = External design criteria
             double ed_mc = WallStructureRef.IFoS.Eccentricity;
             double ed_mcdc = WallStructureRef.IFoS.EccentricityWall;
+            double ed_mcdcs = WallStructureRef.seisIFoS.EccentricityWall;
+            double ed_mcs = WallStructureRef.seisIFoS.Eccentricity;
             if (WallStructureRef.OFoS.Eccentricity_S1aF >= 0 && Math.Round(WallStructureRef.OFoS.Eccentricity_S1aF, 2) > ed_mcdc)
                 return false;
             else if (WallStructureRef.OFoS.Eccentricity_S1bF >= 0 && Math.Round(WallStructureRef.OFoS.Eccentricity_S1bF, 2) > ed_mcdc)
@@ -175,9 +177,9 @@ namespace CydaZo
                 //Current Wall Block check (Seismic)
                 if (WallStructureRef.Seismic.SeismicOn == true)
                 {
-                    if (WallStructureRef.seisOFoS.Eccentricity_S1aF >= 0 && Math.Round(WallStructureRef.seisOFoS.Eccentricity_S1aF, 2) > ed_mcdc)
+                    if (WallStructureRef.seisOFoS.Eccentricity_S1aF >= 0 && Math.Round(WallStructureRef.seisOFoS.Eccentricity_S1aF, 2) > ed_mcdcs)
                         return false;
-                    if (WallStructureRef.seisOFoS.Eccentricity_S1bF >= 0 && Math.Round(WallStructureRef.seisOFoS.Eccentricity_S1bF, 2) > ed_mcdc)
+                    if (WallStructureRef.seisOFoS.Eccentricity_S1bF >= 0 && Math.Round(WallStructureRef.seisOFoS.Eccentricity_S1bF, 2) > ed_mcdcs)
                         return false;
                 }
 
@@ -191,9 +193,9 @@ namespace CydaZo
                     //Current Wall Block check (Seismic)
                     if (WallStructureRef.Seismic.SeismicOn == true)
                     {
-                        if (WallStructureRef.seisOFoS.Eccentricity_S1aF >= 0 && Math.Round(WallStructureRef.seisOFoS.Eccentricity_S1aF, 2) > ed_mc)
+                        if (WallStructureRef.seisOFoS.Eccentricity_S1aF >= 0 && Math.Round(WallStructureRef.seisOFoS.Eccentricity_S1aF, 2) > ed_mcs)
                             return false;
-                        if (WallStructureRef.seisOFoS.Eccentricity_S1bF >= 0 && Math.Round(WallStructureRef.seisOFoS.Eccentricity_S1bF, 2) > ed_mc)
+                        if (WallStructureRef.seisOFoS.Eccentricity_S1bF >= 0 && Math.Round(WallStructureRef.seisOFoS.Eccentricity_S1bF, 2) > ed_mcs)
                             return false;
                     }
                     return true;

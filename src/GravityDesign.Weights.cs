@@ -557,8 +557,8 @@ namespace CydaZo
                 double ang1 = Math.Atan((WallStructureRef.WallBlocks[i].Height_M / 2.0) / WallStructureRef.WallBlocks[i].CenterOfGravity_M) - WallStructureRef.Geometry.Tilt;
                 double hy1 = Math.Sqrt(Util.Square(WallStructureRef.WallBlocks[i].Height_M / 2.0) + Util.Square(WallStructureRef.WallBlocks[i].Length / 2.0));
 
-                // Only unit-mass blocks give wt2 a value. For other blocks the fill moment is
-                // still added to Mom, but its weight is not added to Sum.
+                // Only unit-mass blocks give wt2, the fill weight. Other blocks count their fill in
+                // wt1.
                 if (WallStructureRef.WallBlocks[i].Blocks[0].DesignedByUnitMass)
                 {
                     wt1 = WallStructureRef.WallBlocks[i].Blocks[0].Concrete_Vol * WallStructureRef.WallBlocks[i].Blocks[0].Concrete_Density;
@@ -571,7 +571,7 @@ namespace CydaZo
                 else
                     wt1 = WallStructureRef.WallBlocks[i].Height_M * WallStructureRef.WallBlocks[i].Length * Routines.Routines.GetBlockBouyantWeight(WallStructureRef, WallStructureRef.WallBlocks[i]);
 
-                Mom = Mom + (WallStructureRef.WallBlocks[i].Blocks[0].BlockOrigin.X - WallStructureRef.WallBlocks[iBaseindex].Blocks[0].BlockOrigin.X + CG_Block) * wt1 + WallStructureRef.WallBlocks[i].Granular_V * WallStructureRef.WallBlocks[i].Granular_M * dist_to_cg;
+                Mom = Mom + (WallStructureRef.WallBlocks[i].Blocks[0].BlockOrigin.X - WallStructureRef.WallBlocks[iBaseindex].Blocks[0].BlockOrigin.X + CG_Block) * wt1 + wt2 * dist_to_cg;
 
                 Sum = Sum + wt1 + wt2;
 

@@ -543,7 +543,7 @@ namespace CydaZo
 
         /// <summary>
         /// Lengthens the reinforcement until the overturning requirement is met. It gives up after
-        /// 11 trials with a message and returns true in that case.
+        /// 11 trials with a message, and returns whether the requirement was met.
         /// </summary>
         public virtual bool SetOverturningLength()
         {
@@ -570,7 +570,7 @@ namespace CydaZo
                         WallStructureRef.ResultData.FreinLength = L;
                     }
                     count++;
-                    if (count > 10) { MessageBox.Show("Error setting lengths for Overturning"); return true; }
+                    if (count > 10) { MessageBox.Show("Error setting lengths for Overturning"); break; }
                 }
                 return WallStructureRef.OFoS.Overturning >= WallStructureRef.IFoS.Overturning;
             }

@@ -432,8 +432,8 @@ namespace CydaZo
                 Len = WallStructureRef.ResultData.FreinLength;
 
                 WallStructureRef.OFoS.Overturning = 0;
-                // The loop stops after more than ten passes and then returns true even if the
-                // requirement was not met.
+                // The loop stops after more than ten passes; the result then says whether the
+                // requirement was met.
                 while (WallStructureRef.OFoS.Overturning < WallStructureRef.IFoS.Overturning)
                 {
                     CalcReactions(0.0, Len);
@@ -460,7 +460,7 @@ namespace CydaZo
                     if (maxIterations > 10)
                     {
                         MessageBox.Show("Error setting lengths for Overturning");
-                        return true;
+                        break;
                     }
                 }
 

@@ -19,13 +19,6 @@ namespace CydaZo
             if (WallStructureRef.InternalEP.DoTrialWedge(true))
             {
                 double paSgrid = 0.0, paw1 = 0.0, paw2 = 0.0, LW1 = 0.0;
-                // The k, n, s and x terms divide the trial-wedge resultants by DesignHt as it
-                // stands before it is reset for this layer below, so they use the height left by
-                // the previous call.
-                double k = WallStructureRef.InternalEP.FPaS / WallStructureRef.Geometry.DesignHt;
-                double n = WallStructureRef.InternalEP.FPaS2 / WallStructureRef.Geometry.DesignHt;
-                double s = WallStructureRef.InternalEP.FPaSD / WallStructureRef.Geometry.DesignHt;
-                double x = WallStructureRef.InternalEP.FPaSUniform / WallStructureRef.Geometry.DesignHt;
                 double al = 0.0;
                 // DesignHt becomes the depth of this layer below the top of the wall. For example,
                 // Ht 6.0 and ReinOrigin.Y 1.5 give a DesignHt of 4.5.
@@ -46,6 +39,11 @@ namespace CydaZo
                 // depend on the new height. Removing the first call could change the trial wedge
                 // found above.
                 CalcReactions(height, WallStructureRef.ResultData.FreinLength);
+                // The surcharge terms spread this layer's trial-wedge resultants over its depth.
+                double k = WallStructureRef.InternalEP.FPaS / WallStructureRef.Geometry.DesignHt;
+                double n = WallStructureRef.InternalEP.FPaS2 / WallStructureRef.Geometry.DesignHt;
+                double s = WallStructureRef.InternalEP.FPaSD / WallStructureRef.Geometry.DesignHt;
+                double x = WallStructureRef.InternalEP.FPaSUniform / WallStructureRef.Geometry.DesignHt;
                 al = 0.0;
 
 
@@ -315,9 +313,8 @@ namespace CydaZo
                         reinforcing.Tmax_Pa = 0.0;
                         if (WallStructureRef.Geometry.DesignHt <= waterDepth)
                         {
-                            // Tmax_Paw3 is not reset on this path, so any earlier value for this
-                            // layer is kept and enters the Tmax total below.
                             reinforcing.Tmax_Paw1 = (sigmaSoilDry + sigmaSlope) * ka;
+                            reinforcing.Tmax_Paw3 = 0.0;
                         }
                         else if (WallStructureRef.Geometry.DesignHt > waterDepth)
                         {
@@ -601,11 +598,11 @@ namespace CydaZo
                     wallStructure.Reinforcing[k].SPullout = 0.0;
                 }
             }
-            // In the equal-length new-calculation mode, FreinLength takes U. U is filled only
-            // while processing non-intermediate layers.
+            // In the equal-length new-calculation mode, FreinLength takes the longest layer,
+            // after any lengthening for pullout.
             if (wallStructure.CalcMode == TCalcMode.cmNewCalc && GlobalVar.Preferences.MakeGridsEqualLength)
             {
-                wallStructure.ResultData.FreinLength = U;
+                wallStructure.ResultData.FreinLength = wallStructure.Reinforcing.Max(r => r.Lngth);
             }
             else
             {

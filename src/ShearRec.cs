@@ -83,7 +83,8 @@ namespace CydaZo
         {
         }
         /// <summary>
-        /// Vendor is set on the shared BlkRec, so the source record's block sees the change too.
+        /// The copy takes its own BlkRec, so setting its vendor leaves the source record's block as
+        /// it was.
         /// </summary>
         public void CopyToNewVendor(ShearRec source,Vendor vvendor)
         {
@@ -95,7 +96,7 @@ namespace CydaZo
             Intercept_M = source.Intercept_M;
             MaxNormal_M = source.MaxNormal_M;
             GridRec = source.GridRec;
-            BlkRec = source.BlkRec;
+            BlkRec = new BlockRec(source.BlkRec);
             BlkRec.Vendor = vvendor;
         }
         public ShearRec(cSaveItems items)

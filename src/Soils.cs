@@ -343,7 +343,7 @@ namespace CydaZo
                 case "defaultFoundationSoil":
                     soil.Phi = pc.CodeParser(ini.IniReadValue("Soils", "defaultFoundationSoilsPhi", Util.Radians(30.0).ToString(CultureInfo.InvariantCulture)));
                     soil.Coh = pc.CodeParser(ini.IniReadValue("Soils", engUnitLabel + "defaultFoundationSoilsCoh", "0"));
-                    soil.Gamma = pc.CodeParser(ini.IniReadValue("Soils", engUnitLabel + "defaultFoundationSoilsGamma", "120"));
+                    soil.Gamma = pc.CodeParser(ini.IniReadValue("Soils", engUnitLabel + "defaultFoundationSoilsGamma", gammaSoil.ToString()));
                     soil.VoidRatio = pc.CodeParser(ini.IniReadValue("Soils", "defaultFoundationSoilsVoidRatio", "0.4"));
                     soil.FrictionFactors = pc.CodeParser(ini.IniReadValue("Soils", "FrictionFactors", "0.7"));
                     soil.SpecificGravity = pc.CodeParser(ini.IniReadValue("Soils", "SpecificGravity", "2.68"));
@@ -501,12 +501,14 @@ namespace CydaZo
                     ini.IniWriteValue("Soils", "defaultLevelingPadSoilsPhi", soil.Phi.ToString(CultureInfo.InvariantCulture));
                     ini.IniWriteValue("Soils", engUnitLabel + "defaultLevelingPadSoilsCoh", soil.Coh.ToString(CultureInfo.InvariantCulture));
                     ini.IniWriteValue("Soils", engUnitLabel + "defaultLevelingPadSoilsGamma", soil.Gamma.ToString(CultureInfo.InvariantCulture));
+                    ini.IniWriteValue("Soils", "defaultLevelingVoidRatio", soil.VoidRatio.ToString(CultureInfo.InvariantCulture));
                     ini.IniWriteValue("Soils", "SpecificGravity", soil.SpecificGravity.ToString(CultureInfo.InvariantCulture));
                     break;
                 case "defaultLevelingPadConcrete":
                     ini.IniWriteValue("Soils", "defaultLevelingPadSoilsPhiConcrete", soil.Phi.ToString(CultureInfo.InvariantCulture));
                     ini.IniWriteValue("Soils", engUnitLabel + "defaultLevelingPadSoilsCohConcrete", soil.Coh.ToString(CultureInfo.InvariantCulture));
                     ini.IniWriteValue("Soils", engUnitLabel + "defaultLevelingPadSoilsGammaConcrete", soil.Gamma.ToString(CultureInfo.InvariantCulture));
+                    ini.IniWriteValue("Soils", "defaultLevelingVoidRatio", soil.VoidRatio.ToString(CultureInfo.InvariantCulture));
                     ini.IniWriteValue("Soils", "SpecificGravity", soil.SpecificGravity.ToString(CultureInfo.InvariantCulture));
                     break;
                 case "defaultInFillSoil":

@@ -351,15 +351,13 @@ namespace CydaZo.Systems
 								double concLeverArmFt2 = concAreaFt2 * Util.ft_mt(4);
 
 								double concW = (concAreaFt + concAreaFt1 + concAreaFt2) * Block.Density_M;
-								double concCG = (concLeverArmFt + concLeverArmFt1 + concLeverArmFt2) / concW;
+								double concCG = (concLeverArmFt + concLeverArmFt1 + concLeverArmFt2) * Block.Density_M / concW;
 
 								Block.Concrete_Vol = concAreaFt + concAreaFt1 + concAreaFt2;
 								Block.Concrete_Density = Block.Blocks[0].Concrete_Density;
 								Block.Concrete_CG = new PointF((float)concCG, 0);
 
-								// concAreaFt2 is not subtracted here, unlike in the Concrete_Vol
-								// total.
-								Block.Granular_V = surfUnitArea - (concAreaFt + concAreaFt1);
+								Block.Granular_V = surfUnitArea - (concAreaFt + concAreaFt1 + concAreaFt2);
 								Block.Granular_CG = new PointF((float)Util.ft_mt(4), 0);
 								Block.Granular_M = Block.Blocks[0].Granular_M;
 							}

@@ -143,7 +143,7 @@ namespace CydaZo.Tests
         }
 
         [Fact]
-        public void TheDefaultDrainZoneReadsBackTheDefaultsItSaved()
+        public void TheDefaultZonesReadBackTheDefaultsTheySaved()
         {
             var soil = new Soils { Phi = 0.5, Coh = 25, Gamma = 130, VoidRatio = 0.25, SpecificGravity = 2.5 };
             soil.SaveDefaults(soil, "defaultdrainZoneSoil");
@@ -151,6 +151,26 @@ namespace CydaZo.Tests
             read.ReadDefaults(read, "defaultdrainZoneSoil");
             Assert.Equal(new[] { soil.Phi, soil.Coh, soil.Gamma, soil.VoidRatio, soil.SpecificGravity },
                 new[] { read.Phi, read.Coh, read.Gamma, read.VoidRatio, read.SpecificGravity });
+            foreach (var pad in new[] { "defaultLevelingPadGravel", "defaultLevelingPadConcrete" })
+            {
+                soil.SaveDefaults(soil, pad);
+                read = new Soils();
+                read.ReadDefaults(read, pad);
+                Assert.Equal(soil.VoidRatio, read.VoidRatio);
+            }
+
+            // With none saved, a metric default foundation takes the metric unit weight.
+            var us = Util.EngUnits;
+            Util.EngUnits = false;
+            try
+            {
+                read.ReadDefaults(read, "defaultFoundationSoil");
+                Assert.Equal(18.85, read.Gamma, 2);
+            }
+            finally
+            {
+                Util.EngUnits = us;
+            }
         }
 
         /// <summary>

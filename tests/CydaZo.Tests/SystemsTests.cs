@@ -103,15 +103,24 @@ namespace CydaZo.Tests
 
         /// <summary>
         /// The L course under a Gravix cap holds granular fill where its three concrete parts leave
-        /// room; a MagnumStone wall too tall for its deepest face unit keeps that unit in its low
-        /// courses, not a unit of another family.
+        /// room, and that fill, already in the weight of a unit not designed by unit mass, does
+        /// not move the wall's centre of mass; a MagnumStone wall too tall for its deepest face
+        /// unit keeps that unit in its low courses, not a unit of another family.
         /// </summary>
         [Fact]
         public void EachCourseHoldsAUnitOfItsOwnFamilyAndTheFillItLeavesRoomFor()
         {
             Run("design", Example("gravix.txt"));
-            var row = Program.Design(Program.LoadProject(Example("gravix.txt")).Sections[0]).WallStructure.WallBlocks[1];
+            var section = Program.Design(Program.LoadProject(Example("gravix.txt")).Sections[0]);
+            var row = section.WallStructure.WallBlocks[1];
             Assert.Equal(Util.ft_mt((float)1) * row.Height_M, row.Granular_V + row.Concrete_Vol, 9);
+            var design = (GravityDesign)section.Design;
+            int hinge = 0;
+            double centre = 0, empty = 0;
+            design.CalcCenterOfMass(ref hinge, ref centre);
+            design.WallStructureRef.WallBlocks.ForEach(course => course.Granular_V = 0);
+            design.CalcCenterOfMass(ref hinge, ref empty);
+            Assert.Equal(empty, centre);
 
             var code = "T24" + string.Concat(Enumerable.Repeat(",F", 16));
             var courses = Courses(Run("design", Input("magnumstone.txt", "BlockStackCode = T24,F,F,F,F,F,F", "BlockStackCode = " + code, "Ht = 11.0", "Ht = 26.0")), code);
